@@ -1,0 +1,48 @@
+using System;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Sirenix.OdinInspector;
+using UnityEngine;
+
+namespace Dranolio.Plugins.DraneVel.Models
+{
+    public class IntStat : BaseStat
+    {
+        [ShowInInspector, ReadOnly, PropertyOrder(1)] public ObscuredInt Min { get; private set; }
+        [ShowInInspector, ReadOnly, PropertyOrder(2)] public ObscuredInt Max { get; private set; }
+        [ShowInInspector, ReadOnly, PropertyOrder(4)] public ObscuredInt Current { get; private set; }
+
+        public IntStat(int min, int max, int current)
+        {
+            Min = (ObscuredInt) min;
+            Max = (ObscuredInt) max;
+            Current = (ObscuredInt) current;
+        }
+
+        public IntStat(int min, int max)
+        {
+            Min = (ObscuredInt) min;
+            Max = (ObscuredInt) max;
+            Current = Min;
+        }
+
+        public override T Get<T>()
+        {
+            ValidateType((typeof(T)));
+            return (T) Convert.ChangeType((int) Current, typeof(T));
+        }
+
+        public override bool Set<T>(T value)
+        {
+            ValidateType((typeof(T)));
+            var temp = Mathf.Clamp(Convert.ToInt32(value), (int) Min, (int) Max);
+            if (temp == (int) Current) return false;
+            Current = (ObscuredInt) temp;
+            return base.Set(temp);
+        }
+
+        public override Type GetStatType()
+        {
+            return typeof(int);
+        }
+    }
+}

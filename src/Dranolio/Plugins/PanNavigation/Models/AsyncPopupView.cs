@@ -1,0 +1,143 @@
+using System;
+using System.Collections;
+using RocketCoroutine;
+using RocketLog;
+using UnityEngine;
+
+namespace Dranolio.Plugins.PanNavigation.Models
+{
+    // Ability to OPEN popup as it is from a button, but initiate it async and load its content
+    
+    public abstract class AsyncPopupView : PopupView
+    {
+        private readonly RocLog _log = new(nameof(AsyncPopupView));
+        private IEnumerator _contentInitializationCoroutine;
+        private IEnumerator _waitTimerCoroutine;
+        protected AsyncPopupParams PopupParams;
+        bool _contentInitialized, _popupOpened;
+        private DateTime _toBeClosedAt;
+
+        // Attempt open
+        public override bool OpenPopup(PopupParams popupParams)
+        {
+            _contentInitialized = _popupOpened = false;
+            var asyncPopupParams = popupParams as AsyncPopupParams;
+            if (asyncPopupParams == null)
+            {
+                PopupParams = new AsyncPopupParams(popupParams);
+            }
+            else
+            {
+                PopupParams = asyncPopupParams;
+            }
+                
+            // Initializes contentType etc.
+            Initialize(PopupParams);
+            
+            // if required conditions does NOT meet, close the popup
+            if (!CheckRequiredConditions(asyncPopupParams))
+            {
+                Close();
+                return false;
+            }
+            
+            // Overlay Loading
+            if (PopupParams.ShowLoadingOverlay)
+                Nav.Overlay.Open(new OverlayParams(PopupParams.LoadingOverlayContentType, showBackgroundImage:false, closeAllPopups:false));
+
+            // Determines if conditions met to open
+            _toBeClosedAt =  PopupParams.WaitTimeInSeconds == -1 ? DateTime.MaxValue : DateTime.UtcNow.AddSeconds(PopupParams.WaitTimeInSeconds);
+
+            // Initiates coroutines to initialize content and set the waiting timer
+            InitiateAsyncOperations();
+            return true;
+        }
+
+        public override void ClosePopup()
+        {
+            if (_contentInitialized == false)
+            {
+                CoroutineController.StopCoroutine(_contentInitializationCoroutine);
+                CoroutineController.StopCoroutine(_waitTimerCoroutine);
+                
+                // Close Overlay
+                Nav.Overlay.Close();
+                
+            }
+            
+            base.ClosePopup();
+            _contentInitialized = false;
+        }
+
+        private void InitiateAsyncOperations()
+        {
+            CoroutineController.StartCoroutine(_waitTimerCoroutine = WaitTimer(), false);
+            CoroutineController.StartCoroutine(_contentInitializationCoroutine = InitializeContent(), false, isStopped =>
+            {
+                if (!isStopped)
+                {
+                    CoroutineController.StopCoroutine(_waitTimerCoroutine);
+                    _contentInitialized = true;
+                    if (PopupParams.ShowLoadingOverlay == false)
+                    {
+                        OnLoadingPopupClosed(PopupParams.LoadingOverlayContentType);
+                    }
+                    else
+                    {
+                        
+                        if(Nav.Overlay.ActiveOverlayView == null)
+                        {
+                            OnLoadingPopupClosed(PopupParams.LoadingOverlayContentType);
+                        }
+                        else
+                        {
+                            // Will Open THIS popup when the closed softly
+                            Nav.Overlay.Closed += OnLoadingPopupClosed;
+                            Nav.Overlay.Close();
+                        }
+                        
+                    }
+                }
+            });
+        }
+
+        private void OnLoadingPopupClosed(string contentType)
+        {
+            if (contentType != PopupParams.LoadingOverlayContentType) return;
+            
+            Nav.Overlay.Closed -= OnLoadingPopupClosed;
+            
+            if(_contentInitialized)
+                base.OpenPopup(PopupParams);
+        }
+
+        protected override void OnOpened()
+        {
+            base.OnOpened();
+            _popupOpened = true;
+        }
+
+        public override void CloseButtonClicked()
+        {
+            if(_popupOpened)
+                base.CloseButtonClicked();
+        }
+
+        protected virtual bool CheckRequiredConditions(AsyncPopupParams asyncPopupParams) =>  true;
+
+        protected virtual IEnumerator InitializeContent()
+        {
+            yield return null;
+        }
+
+        private IEnumerator WaitTimer()
+        {
+            while (_toBeClosedAt >= DateTime.UtcNow)
+            {
+                yield return new WaitForSecondsRealtime(0.1f);
+            }
+            _log.Info("Waiting timer has finished. Closing popup!");
+            ClosePopup();
+        }
+    }
+}

@@ -1,0 +1,13 @@
+/*
+ * Overlay parameters fixed to the "LoadingOverlay" type, with animation on by default.
+ */
+namespace Dranolio.Plugins.PanNavigation.Models
+{
+    public class LoadingOverlayParams : OverlayParams
+    {
+        public LoadingOverlayParams(bool animationEnabled = true) : base("LoadingOverlay", animationEnabled: animationEnabled)
+        {
+
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Dranolio.Plugins.PanNavigation.Models
+{
+    public enum NavigationType : byte
+    {
+        Queue = 0,
+        Stack = 1
+    }
+}

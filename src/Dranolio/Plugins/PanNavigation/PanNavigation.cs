@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Dranolio.Plugins.PanNavigation
+{
+    public class PanNavigation : MonoBehaviour
+    {
+        public PanelManager PanelManager;
+        public PopupManager PopupManager;
+        public OverlayManager OverlayManager;
+    }
+}

@@ -1,0 +1,8 @@
+namespace EnhancedScrollerDemos.CellEvents
+{
+    /// <summary>
+    /// A delegate used by the cells to send this message when the button has been clicked
+    /// </summary>
+    /// <param name="value">The integer passed from the cell view</param>
+    public delegate void CellButtonIntegerClickedDelegate(int value);
+}

@@ -1,0 +1,4 @@
+namespace Fentator.FloatingPoint
+{
+    public delegate string ScientificFloatFormatter(ScientificFloat scientificFloat);
+}

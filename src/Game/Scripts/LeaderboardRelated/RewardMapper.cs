@@ -1,0 +1,23 @@
+using LeaderboardSystem.Variations.HR.Models;
+using Dranolio.Plugins.PanRewards.Models;
+using Dranolio.Plugins.Utility.Serialization;
+using UnityEngine;
+
+namespace Game.Scripts.LeaderboardRelated
+{
+    public class RewardMapper : ObjectMapper<RewardDTO, CustomRewardBase>
+    {
+        public override CustomRewardBase Map(RewardDTO source)
+        {
+            switch (source.SourceType)
+            {
+                //burada source type var ise ona göre custom reward atıyoruz
+                case((int)RewardType.League):
+                    var reward = JsonUtility.FromJson<LeagueReward>(source.Reward);
+                    return reward;
+                default:
+                    return null;
+            }
+        }
+    }
+}

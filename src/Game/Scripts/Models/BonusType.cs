@@ -1,0 +1,8 @@
+namespace Game.Scripts.Models
+{
+    public enum BonusType
+    {
+        PointsBonus,
+        BallReward
+    }
+}

@@ -1,0 +1,45 @@
+using Assets.CalreTroPackages.RocketUtils.Runtime;
+using Game.Scripts.Controllers;
+using TMPro;
+using UnityEngine;
+
+namespace Game.Scripts.UI.Elements
+{
+    public class SpecialOfferElement : MonoBehaviour
+    {
+        [SerializeField] private TMP_Text _timerText;
+        private bool timerActive = true;
+        private void Start()
+        {
+            SingletonBehaviour<GameController>.Instance.DoAfterDataLoaded(() =>
+            {
+                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged += TimerActive;
+            });
+        }
+
+        private void OnDisable()
+        {
+            if(SingletonBehaviour<ShopController>.Instance)
+                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged -= TimerActive;
+        }
+
+        private void OnDestroy()
+        {
+            if(SingletonBehaviour<ShopController>.Instance)
+                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged -= TimerActive;
+        }
+
+        private void TimerActive(Enums.TimerState state)
+        {
+            var isActive = state == Enums.TimerState.Running; 
+            timerActive = isActive;
+            _timerText.transform.parent.gameObject.SetActive(isActive);
+        }
+
+        private void LateUpdate()
+        {
+            if (!timerActive) return;
+            _timerText.text = "<mspace=11>"+ SingletonBehaviour<ShopController>.Instance.specialOfferTimeDiffAsString;
+        }
+    }
+}

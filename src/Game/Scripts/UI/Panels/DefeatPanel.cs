@@ -1,0 +1,6 @@
+namespace Game.Scripts.UI.Panels
+{
+    public class DefeatPanel : GameOverPanel
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace Game.Scripts.UI.Slider
+{
+    public enum DragMode
+    {
+        Horizontal,
+        Vertical
+    }
+}

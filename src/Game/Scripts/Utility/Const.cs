@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace Game.Scripts.Utility
+{
+    public class Const
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Game.Scripts.Utility.Interpolation
+{
+    public interface IAnimatable
+    {
+        void Animate(float t, float delta);
+    }
+}

@@ -1,0 +1,8 @@
+using LeaderboardSystem.Variations.HR.Models;
+
+namespace LeaderboardSystem.Game.Models
+{
+	public class LeaderboardData : LeaderboardDataHR
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace LeaderboardSystem.Models
+{
+    public static class RewardTypes
+    {
+        public const string SoftCurrency = "SoftCurrency";
+    }
+}

@@ -1,0 +1,9 @@
+using Dranolio.Plugins.PanNavigation.Models;
+
+namespace LeaderboardSystem.Models.UI
+{
+    public class LeaderboardPopupParams
+    {
+        public LeaderboardParams[] LeaderboardsData;
+    }
+}

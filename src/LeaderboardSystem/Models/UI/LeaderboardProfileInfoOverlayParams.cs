@@ -1,0 +1,16 @@
+using Dranolio.Plugins.PanNavigation.Models;
+
+namespace LeaderboardSystem.Models.UI
+{
+    public class LeaderboardProfileInfoOverlayParams : OverlayParams
+    {
+        public LeaderboardEntryModel Data;
+
+        public LeaderboardProfileInfoOverlayParams(LeaderboardEntryModel data) : base("PlayerInfoOverlay", false,
+            true, true)
+        {
+            Data = data;
+        }
+        
+    }
+}

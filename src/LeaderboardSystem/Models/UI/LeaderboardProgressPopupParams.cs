@@ -1,0 +1,21 @@
+using Dranolio.Plugins.PanNavigation.Models;
+
+namespace LeaderboardSystem.Models.UI
+{
+    public class LeaderboardProgressPopupParams : PopupParams
+    {
+        public LeaderboardParams LeaderboardData;
+
+        public LeaderboardProgressPopupParams() : base("LeaderboardProgressPopup", NavigationType.Queue, null, false,
+            true)
+        {
+        }
+        public LeaderboardProgressPopupParams(LeaderboardParams param) : base("LeaderboardProgressPopup", NavigationType.Queue, null, false,
+            true)
+        {
+            LeaderboardData = param;
+        }
+        
+        
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace LeaderboardSystem.Variations.HR.Models
+{
+    public class LeaderboardRankingDataHR
+    {
+        public int Id;
+        public LeaderboardProfileHR[] Players;
+        public int PreviousRank;
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Melravan.SDK
+{
+    public interface IMelravanSDKListener {
+        void OnInit();
+        void OnDestroy();
+    }
+}

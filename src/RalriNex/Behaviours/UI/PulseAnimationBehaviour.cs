@@ -1,0 +1,34 @@
+/*
+ * Idle-animation component whose serialized fields describe a scale pulse on a target transform:
+ * end value, duration, a default scale to restore and a time-scale option. IdleAnimationBehaviour
+ * calls Animate(true) when the component is enabled, possibly after a delay, and Animate(false)
+ * when it is disabled. The override here is empty, so neither call changes anything.
+ */
+using System;
+using UnityEngine;
+using DG.Tweening;
+using RalriNex.Behaviours.UI.Users;
+
+namespace RalriNex.Behaviours.UI
+{
+    public class PulseAnimationBehaviour : IdleAnimationBehaviour
+    {
+        public event Action<PulseAnimationBehaviour> AnimationStepCompleted;
+        public event Action<PulseAnimationBehaviour, bool> Enabled;
+        public event Action<PulseAnimationBehaviour, bool> Activated;
+        public event Action<PulseAnimationBehaviour, bool> Disabled;
+
+        [SerializeField] private Transform _animationTarget = null;
+        [SerializeField] private float _endValue = 1.1f;
+        [SerializeField] private float _animationDuration = 1f;
+        [SerializeField] private bool _setToDefaultOnDisable = false;
+        [SerializeField] private Vector3 _defaultScale;
+
+        [SerializeField] private bool _ignoreTimeScale = false;
+
+        protected override void Animate(bool animate)
+        {
+            
+        }
+    }
+}

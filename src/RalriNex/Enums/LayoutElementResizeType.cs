@@ -1,0 +1,10 @@
+namespace RalriNex.Enums
+{
+    public enum LayoutElementResizeType
+    {
+        DoNothing,
+        SetToNativeSize,
+        KeepGreaterWidth,
+        KeepGreaterHeight
+    }
+}

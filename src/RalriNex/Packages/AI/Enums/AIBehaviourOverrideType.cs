@@ -1,0 +1,9 @@
+namespace RalriNex.Packages.AI.Enums
+{
+    public enum AIBehaviourOverrideType
+    {
+        DoNotOverride,
+        Override,
+        PriorityCheck,
+    }
+}

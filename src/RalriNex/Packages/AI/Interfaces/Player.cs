@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace RalriNex.Packages.AI.Interfaces
+{
+    public abstract class Player : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,21 @@
+using RalriNex.Extensions;
+using UnityEngine;
+
+namespace RalriNex.Packages.AI.Logics.Conditions
+{
+    [CreateAssetMenu(menuName = "Game/AI/Conditions/Dice")]
+    public class Dice : AICondition
+    {
+        private float rate;
+
+        public override bool CheckCondition(AIBrain brain, IAIBehaviour behaviour)
+        {
+            return rate.Dice();
+        }
+
+        protected override void InitializeParams()
+        {
+            base.InitializeParams();
+        }
+    }
+}

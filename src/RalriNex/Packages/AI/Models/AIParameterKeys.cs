@@ -1,0 +1,6 @@
+namespace RalriNex.Packages.AI.Models
+{
+    public class AIParameterKeys
+    {
+    }
+}

@@ -1,0 +1,17 @@
+/*
+ * Serializable volume data; VoxelVolumeBehaviour.Initialize sizes its cube array from Cubes.
+ */
+using System;
+using UnityEngine;
+
+namespace RalriNex.Packages.Voxel.Scripts.Models
+{
+    [Serializable]
+    public class VoxelVolumeModel
+    {
+        public Vector3 LocalPosition;
+        public Vector3 Rotation;
+        public CubeModel[] Cubes;
+
+    }
+}

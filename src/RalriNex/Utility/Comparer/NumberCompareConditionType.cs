@@ -1,0 +1,11 @@
+namespace RalriNex.Utility.Comparer
+{
+    public enum NumberCompareConditionType
+    {
+        Equals,
+        Lower,
+        LowerOrEqual,
+        Greater,
+        GreaterOrEqual,
+    }
+}

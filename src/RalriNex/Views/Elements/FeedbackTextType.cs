@@ -1,0 +1,9 @@
+namespace RalriNex.Views.Elements
+{
+    public enum FeedbackTextType
+    {
+        Perfect,
+        AlmostPerfect,
+        Fail, 
+    }
+}

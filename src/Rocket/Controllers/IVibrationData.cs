@@ -1,0 +1,7 @@
+namespace Rocket.Controllers
+{
+    public interface IVibrationData
+    {
+        bool Vibration { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Rocket.Controllers
+{
+    public enum VibrationIntensity
+    {
+        Default,
+        Soft,
+        Normal,
+        Hard,
+        None,
+    }
+}

@@ -1,0 +1,9 @@
+namespace RocketAd.Models
+{
+    public enum AdNetworkResult
+    {
+        Fill,
+        NoFill,
+        Fail
+    }
+}

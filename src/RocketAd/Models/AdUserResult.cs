@@ -1,0 +1,10 @@
+namespace RocketAd.Models
+{
+    public enum AdUserResult
+    {
+        Watched,
+        Aborted,
+        NotAvailable,
+        Error
+    }
+}

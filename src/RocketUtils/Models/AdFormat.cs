@@ -1,0 +1,11 @@
+namespace RocketUtils.Models
+{
+    public enum AdFormat
+    {
+        None,
+        Banner,
+        Interstitial,
+        RewardedVideo,
+        Native
+    }
+}
