@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using AdNetworkStandIn;
 using Assets.CalreTroPackages.RocketUtils.Runtime;
 using RocketAd.Models;
 using RocketCoroutine;
@@ -169,6 +170,21 @@ namespace RocketAd
         {
             DontDestroyOnLoad(gameObject);
             InternetConnectionController.Initialize();
+            AdNetwork.BannerLoaded += OnBannerLoaded;
+            AdNetwork.BannerFailed += OnBannerFailed;
+            AdNetwork.InterstitialLoaded += OnInterstitialLoaded;
+            AdNetwork.InterstitialFailed += OnInterstitialFailed;
+            AdNetwork.InterstitialShown += OnInterstitialShown;
+            AdNetwork.InterstitialExpired += OnInterstitialExpired;
+            AdNetwork.InterstitialDismissed += OnInterstitialDismissed;
+            AdNetwork.RewardedVideoLoaded += OnRewardedVideoLoaded;
+            AdNetwork.RewardedVideoFailed += OnRewardedVideoFailed;
+            AdNetwork.RewardedVideoShown += OnRewardedVideoShown;
+            AdNetwork.RewardedVideoReceivedReward += OnVideoReceivedReward;
+            AdNetwork.RewardedVideoClicked += OnRewardedVideoClicked;
+            AdNetwork.RewardedVideoExpired += OnRewardedVideoExpired;
+            AdNetwork.RewardedVideoClosed += OnRewardedVideoClosed;
+            AdNetwork.RewardedVideoFailedToPlay += OnRewardedVideoFailedToPlay;
         }
 
         private void Initialize()
@@ -204,6 +220,12 @@ namespace RocketAd
 
         private void InitializeMopub(string adUnitId)
         {
+            AdNetwork.Initialize(() =>
+            {
+                _isInitialized = true;
+                _initialized?.Invoke();
+                LoadActiveAds();
+            });
         }
         
         private void PopulateKeys()
@@ -274,6 +296,20 @@ namespace RocketAd
 
         private void LoadActiveAds()
         {
+            if (IsBannerActive)
+            {
+                AdNetwork.LoadBanner(_bannerAdUnit);
+            }
+
+            if (IsInterstitialActive)
+            {
+                AdNetwork.LoadInterstitial(_interstitialAdUnit);
+            }
+
+            if (IsRewardedVideoActive)
+            {
+                AdNetwork.LoadRewardedVideo(_rewardedVideoAdUnit);
+            }
         }
 
         #endregion
@@ -282,6 +318,21 @@ namespace RocketAd
 
         private void OnDestroy()
         {
+            AdNetwork.BannerLoaded -= OnBannerLoaded;
+            AdNetwork.BannerFailed -= OnBannerFailed;
+            AdNetwork.InterstitialLoaded -= OnInterstitialLoaded;
+            AdNetwork.InterstitialFailed -= OnInterstitialFailed;
+            AdNetwork.InterstitialShown -= OnInterstitialShown;
+            AdNetwork.InterstitialExpired -= OnInterstitialExpired;
+            AdNetwork.InterstitialDismissed -= OnInterstitialDismissed;
+            AdNetwork.RewardedVideoLoaded -= OnRewardedVideoLoaded;
+            AdNetwork.RewardedVideoFailed -= OnRewardedVideoFailed;
+            AdNetwork.RewardedVideoShown -= OnRewardedVideoShown;
+            AdNetwork.RewardedVideoReceivedReward -= OnVideoReceivedReward;
+            AdNetwork.RewardedVideoClicked -= OnRewardedVideoClicked;
+            AdNetwork.RewardedVideoExpired -= OnRewardedVideoExpired;
+            AdNetwork.RewardedVideoClosed -= OnRewardedVideoClosed;
+            AdNetwork.RewardedVideoFailedToPlay -= OnRewardedVideoFailedToPlay;
         }
 
         #endregion
@@ -347,7 +398,7 @@ namespace RocketAd
             _bannerFailCount++;
 
             CoroutineController.DoAfterGivenTime(BannerRequestDelay, () => { _cacheQueue.Enqueue(CacheBanner); });
-            var networkResult = errorMsg.Contains("No ads found") ? AdNetworkResult.NoFill : AdNetworkResult.Error;
+            var networkResult = errorMsg.Contains("No ads found") ? AdNetworkResult.NoFill : AdNetworkResult.Fail;
             AdRequestResult?.Invoke(AdFormat.Banner, networkResult);
         }
 
@@ -364,7 +415,7 @@ namespace RocketAd
             Log.Error("Interstitial error: " + errorCode);
             RemoveAdUnitFromCache(adUnitId);
             _cacheQueue.Enqueue(CacheInterstitial);
-            var networkResult = errorCode.Contains("No ads found") ? AdNetworkResult.NoFill : AdNetworkResult.Error;
+            var networkResult = errorCode.Contains("No ads found") ? AdNetworkResult.NoFill : AdNetworkResult.Fail;
             AdRequestResult?.Invoke(AdFormat.Interstitial, networkResult);
         }
 
@@ -403,7 +454,7 @@ namespace RocketAd
 
             RemoveAdUnitFromCache(adUnitId);
             _cacheQueue.Enqueue(() => CacheRewardedVideo(5));
-            var networkResult = errorMsg.Contains("No ads found") ? AdNetworkResult.NoFill : AdNetworkResult.Error;
+            var networkResult = errorMsg.Contains("No ads found") ? AdNetworkResult.NoFill : AdNetworkResult.Fail;
             AdRequestResult?.Invoke(AdFormat.RewardedVideo, networkResult);
         }
 
@@ -438,7 +489,7 @@ namespace RocketAd
             
             CoroutineController.DoAfterGivenTime(0.2f, () =>
             {
-                var result = _videoWatchedState ? AdUserResult.Watched : AdUserResult.Dismissed;
+                var result = _videoWatchedState ? AdUserResult.Watched : AdUserResult.Aborted;
                 Log.Debug("Rewarded Video Watch State " + result);
                 AdFinished?.Invoke(AdFormat.RewardedVideo, result);
                 RewardedVideoFinished?.Invoke(_rewardedVideoReason, result);
@@ -556,6 +607,7 @@ namespace RocketAd
             CoroutineController.DoAfterFixedUpdate(() =>
             {
                 UseAdUnit(_interstitialAdUnit);
+                AdNetwork.ShowInterstitial(_interstitialAdUnit);
             });
 
             return true;
@@ -588,6 +640,7 @@ namespace RocketAd
             
             _rewardedVideoReason = reason;
             UseAdUnit(_rewardedVideoAdUnit);
+            AdNetwork.ShowRewardedVideo(_rewardedVideoAdUnit);
         }
         
         private void WaitForRewardedVideo()
@@ -621,18 +674,21 @@ namespace RocketAd
                 StoppedToWaitForRewardedVideo?.Invoke();
                 Log.Debug("Showing rewarded video");
                 UseAdUnit(_rewardedVideoAdUnit);
+                AdNetwork.ShowRewardedVideo(_rewardedVideoAdUnit);
             }
         }
 
         private void ShowBanner()
         {
             IsBannerVisible = true;
+            AdNetwork.ShowBanner(_bannerAdUnit);
             BannerVisibilityStateChanged?.Invoke(true);
         }
 
         private void HideBanner()
         {
             IsBannerVisible = false;
+            AdNetwork.HideBanner(_bannerAdUnit);
             BannerVisibilityStateChanged?.Invoke(false);
         }
         
@@ -695,6 +751,7 @@ namespace RocketAd
 
             MarkAdUnitAsCaching(_bannerAdUnit);
             Log.Info("Caching Banner");
+            AdNetwork.LoadBanner(_bannerAdUnit);
         }
 
         private void RefreshBanner()
@@ -737,6 +794,7 @@ namespace RocketAd
             string keyword = GenerateKeyword();
 
             Log.Debug("Request Interstitial with keyword: " + keyword);
+            AdNetwork.LoadInterstitial(_interstitialAdUnit);
         }
 
         public void CacheRewardedVideo(float requestAfter = 0)
@@ -767,6 +825,7 @@ namespace RocketAd
             string keyword = GenerateKeyword();
 
             Log.Debug("Request rewarded with keyword: " + keyword, "");
+            CoroutineController.DoAfterGivenTime(requestAfter, () => AdNetwork.LoadRewardedVideo(_rewardedVideoAdUnit));
         }
         #endregion
 

@@ -273,7 +273,7 @@ namespace RocketAd
         {
             // Only a finished interstitial restarts the cooldown, always with InterstitialCooldown
             // and never the first-session value; other formats and results are only re-raised.
-            if (format == AdFormat.Interstitial && result == AdUserResult.Finished)
+            if (format == AdFormat.Interstitial && result == AdUserResult.Watched)
             {
                 CurrentInterstitialCooldown = InterstitialCooldown;
                 InterstitialLastShownAt = DateTime.UtcNow;

@@ -151,8 +151,8 @@ namespace Dranolio.Controllers
                             State = leaderboard.State
                         };
 
-                        if (leaderboard.State == LeaderboardState.Active
-                            && leaderboard.RankingState != RankingState.NoChange)
+                        if (leaderboard.State == LeaderboardState.Live
+                            && leaderboard.RankingState != RankingState.NotInitialized)
                         {
                             // common info
                             param.ExpireDateTime = leaderboard.Data.ExpiresOn;
@@ -228,7 +228,7 @@ namespace Dranolio.Controllers
                 var leaderboard = GetLeaderboard(leaderboardId);
                 if (leaderboard != null)
                 {
-                    if (leaderboard.RankingState == RankingState.DataExpired || leaderboard.RankingState == RankingState.NoChange ||
+                    if (leaderboard.RankingState == RankingState.DataExpired || leaderboard.RankingState == RankingState.NotInitialized ||
                         leaderboard.RankingState == RankingState.IncreasedWithNoChange)
                     {
                         leaderboardsReqUpdate.Add(leaderboardId);
@@ -402,7 +402,7 @@ namespace Dranolio.Controllers
                     var lb = GetLeaderboard(id);
                     if (lb != null)
                     {
-                        if (lb.RankingState != RankingState.NoChange)
+                        if (lb.RankingState != RankingState.NotInitialized)
                         {
                             lb.RankingState = RankingState.DataExpired;
                         }
@@ -425,7 +425,7 @@ namespace Dranolio.Controllers
                     {
                         _log.Debug(
                             $"LB: DTO not exists for {(LeaderboardMode) leaderboard.Data.Mode}. Id: {leaderboard.LeaderboardId}");
-                        if (leaderboard.RankingState != RankingState.NoChange)
+                        if (leaderboard.RankingState != RankingState.NotInitialized)
                         {
                             leaderboard.RankingState = RankingState.DataExpired;
                         }

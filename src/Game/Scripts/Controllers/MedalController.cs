@@ -4,6 +4,7 @@ using System.Linq;
 using Assets.Game.Scripts.Enums;
 using Game.Scripts.Models;
 using Assets.CalreTroPackages.RocketUtils.Runtime;
+using UnityEngine;
 
 namespace Game.Scripts.Controllers
 {
@@ -44,5 +45,19 @@ namespace Game.Scripts.Controllers
             foreach (var data in _medalDictionary.Where(data => rank == data.Rank)) return data.Data;
             return new MedalData();
         }
+    }
+
+    [Serializable]
+    public struct MedalData
+    {
+        public Sprite Icon;
+        public string PlaceHolderText;
+    }
+
+    [Serializable]
+    public struct MedalDictionary
+    {
+        public Rank Rank;
+        public MedalData Data;
     }
 }

@@ -49,7 +49,7 @@ namespace Game.Scripts.Controllers
             _input = Vector3.right * mousePos.x + Vector3.forward * mousePos.y;
             _arrowContainer.transform.forward = -_input;
 
-            if (ThrowingBallBehaviour.CurrentBall.ballType == BallType.Bomb)
+            if (ThrowingBallBehaviour.CurrentBall.ballType == Enums.EBallType.Bomb)
                 return;
 
             _throwingBallBehaviour.Simulate(_input);

@@ -75,7 +75,7 @@ namespace LeaderboardSystem.Game.Controllers
 			base.OnIncreaseResultReceived(succeed, leaderboardParams);
 
 			var leaderboardMode = LeaderboardMode.League;
-			var leaderboard = GetLeaderboardByMode(leaderboardMode);
+			var leaderboard = GetLeaderboardByMode((int)leaderboardMode);
 
 			if (leaderboard == null)
 			{
@@ -87,7 +87,7 @@ namespace LeaderboardSystem.Game.Controllers
 			
 			if (leaderboard.State == LeaderboardState.Expired || 
 				leaderboard.RankingState == RankingState.IncreasedWithNoChange ||
-				leaderboard.RankingState == RankingState.NoDataLoaded)
+				leaderboard.RankingState == RankingState.NotInitialized)
 			{
 				#if UNITY_EDITOR || ENABLE_LOGS || PRE_RELEASE
 					_log.Error($"<color=yellow>League state not available to open leagueProgress: State: {leaderboard.State}. RankingState: {leaderboard.RankingState}</color>");

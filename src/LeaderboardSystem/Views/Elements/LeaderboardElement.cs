@@ -1,4 +1,5 @@
 using LeaderboardSystem.Behaviours;
+using LeaderboardSystem.Enums;
 using LeaderboardSystem.Game.Views.Elements;
 using LeaderboardSystem.Models.UI;
 using LeaderboardSystem.Games.BlockBlast.Controllers;
@@ -24,7 +25,7 @@ namespace LeaderboardSystem.Views.Elements
 
         public GameObject TopTextContainer => _topTextContainer;
 
-        public bool IsAvailable => Data != null && Data.State == LeaderboardState.Started && Data.RankingState != RankingState.NoRanking;
+        public bool IsAvailable => Data != null && Data.State == LeaderboardState.Live && Data.RankingState != RankingState.NotInitialized;
 
         protected virtual void Awake() { }
 
@@ -58,7 +59,7 @@ namespace LeaderboardSystem.Views.Elements
                 int promotionIndex = data.PromotionRank;
                 int relegationIndex = data.LeagueLevel == 1 ? -1 : data.RelegationRank;
 
-                _scrollerController.Initialize(GetCell(), Data.LeaderboardEntryData, Data.PlayerIndex, Data.Mode == LeaderboardMode.League,
+                _scrollerController.Initialize(GetCell(), Data.LeaderboardEntryData, Data.PlayerIndex, Data.Mode == (int)LeaderboardMode.League,
                     promotionIndex, relegationIndex);
             }
             else

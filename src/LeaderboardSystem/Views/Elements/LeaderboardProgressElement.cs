@@ -152,8 +152,8 @@ namespace LeaderboardSystem.Views.Elements
             SwapPlayerRank(_playerNewIndex, _playerPreviousIndex);
             Scroller.SetCellViewElement(_cellElement);
             Scroller.Initialize(_cellElement, LeaderboardData, _playerNewIndex,
-                hasPlayer: true, _promotionRank, _relegationRank,
-                highlightRow: false, highlightCurrency: false, refreshRedirectClaimButtonData: false);
+                true, _promotionRank, _relegationRank,
+                false, false, false);
 
 
             if (_promotionRank != -1 && _playerNewIndex >= _promotionRank) _playerNewIndex += 1;
@@ -298,7 +298,7 @@ namespace LeaderboardSystem.Views.Elements
 
         protected virtual void OnFailedToLoadData()
         {
-            Nav.Overlay.Open(new OverlayParams(nameof(NoInternetOverlay), false, true, true));
+            Nav.Overlay.Open(new OverlayParams(ContentTypes.NoInternetOverlay, false, true, true));
         }
 
         protected virtual void OnAnimationComplete()

@@ -3,9 +3,9 @@
  * inspector, passing the number mapped to that prefab. A Play extension obtains an instance
  * through Spawn and places it at a world position.
  */
-using Assets.CalreTroPackages.FenleRia.Runtime;
+using Assets.CalreTroPackages.RocketUtils.Runtime;
 using RalriNex.Packages.PanObjectPool;
-using FenleRia.SerializableDictionary;
+using RocketUtils.SerializableDictionary;
 using UnityEngine;
 
 namespace RalriNex.Packages.ParticlePooling

@@ -3,7 +3,7 @@
  * Opened and Closed events. As static members of a generic type, each Panel<T> type has its own
  * pair of events.
  */
-using Assets.CalreTroPackages.FenleRia.Runtime;
+using Assets.CalreTroPackages.RocketUtils.Runtime;
 using UnityEngine;
 
 namespace RalriNex.Packages.SimpleNav

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Game.Scripts.Models;
 using Fentator.FloatingPoint;
-using RalriNex.Packages.ScientificMathExtension;
 using UnityEngine;
 
 namespace Assets.Game.Scripts.Models

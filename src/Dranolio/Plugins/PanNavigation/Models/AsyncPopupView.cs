@@ -43,7 +43,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
             
             // Overlay Loading
             if (PopupParams.ShowLoadingOverlay)
-                Nav.Overlay.Open(new OverlayParams(PopupParams.LoadingOverlayContentType, showBackgroundImage:false, closeAllPopups:false));
+                Nav.Overlay.Open(new OverlayParams(PopupParams.LoadingOverlayContentType, showBackgroundImage:false));
 
             // Determines if conditions met to open
             _toBeClosedAt =  PopupParams.WaitTimeInSeconds == -1 ? DateTime.MaxValue : DateTime.UtcNow.AddSeconds(PopupParams.WaitTimeInSeconds);

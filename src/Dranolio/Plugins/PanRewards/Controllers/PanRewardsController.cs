@@ -14,7 +14,7 @@ namespace Dranolio.Plugins.PanRewards.Controllers
     using RocketLog;
     using PanNavigation;
     using PanNavigation.Models;
-    using PanStats.Models;
+    using DraneVel.Models;
     using Models;
     using Dranolio.Plugins.Utility.Serialization;
     using LeaderboardSystem.Game.Models;

@@ -1,6 +1,6 @@
 /*
- * Popup parameters that carry the reward to show; both constructors queue the popup as not
- * overlayed, animated and with no completion callback.
+ * Popup parameters that carry the reward to show; both constructors queue the popup, not forced,
+ * with the background image and no custom opening animation.
  */
 namespace Dranolio.Plugins.PanRewards.Models
 {
@@ -12,10 +12,10 @@ namespace Dranolio.Plugins.PanRewards.Models
 
         public PanRewardPopupParams(RewardModel reward)
                 : base(contentType: "PanRewardPopup",
-                        navType: NavigationType.Queue,
-                        onDone: null,
-                        overlayed: false,
-                        animated: true)
+                        navigationType: NavigationType.Queue,
+                        customOpeningAnimation: null,
+                        forceShow: false,
+                        showBackgroundImage: true)
         {
             Reward = reward;
         }
@@ -26,10 +26,10 @@ namespace Dranolio.Plugins.PanRewards.Models
         /// </summary>
         public PanRewardPopupParams(RewardModel reward, string contentType):
                 base(contentType: contentType,
-                        navType: NavigationType.Queue,
-                        onDone: null,
-                        overlayed: false,
-                        animated: true)
+                        navigationType: NavigationType.Queue,
+                        customOpeningAnimation: null,
+                        forceShow: false,
+                        showBackgroundImage: true)
         {
             Reward = reward;
         }

@@ -101,7 +101,7 @@ namespace Game.Scripts.Utility.RewardedAds
                 CoroutineController.StopCoroutine(WaitRoutineKey);
             }
 
-            if (networkResult == AdNetworkResult.Loaded)
+            if (networkResult == AdNetworkResult.Fill)
             {
                 
                 _triggerPipe.OnAdReady();

@@ -37,7 +37,7 @@ namespace LeaderboardSystem.Variations.HR.Models
             return JsonUtility.ToJson((Mode, Rank));
         }
 
-        public override IEnumerable<(string type, float amount)> Enumerate()
+        public override IEnumerable<(string, float)> Enumerate()
         {
             yield return ("SoftCurrency", Coin);
         }

@@ -4,7 +4,6 @@ using Dranolio.Plugins.PanRewards.Models;
 using Dranolio.Plugins.PanRewards.Views.Popups;
 using LeaderboardSystem.Variations.HR.Models;
 using Fentator.FloatingPoint;
-using RalriNex.Packages.ScientificMathExtension;
 using RalriNex.Extensions;
 using Game.Scripts.Models;
 using DG.Tweening;

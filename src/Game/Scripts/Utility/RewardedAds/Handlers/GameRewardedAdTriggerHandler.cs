@@ -1,5 +1,6 @@
 using System;
 using Dranolio.Plugins.PanNavigation;
+using static Dranolio.Plugins.PanNavigation.Models.ContentTypes;
 using UnityEngine;
 
 namespace Game.Scripts.Utility.RewardedAds.Handlers

@@ -1,0 +1,9 @@
+namespace Assets.Game.Scripts.Enums
+{
+    public enum MultiplierSource
+    {
+        Shuffle,
+        Combo,
+        Balloon
+    }
+}

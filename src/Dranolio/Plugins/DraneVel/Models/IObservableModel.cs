@@ -1,0 +1,9 @@
+namespace Dranolio.Plugins.DraneVel.Models
+{
+    /// <summary>
+    /// A stat model that PlayerStats keeps as a JSON string.
+    /// </summary>
+    public interface IObservableModel
+    {
+    }
+}

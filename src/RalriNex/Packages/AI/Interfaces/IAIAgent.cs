@@ -1,0 +1,7 @@
+namespace RalriNex.Packages.AI.Interfaces
+{
+    // The character an AI brain drives.
+    public interface IAIAgent
+    {
+    }
+}

@@ -1,0 +1,19 @@
+// Stand-in for EnhancedScroller (EnhancedUI.EnhancedScroller): the base of the cells a scroller lays out.
+using System;
+using UnityEngine;
+
+namespace EnhancedUI.EnhancedScroller
+{
+    public class EnhancedScrollerCellView : MonoBehaviour
+    {
+        public string cellIdentifier;
+
+        [NonSerialized] public int cellIndex;
+        [NonSerialized] public int dataIndex;
+        [NonSerialized] public bool active;
+
+        public virtual void RefreshCellView()
+        {
+        }
+    }
+}

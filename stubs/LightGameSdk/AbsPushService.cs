@@ -1,0 +1,32 @@
+// Stand-in for the LightGame SDK (ByteDance.Union): plain, answers on the frame loop; see LightGameStandIn.
+using System;
+
+namespace ByteDance.Union
+{
+    public class AbsPushService
+    {
+#pragma warning disable CS0067 // no device receives pushes here
+        public static event Action<NotifyClickCallbackEntity> Android_Notification_Click_Callback;
+        public static event Action<PushArriveCallbackEntity> Android_Push_Message_Arrive_Callback;
+#pragma warning restore CS0067
+
+        internal bool RedBadge { get; private set; } = true;
+
+        internal bool CallbacksReady { get; private set; }
+
+        public void Android_EnableRedBadgeWithDefaultStrategy(bool enable)
+        {
+            RedBadge = enable;
+        }
+
+        public void InitAndroidCallbackFinish()
+        {
+            CallbacksReady = true;
+        }
+
+        public void Android_StartLaunchActivity()
+        {
+            LightGameStandIn.Write("push: start launch activity (no device here)");
+        }
+    }
+}

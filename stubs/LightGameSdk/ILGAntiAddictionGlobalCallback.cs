@@ -1,0 +1,8 @@
+// Stand-in for the LightGame SDK (ByteDance.Union): plain, answers on the frame loop; see LightGameStandIn.
+namespace ByteDance.Union
+{
+    public interface ILGAntiAddictionGlobalCallback
+    {
+        void onTriggerAntiAddiction(LGAntiAddictionGlobalResult result);
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the LightGame SDK (ByteDance.Union): plain, answers on the frame loop; see LightGameStandIn.
+namespace ByteDance.Union
+{
+    public class LGUser
+    {
+        public string OpenID;
+        public string NickName;
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine (UnityEngine core): plain objects, real life cycle; see README.
+namespace UnityEngine
+{
+    public class YieldInstruction
+    {
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine (UnityEngine rendering module): plain holder, draws nothing; see README.
+namespace UnityEngine
+{
+    public class MeshRenderer : Renderer
+    {
+    }
+}

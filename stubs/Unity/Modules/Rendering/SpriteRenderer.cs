@@ -1,0 +1,21 @@
+// Stand-in for the Unity engine (UnityEngine rendering module): plain holder, draws nothing; see README.
+namespace UnityEngine
+{
+    public class SpriteRenderer : Renderer
+    {
+        [SerializeField] private Sprite _sprite;
+        [SerializeField] private Color _color = Color.white;
+
+        public Sprite sprite
+        {
+            get => _sprite;
+            set => _sprite = value;
+        }
+
+        public Color color
+        {
+            get => _color;
+            set => _color = value;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine (UnityEngine rendering module): plain holder, draws nothing; see README.
+namespace UnityEngine
+{
+    public enum TextureWrapMode
+    {
+        Repeat,
+        Clamp,
+        Mirror,
+        MirrorOnce
+    }
+}
