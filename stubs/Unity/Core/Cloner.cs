@@ -82,7 +82,7 @@ namespace UnityEngine
             map[source] = clone;
             if (source._transform is RectTransform)
             {
-                Engine.AddComponent(clone, typeof(RectTransform), false);
+                Engine.AddComponent(clone, typeof(RectTransform));
             }
             map[source._transform] = clone._transform;
             foreach (var c in source._components)
@@ -112,8 +112,8 @@ namespace UnityEngine
             clone.name = original.name + "(Clone)";
             if (clone is ScriptableObject so)
             {
-                Engine.SendAsset(so, "Awake");
-                Engine.SendAsset(so, "OnEnable");
+                Engine.Send(so, "Awake");
+                Engine.Send(so, "OnEnable");
             }
             return clone;
         }

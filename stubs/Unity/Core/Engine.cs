@@ -57,7 +57,7 @@ namespace UnityEngine
             }
         }
 
-        internal static Component AddComponent(GameObject go, Type type, bool runLifeCycle)
+        internal static Component AddComponent(GameObject go, Type type)
         {
             if (go._destroyed)
             {
@@ -76,7 +76,7 @@ namespace UnityEngine
             {
                 if (require.m_Type0 != null && go.GetComponent(require.m_Type0) == null)
                 {
-                    AddComponent(go, require.m_Type0, runLifeCycle);
+                    AddComponent(go, require.m_Type0);
                 }
             }
             var c = (Component)Activator.CreateInstance(type, true);
@@ -86,7 +86,7 @@ namespace UnityEngine
             {
                 canvas.FitToScreen();
             }
-            if (runLifeCycle && go.activeInHierarchy)
+            if (go.activeInHierarchy)
             {
                 Activate(c);
             }
@@ -316,8 +316,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        internal static void SendAsset(ScriptableObject so, string message) => Send(so, message);
 
         internal static object CallByName(MonoBehaviour target, string methodName, object value)
         {

@@ -117,7 +117,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type componentType) => Engine.AddComponent(this, componentType, true);
+        public Component AddComponent(Type componentType) => Engine.AddComponent(this, componentType);
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 

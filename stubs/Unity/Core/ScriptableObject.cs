@@ -10,8 +10,8 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type type)
         {
             var so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Engine.SendAsset(so, "Awake");
-            Engine.SendAsset(so, "OnEnable");
+            Engine.Send(so, "Awake");
+            Engine.Send(so, "OnEnable");
             return so;
         }
     }

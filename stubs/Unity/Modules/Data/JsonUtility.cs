@@ -48,7 +48,7 @@ namespace UnityEngine
             if (type == null)
                 throw new ArgumentNullException(nameof(type));
             if (typeof(Object).IsAssignableFrom(type))
-                throw new ArgumentException($"Cannot deserialize JSON to new instances of type '{type.Name}.'");
+                throw new ArgumentException($"Cannot deserialize JSON to new instances of type '{type.Name}'.");
             if (!UnityFieldResolver.IsObjectType(type))
                 throw new ArgumentException("JSON must represent an object type.");
             object target = UnityFieldResolver.CreateInstance(type);
