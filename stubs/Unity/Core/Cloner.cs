@@ -62,16 +62,7 @@ namespace UnityEngine
                     subtree.Add(go);
                 }
             }
-            foreach (var go in subtree)
-            {
-                foreach (var c in go._components.ToArray())
-                {
-                    if (go.activeInHierarchy)
-                    {
-                        Engine.Activate(c);
-                    }
-                }
-            }
+            Engine.ActivateAll(subtree);
             return original is Component ? map[original] : clone;
         }
 

@@ -18,6 +18,7 @@ namespace UnityEngine
         private static int _tick;
         private static bool _quitRequested;
         private static bool _quitDone;
+        private static bool _loading;
 
         internal static bool QuitRequested => _quitRequested || _quitDone;
 
@@ -86,7 +87,7 @@ namespace UnityEngine
             {
                 canvas.FitToScreen();
             }
-            if (go.activeInHierarchy)
+            if (go.activeInHierarchy && !_loading)
             {
                 Activate(c);
             }
@@ -165,7 +166,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (b._destroyed || !b._awoken || !b._gameObject.activeInHierarchy)
+            if (_loading || b._destroyed || !b._awoken || !b._gameObject.activeInHierarchy)
             {
                 return;
             }
@@ -182,6 +183,11 @@ namespace UnityEngine
         // Runs a change of active state or parent, then sends Awake/OnEnable/OnDisable to what it turned on or off.
         internal static void ChangeHierarchy(GameObject root, Action change)
         {
+            if (_loading)
+            {
+                change();
+                return;
+            }
             var subtree = new List<GameObject>();
             Collect(root, subtree);
             var before = subtree.Select(g => g.activeInHierarchy).ToArray();
@@ -212,6 +218,35 @@ namespace UnityEngine
                 if (!now)
                 {
                     StopCoroutinesOf(go);
+                }
+            }
+        }
+
+        // As a scene load: the objects built here get Awake/OnEnable once all are built, in creation order.
+        internal static void LoadScene(Action build)
+        {
+            _loading = true;
+            try
+            {
+                build();
+            }
+            finally
+            {
+                _loading = false;
+            }
+            ActivateAll(Objects.ToArray());
+        }
+
+        internal static void ActivateAll(IEnumerable<GameObject> objects)
+        {
+            foreach (var go in objects)
+            {
+                foreach (var c in go._components.ToArray())
+                {
+                    if (!_loading && go.activeInHierarchy)
+                    {
+                        Activate(c);
+                    }
                 }
             }
         }
@@ -655,6 +690,7 @@ namespace UnityEngine
             _tick = 0;
             _quitRequested = false;
             _quitDone = false;
+            _loading = false;
             Time.Reset();
         }
 

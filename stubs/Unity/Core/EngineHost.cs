@@ -44,6 +44,10 @@ namespace UnityEngine
             Engine.Step(() => FrameStarted?.Invoke());
         }
 
+        // Builds a scene: components added inside build get Awake/OnEnable only when build returns (serialized
+        // fields set first, as Unity loads a scene), for every active object in creation order.
+        public static void LoadScene(Action build) => Engine.LoadScene(build);
+
         public static void Run(float seconds, bool realtime)
         {
             var frames = (int)Math.Round(seconds / FrameTime);
