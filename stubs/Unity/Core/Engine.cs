@@ -36,11 +36,11 @@ namespace UnityEngine
             return path;
         }
 
-        internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
+        internal static IEnumerable<Object> FindAll(Type type)
         {
             foreach (var go in Objects.ToArray())
             {
-                if (go._destroyed || !includeInactive && !go.activeInHierarchy)
+                if (!go.activeInHierarchy)
                 {
                     continue;
                 }

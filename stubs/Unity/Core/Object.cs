@@ -125,34 +125,25 @@ namespace UnityEngine
 
         #region Find
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T), false);
-
-        public static T FindObjectOfType<T>(bool includeInactive) where T : Object => (T)FindObjectOfType(typeof(T), includeInactive);
-
-        public static Object FindObjectOfType(Type type) => FindObjectOfType(type, false);
-
-        public static Object FindObjectOfType(Type type, bool includeInactive)
+        // Objects on active GameObjects only, in creation order, as Unity.
+        public static T FindObjectOfType<T>() where T : Object
         {
-            foreach (var o in Engine.FindAll(type, includeInactive))
+            foreach (var o in Engine.FindAll(typeof(T)))
             {
-                return o;
+                return (T)o;
             }
             return null;
         }
 
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
-            foreach (var o in Engine.FindAll(typeof(T), includeInactive))
+            foreach (var o in Engine.FindAll(typeof(T)))
             {
                 list.Add((T)o);
             }
             return list.ToArray();
         }
-
-        public static Object[] FindObjectsOfType(Type type) => new List<Object>(Engine.FindAll(type, false)).ToArray();
 
         #endregion
     }
