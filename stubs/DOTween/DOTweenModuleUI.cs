@@ -27,6 +27,11 @@ namespace DG.Tweening
             return ShortcutExtensions.On(target, new TweenerCore<Vector2>(() => target.sizeDelta, v => target.sizeDelta = v, endValue, duration, TweenPlugins.Vector2));
         }
 
+        public static TweenerCore<Color> DOColor(this Graphic target, Color endValue, float duration)
+        {
+            return ShortcutExtensions.On(target, new TweenerCore<Color>(() => target.color, c => target.color = c, endValue, duration, TweenPlugins.Color));
+        }
+
         public static TweenerCore<float> DOFade(this Graphic target, float endValue, float duration)
         {
             return ShortcutExtensions.On(target, DOTween.ToAlpha(() => target.color, c => target.color = c, endValue, duration));

@@ -20,6 +20,7 @@ namespace DG.Tweening
         internal TweenCallback OnStartCallback;
         internal TweenCallback OnUpdateCallback;
         internal TweenCallback OnCompleteCallback;
+        internal TweenCallback OnStepCompleteCallback;
         internal bool Active = true;
         internal bool IsComplete;
         internal int CreatedFrame;
@@ -81,6 +82,7 @@ namespace DG.Tweening
             }
 
             _position += deltaTime;
+            var loopsBefore = _completedLoops;
             var finished = false;
             while (_position >= Duration)
             {
@@ -109,6 +111,11 @@ namespace DG.Tweening
             }
 
             Invoke(OnUpdateCallback);
+            for (var i = loopsBefore; i < _completedLoops && Active; i++)
+            {
+                Invoke(OnStepCompleteCallback);
+            }
+
             if (finished && Active && !IsComplete)
             {
                 IsComplete = true;

@@ -64,5 +64,12 @@ namespace DG.Tweening
             t.OnCompleteCallback = action;
             return t;
         }
+
+        // Called each time a loop ends, the last one too (before OnComplete).
+        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
+        {
+            t.OnStepCompleteCallback = action;
+            return t;
+        }
     }
 }

@@ -67,6 +67,7 @@ namespace LeaderboardSystem.Behaviours
             }
             
             Data = data;
+            RemainingSeconds = (Data.ExpiresOn - DateTime.UtcNow).TotalSeconds;
             LeaderboardState oldState = State;
 
             // after an event update if time is passed refresh the ranking.

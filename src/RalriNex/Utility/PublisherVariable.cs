@@ -53,8 +53,15 @@ namespace RalriNex.Utility
             Value = val;
         }
 
+        /// <summary>
+        /// Sets Value only for the manipulator whose hash code this variable was created with.
+        /// </summary>
         public void Set(T val, int hashCode)
         {
+            if (hashCode == _manupulatorHashCode)
+            {
+                Value = val;
+            }
         }
     }
 

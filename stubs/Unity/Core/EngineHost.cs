@@ -88,6 +88,21 @@ namespace UnityEngine
 
         public static void Quit() => Engine.Quit();
 
+        // As the editor's Scene view: sends OnDrawGizmos to every active behaviour and returns what Gizmos drew.
+        public static List<string> DrawGizmos()
+        {
+            Gizmos.Pass = new List<string>();
+            try
+            {
+                Engine.SendToAll("OnDrawGizmos");
+                return Gizmos.Pass;
+            }
+            finally
+            {
+                Gizmos.Pass = null;
+            }
+        }
+
         #endregion
 
         #region Input

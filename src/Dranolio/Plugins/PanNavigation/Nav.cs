@@ -7,6 +7,7 @@ namespace Dranolio.Plugins.PanNavigation
 {
     using System;
     using UnityEngine;
+    using UnityEngine.InputSystem;
 
     [RequireComponent(typeof(PanelManager))]
     [RequireComponent(typeof(PopupManager))]
@@ -22,14 +23,22 @@ namespace Dranolio.Plugins.PanNavigation
         private static PanelManager _panel;
         private static OverlayManager _overlay;
 
+        private void Update()
+        {
+            if (Keyboard.current.escapeKey.wasPressedThisFrame)
+            {
+                HandleEscapeButton();
+            }
+        }
+
         public static void HandleEscapeButton()
         {
-            // Only popups that have a close button are closed, and the same press then goes on to
-            // the panel step.
+            // Only popups that have a close button are closed, and that press ends there.
             if (Popup.ActivePopupView != null
                 && Popup.ActivePopupView.CloseButton != null)
             {
                 Popup.Close();
+                return;
             }
 
             if (Panel.ActivePanelView != null)

@@ -46,6 +46,8 @@ namespace Dranolio.Plugins.PanNavigation
         public GameObject PopupRaycastBlocker;
 
         private StackQueue<PopupParams> _waitStackQueue;
+        private ContentParams _underParams;
+        private ContentBase _underView;
 
         private RenderTexture _tempTexture;
         private IEnumerator _openFromQueueCoroutine;
@@ -100,6 +102,14 @@ namespace Dranolio.Plugins.PanNavigation
                 case NavigationType.Queue:
                     _waitStackQueue.Enqueue(popupToBeOpened);
                     break;
+                case NavigationType.Overlay when ActiveView != null && _underView == null
+                                                 && ActiveView.ContentType != popupToBeOpened.ContentType:
+                    _underParams = ActiveParams;
+                    _underView = ActiveView;
+                    Open(popupToBeOpened);
+                    if (ActiveView == _underView) _underView = null;
+                    break;
+                case NavigationType.Overlay:
                 case NavigationType.Stack:
                     _waitStackQueue.Push(popupToBeOpened);
                     break;
@@ -260,6 +270,14 @@ namespace Dranolio.Plugins.PanNavigation
         protected override void ContentClosed(bool isSuccess)
         {
             base.ContentClosed(isSuccess);
+            
+            // A popup opened over another hands the manager back to the one below
+            if (_underView != null)
+            {
+                ActiveParams = _underParams;
+                ActiveView = _underView;
+                _underView = null;
+            }
             
             // Clear Background
             CoroutineController.DoAfterFixedUpdate(() =>

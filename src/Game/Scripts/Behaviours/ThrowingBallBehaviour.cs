@@ -167,7 +167,7 @@ namespace Game.Scripts.Behaviours
 
         private void AddNewBalls()
         {
-            if (_ballSortingController.Balls.Count == 0)
+            if (_ballSortingController.Balls.Count == 0 || CoroutineController.IsCoroutineRunning(AddNewBallsCoroutine()))
             {
                 return;
             }
@@ -187,6 +187,7 @@ namespace Game.Scripts.Behaviours
                 }
 
                 Throw(Vector3.right);
+                yield return new WaitUntil(() => !BallSortingController.Merging);
             }
         }
 

@@ -90,6 +90,7 @@ namespace Game.Scripts.Controllers
 
         private void Initialize()
         {
+            Merging = false;
             _maxBallCount = Mathf.Clamp(
                Singleton<GameConfig>.Instance.MaxBallCountForDefeat
                , 3

@@ -62,6 +62,7 @@ namespace Game.Scripts.Controllers
             _firstFrame = true;
 
             PlayerId = 1;
+            IsFirstSession = PlayerData.GameFirstOpen;
 
             CoroutineController.DoAfterFixedUpdate(() =>
             {
@@ -88,6 +89,7 @@ namespace Game.Scripts.Controllers
 
                 if (GameController.Instance.IsFirstSession)
                 {
+                    PlayerData.GameFirstOpen = false;
                     PlayerData.UndoFreeUsages += Singleton<GameConfig>.Instance.FreeUndoCount;
                     PlayerData.PopOneFreeUsages += Singleton<GameConfig>.Instance.FreePopOneCount;
                     PlayerData.RainbowBallFreeUsages += Singleton<GameConfig>.Instance.FreeRainbowBallCount;

@@ -109,14 +109,14 @@ namespace Game.Scripts.Controllers
         {
             var range = _sessionNextLevelThreshold - _sessionCurrentLevelThreshold;
             var score = PlayerData.SessionScore - _sessionCurrentLevelThreshold;
-            return (float)(score / range);
+            return (float)(double)(score / range);
         }
         
         public float GetCurrentPercentage()
         {
             var range = _nextLevelThreshold - _currentLevelThreshold;
             var score = PlayerData.Score - _currentLevelThreshold;
-            return (float)(score / range);
+            return (float)(double)(score / range);
         }
 
         private ScientificFloat CheckForCombo(ScientificFloat score)

@@ -8,10 +8,12 @@ using Game.Scripts.Models.NavParams;
 using Game.Scripts.UI.Elements;
 using Fentator.FloatingPoint;
 using Dranolio.Plugins.PanNavigation;
+using Dranolio.Plugins.PanNavigation.Models;
 using RocketAd;
 using Assets.CalreTroPackages.RocketUtils.Runtime;
 using RocketLog;
 using RocketUtils;
+using StoreStandIn;
 using TMPro;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -126,6 +128,7 @@ namespace Game.Scripts.Controllers
             }
 
             Nav.Overlay.Open("LoadingOverlay");
+            AppStore.Restore(restored => OnRestorationFinished());
         }
 
         private void RefreshShop()
@@ -178,6 +181,29 @@ namespace Game.Scripts.Controllers
             }
 
             _coinAnimStart = coinPosition;
+            AppStore.Purchase(Id, (paid, reason) => OnPurchaseFinished(Id, paid, reason));
+        }
+
+        private void OnPurchaseFinished(string id, bool paid, string reason)
+        {
+            if (!paid)
+            {
+                _log.Warning($"Purchase of {id} failed: {reason}");
+                Nav.Overlay.Open(ContentTypes.PurchaseFailedOverlay);
+                return;
+            }
+
+            var item = Array.Find(PurchaseItems, purchaseItem => purchaseItem.Id == id);
+            foreach (var content in item.Content)
+                AddItem(content.Key, (int) content.Value.Value);
+
+            if (item.Type.HasFlag(PurchaseType.SpecialOffer))
+            {
+                PlayerData.SpecialOfferBought = true;
+                RefreshShop();
+            }
+
+            Nav.Overlay.Open(ContentTypes.PurchaseSuccessfulOverlay);
         }
 
         public void BuyItemWithCoins(ShopItemType item, int amount, int price)
@@ -247,6 +273,7 @@ namespace Game.Scripts.Controllers
                 return;
             }
 
+            _specialOfferButton.gameObject.SetActive(!PlayerData.SpecialOfferBought);
             _timerState = TimerState.Started;
             _specialOfferCoroutine = StartCoroutine(SpecialOfferTimer(endTime, TimerCompleted));
             OnSpecialOfferTimerStateChanged?.Invoke(_timerState);
@@ -263,6 +290,7 @@ namespace Game.Scripts.Controllers
                 return;
 
             var amount = SpecialOfferItem.Content[ShopItemType.Coin].Value;
+            Nav.Popup.Register(new SpecialOfferPopupParams(amount, SpecialOfferItem.Element.PriceText));
         }
 
         private void StartTimerEditor()

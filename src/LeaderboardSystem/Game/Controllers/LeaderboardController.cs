@@ -31,6 +31,7 @@ namespace LeaderboardSystem.Game.Controllers
 
 		private void Awake()
 		{
+			OnAwake();
 			ScoreController.Instance.OnPointsGained += OnPointsGained;
 			BallSortingController.AllMergesCompleted += SendScore;
 		}

@@ -13,6 +13,7 @@ namespace LeaderboardSystem.Game.Models
 
 		public float ProgressShowCooldown = 60f;
 		public bool LeaderboardProgressPopupEnabled = true;
+		public string ServerUrl;
 		
 		public override bool LeaderboardEnabled => _leaderboardEnabled;
 		public override float ExpiredLeaderboardRefreshInterval => _expiredLeaderboardRefreshInterval;

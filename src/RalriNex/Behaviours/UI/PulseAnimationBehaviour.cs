@@ -2,7 +2,8 @@
  * Idle-animation component whose serialized fields describe a scale pulse on a target transform:
  * end value, duration, a default scale to restore and a time-scale option. IdleAnimationBehaviour
  * calls Animate(true) when the component is enabled, possibly after a delay, and Animate(false)
- * when it is disabled. The override here is empty, so neither call changes anything.
+ * when it is disabled. Animate(true) loops the target's scale to the end value and back;
+ * Animate(false) stops it.
  */
 using System;
 using UnityEngine;
@@ -28,7 +29,16 @@ namespace RalriNex.Behaviours.UI
 
         protected override void Animate(bool animate)
         {
-            
+            _animationTarget.DOKill();
+            if (animate)
+            {
+                _animationTarget.DOScale(_endValue, _animationDuration).SetLoops(-1, LoopType.Yoyo).SetUpdate(_ignoreTimeScale)
+                    .OnStepComplete(() => AnimationStepCompleted?.Invoke(this));
+            }
+            else if (_setToDefaultOnDisable)
+            {
+                _animationTarget.localScale = _defaultScale;
+            }
         }
     }
 }

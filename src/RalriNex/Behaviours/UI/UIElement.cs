@@ -65,9 +65,9 @@ namespace RalriNex.Behaviours.UI
             // call's animate value.
             AnimateActivation = animate;
 
-            if (active && !_container.activeSelf)
+            if (active != _container.activeSelf)
             {
-                InternalActive(true);
+                InternalActive(active);
             }
         }
 

@@ -37,6 +37,7 @@ namespace RalriNex.Packages.AI
         public void Initialize(IAIAgent agent)
         {
             _agent = agent;
+            _initialized = true;
             _states = new Dictionary<string, IAiState>();
             foreach (var item in _stateData)
             {
@@ -97,6 +98,8 @@ namespace RalriNex.Packages.AI
         public event System.Action<bool> EnableStatusChanged;
         public void Enable ()
         {
+            if (!_initialized)
+                Initialize(_agent);
             SetBehaviour(_initialState);
             enabled = true;
             EnableStatusChanged?.Invoke(true);

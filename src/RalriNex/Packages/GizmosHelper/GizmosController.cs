@@ -40,18 +40,22 @@ namespace RalriNex.Packages.GizmosHelper
             }
         }
 
+        // A pack replaces the one of the same key, and stays drawn until Remove(key).
         public void DrawLine(LineDebugPack pack)
         {
-            
+            _lines.RemoveAll(g => g.Key == pack.Key);
+            _lines.Add(pack);
         }
 
         public void DrawSphere(SphereDebugPack pack)
         {
-            
+            _spheres.RemoveAll(g => g.Key == pack.Key);
+            _spheres.Add(pack);
         }
         public void DrawPath(PathDebugPack pack)
         {
-            
+            _paths.RemoveAll(g => g.Key == pack.Key);
+            _paths.Add(pack);
         }
         public void Remove(string key)
         {

@@ -156,9 +156,9 @@ namespace RalriNex.Views.Elements
             {
                 Initialize();
             }
-            if (_interactable)
+            if (_interactable != interactable)
             {
-                InternalInteractable(true);
+                InternalInteractable(interactable);
             }
         }
 
@@ -174,7 +174,7 @@ namespace RalriNex.Views.Elements
         {
             base.InternalActive(active);
             
-            if (_activationAnimator && _animateActivation)
+            if (_activationAnimator && _animateActivation && AnimateActivation)
             {
                 SetInteractable(false);
             }

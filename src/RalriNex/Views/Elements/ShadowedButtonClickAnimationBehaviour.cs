@@ -50,10 +50,18 @@ namespace RalriNex.Views.Elements
 
         protected virtual void DownAnimation()
         {
+            _state = ButtonAnimationState.Down;
+            _buttonImage.color = _pressedColor;
+            _buttonImage.rectTransform.anchoredPosition += _movement;
+            if (HasShadow) _shadowImage.anchoredPosition += _shadowMovement;
         }
 
         protected virtual void UpAnimation()
         {
+            _state = ButtonAnimationState.Idle;
+            _buttonImage.color = _defaultColor;
+            _buttonImage.rectTransform.anchoredPosition -= _movement;
+            if (HasShadow) _shadowImage.anchoredPosition -= _shadowMovement;
         }
 
         public virtual void OnDown(UnityEngine.EventSystems.PointerEventData e)

@@ -29,8 +29,8 @@ namespace UnityEngine
         [SerializeField] private float _duration = 5f;
         [SerializeField] private bool _loop = true;
         [SerializeField] private ParticleSystemStopAction _stopAction;
-        private bool _playing;
-        private float _startTime;
+        [System.NonSerialized] private bool _playing;
+        [System.NonSerialized] private float _startTime;
 
         public MainModule main => new MainModule { System = this };
 
@@ -67,6 +67,19 @@ namespace UnityEngine
 
         public void Clear()
         {
+        }
+
+        // As Unity's default play on awake: the system starts whenever its object becomes active; deactivation stops
+        // it without the stop action.
+        private void OnEnable()
+        {
+            Play();
+        }
+
+        private void OnDisable()
+        {
+            _playing = false;
+            EngineHost.FrameStarted -= Tick;
         }
 
         private void Tick()

@@ -162,6 +162,7 @@ namespace Assets.Game.Scripts.Controllers
             if (_spawnRoutine != null)
             {
                 StopCoroutine(_spawnRoutine);
+                _spawnRoutine = null;
             }
         }
 

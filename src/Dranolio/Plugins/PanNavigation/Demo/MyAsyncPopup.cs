@@ -15,6 +15,8 @@ namespace Dranolio.Plugins.PanNavigation.Demo
             while (!_isInitialized)
             {
                 yield return new WaitForSecondsRealtime(0.1f);
+                // The demo's content is ready after one wait.
+                _isInitialized = true;
             }
         }
 

@@ -82,7 +82,6 @@ namespace Dranolio.Plugins.PanRewards.Controllers
                 }
             }
 
-            RewardData.Instance._unclaimedRewards = new ListStat<RewardDTO>(null);
             ObscuredPrefs.SetString("reward_unclaimedRewards", RewardData.Instance._unclaimedRewards.Current);
         }
 

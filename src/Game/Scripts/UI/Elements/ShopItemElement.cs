@@ -16,6 +16,7 @@ namespace Game.Scripts.UI.Elements
         
         public string PriceText
         {
+            get => _priceText.text;
             set => _priceText.text = value;
         }
         

@@ -64,7 +64,7 @@ namespace Game.Scripts.UI.Panels
             Nav.Popup.Register("LevelUpPopup", NavigationType.Overlay);
         }
 
-        private void OnLeaderboardButtonClicked()
+        public void OnLeaderboardButtonClicked()
         {
             Nav.Popup.Register("LeaderboardPopup", NavigationType.Overlay);
         }

@@ -82,6 +82,10 @@ namespace Game.Scripts.Utility.RewardedAds
             else
             {
                 Debug.LogErrorFormat("ShowRewardVideo 激励视频广告没准备好！");
+                _triggerPipe.OnAdNotReady();
+                _failureCallback?.Invoke();
+                _successCallback = null;
+                _failureCallback = null;
             }
         }
 

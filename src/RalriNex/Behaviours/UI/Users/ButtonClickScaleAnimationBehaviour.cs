@@ -1,7 +1,6 @@
 /*
  * Concrete ButtonClickAnimationBehaviour with settings for a press effect: a default scale, a
- * pressed scale and a step duration. Its AnimateDown and AnimateUp overrides are empty, so pointer
- * events reach it without changing any transform.
+ * pressed scale and a step duration: a press scales the button down, a release scales it back.
  */
 using DG.Tweening;
 using UnityEngine;
@@ -21,10 +20,14 @@ namespace RalriNex.Behaviours.UI.Users
 
         protected override void AnimateDown(PointerEventData v)
         {
+            Button.transform.DOKill();
+            Button.transform.DOScale(_clickDownScale, _animationStepDuration);
         }
 
         protected override void AnimateUp(PointerEventData v)
         {
+            Button.transform.DOKill();
+            Button.transform.DOScale(_scaleDefault, _animationStepDuration);
         }
     }
 }

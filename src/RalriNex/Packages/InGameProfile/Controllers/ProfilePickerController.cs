@@ -28,6 +28,8 @@ namespace RalriNex.Packages.InGameProfile.Controllers
         protected override void OnAwake()
         {
             _nationalities = System.Enum.GetValues(typeof(Nationality));
+            if (_botNameDatabaseText != null)
+                ParseNameDatabase();
         }
         
         System.Collections.Generic.List<string> _namesUsed = new System.Collections.Generic.List<string>();
@@ -64,6 +66,9 @@ namespace RalriNex.Packages.InGameProfile.Controllers
                 if(trial > 100)
                     return "Player";
             }
+            // Every name used: the list starts over.
+            if (_nameDatabase.Values.SelectMany(n => n).All(_namesUsed.Contains))
+                _namesUsed.Clear();
             string name = GetName(nationality);
             
             if(_namesUsed.Contains(name))
@@ -78,6 +83,8 @@ namespace RalriNex.Packages.InGameProfile.Controllers
         }
         public string GetName(params Nationality[] nationalities)
         {
+            if (nationalities.SelectMany(n => _nameDatabase[n]).All(_namesUsed.Contains))
+                _namesUsed.Clear();
             Nationality nationality = (Nationality)nationalities.GetValue(Random.Range(0, nationalities.Length));
             var name = GetName(nationality);
             if(_namesUsed.Contains(name))
@@ -88,6 +95,8 @@ namespace RalriNex.Packages.InGameProfile.Controllers
         }
         public Color GetColor()
         {
+            if (_colorDatabase.Colors.All(_colorsUsed.Contains))
+                _colorsUsed.Clear();
             var col = _colorDatabase.Colors[Random.Range(0, _colorDatabase.Colors.Count)];
             if (_colorsUsed.Contains(col))
                 col = GetColor();

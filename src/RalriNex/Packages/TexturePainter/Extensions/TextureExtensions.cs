@@ -16,10 +16,10 @@ namespace RalriNex.Packages.TexturePainter.Extensions
         /// Each material is shared by every call of its helper, and each call overwrites the
         /// material's properties before rendering.
         /// </summary>
-        private static Material _combinerMaterial;
-        private static Material _reverserMaterial;
-        private static Material _replacerMaterial;
-        private static Material _revealAreaPicker;
+        private static Material _combinerMaterial = new Material(Shader.Find("Hidden/TextureCombiner"));
+        private static Material _reverserMaterial = new Material(Shader.Find("Hidden/TextureReverser"));
+        private static Material _replacerMaterial = new Material(Shader.Find("Hidden/TextureColorReplacer"));
+        private static Material _revealAreaPicker = new Material(Shader.Find("Hidden/RevealAreaPicker"));
 
         public static void Blit(Texture2D input, Texture2D output)
         {

@@ -1,6 +1,6 @@
 /*
- * Keeps a one-shot physics flag: OpenPhysics sets it once, and OnEnable clears it so that each
- * re-enable allows it again.
+ * Splits a volume: OpenPhysics, once, hands every child cube's rigidbody to physics; OnEnable
+ * clears the one-shot flag so that each re-enable allows it again.
  */
 using UnityEngine;
 
@@ -20,6 +20,12 @@ namespace RalriNex.Packages.VoxelSeperator.Behaviours
             if(_rigidbodiesActivated) return;
 
             _rigidbodiesActivated = true;
+            // The volume comes apart: each cube's rigidbody falls on its own.
+            foreach (var body in GetComponentsInChildren<Rigidbody>())
+            {
+                body.isKinematic = false;
+                body.useGravity = true;
+            }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -38,15 +39,20 @@ namespace RalriNex.Behaviours.UI.BuiltIns.ActivationAnimationTypes
 
         public override void KillAnimation()
         {
+            AnimationTarget.GetComponent<Graphic>().DOKill();
         }
 
         public override void OnActivate(Action endCallback)
         {
             AnimationTarget.GetComponent<Graphic>().color = _fadeSmall;
+            AnimationTarget.GetComponent<Graphic>().DOColor(DefaultColor, _animationDuration).SetDelay(_delay)
+                .OnComplete(() => endCallback?.Invoke());
         }
 
         public override void OnDeactivate(Action endCallback)
         {
+            AnimationTarget.GetComponent<Graphic>().DOColor(_fadeSmall, _animationDuration).SetDelay(_delay)
+                .OnComplete(() => endCallback?.Invoke());
         }
     }
 }

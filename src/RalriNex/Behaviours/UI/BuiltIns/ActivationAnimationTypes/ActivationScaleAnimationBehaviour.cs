@@ -1,4 +1,5 @@
 using System;
+using DG.Tweening;
 using UnityEngine;
 
 namespace RalriNex.Behaviours.UI.BuiltIns.ActivationAnimationTypes
@@ -24,14 +25,18 @@ namespace RalriNex.Behaviours.UI.BuiltIns.ActivationAnimationTypes
 
         public override void KillAnimation()
         {
+            AnimationTarget.DOKill();
         }
 
         public override void OnActivate(Action endCallback = null)
         {
+            AnimationTarget.localScale = _scaleSmall;
+            AnimationTarget.DOScale(DefaultScale, _animationDuration).OnComplete(() => endCallback?.Invoke());
         }
 
         public override void OnDeactivate(Action endCallback = null)
         {
+            AnimationTarget.DOScale(_scaleSmall, _animationDuration).OnComplete(() => endCallback?.Invoke());
         }
     }
 }

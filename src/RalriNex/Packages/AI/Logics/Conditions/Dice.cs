@@ -6,7 +6,7 @@ namespace RalriNex.Packages.AI.Logics.Conditions
     [CreateAssetMenu(menuName = "Game/AI/Conditions/Dice")]
     public class Dice : AICondition
     {
-        private float rate;
+        [SerializeField] private float rate;
 
         public override bool CheckCondition(AIBrain brain, IAIBehaviour behaviour)
         {

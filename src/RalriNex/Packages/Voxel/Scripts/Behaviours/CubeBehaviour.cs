@@ -19,6 +19,8 @@ namespace RalriNex.Packages.Voxel.Scripts.Behaviours
         public void Initialize(CubeModel data)
         {
             _data = data;
+            if (!_renderer) _renderer = GetComponent<Renderer>();
+            if (!_rigidbody) _rigidbody = GetComponent<Rigidbody>();
 
             transform.localPosition = _data.LocalPosition;
             transform.localScale = data.Size;

@@ -16,10 +16,17 @@ namespace RalriNex.Packages.Voxel.Scripts.Behaviours
         public void Initialize(VoxelVolumeModel data)
         {
             Data = data;
+            transform.localPosition = Data.LocalPosition;
+            transform.localEulerAngles = Data.Rotation;
 
-            // One empty slot per model cube; SetPhysics calls every entry, so each slot must hold
-            // a CubeBehaviour first.
+            // One cube child per model cube, each with its renderer and rigidbody.
             Cubes = new CubeBehaviour[Data.Cubes.Length];
+            for (int i = 0; i < Cubes.Length; i++)
+            {
+                Cubes[i] = new GameObject("Cube" + i, typeof(MeshRenderer), typeof(Rigidbody)).AddComponent<CubeBehaviour>();
+                Cubes[i].transform.SetParent(transform, false);
+                Cubes[i].Initialize(Data.Cubes[i]);
+            }
         }
 
         private void OnEnable()

@@ -1,5 +1,5 @@
 /*
- * Serializable volume data; VoxelVolumeBehaviour.Initialize sizes its cube array from Cubes.
+ * Serializable volume data; VoxelVolumeBehaviour.Initialize builds one cube per entry of Cubes.
  */
 using System;
 using UnityEngine;
