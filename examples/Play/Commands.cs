@@ -7,6 +7,7 @@ using System.Linq;
 using Game.Scripts.Behaviours;
 using Game.Scripts.Controllers;
 using Game.Scripts.Enums;
+using Game.Scripts.UI.Popups;
 using Play.Scene;
 using TMPro;
 using UnityEngine;
@@ -18,7 +19,8 @@ namespace Play
     public class Commands
     {
         // Objects whose being shown is all there is to see of them (no text): listed on the `marks:` line.
-        private static readonly string[] _marks = { "LoadingView", "TutorialHand", "Cursor" };
+        private static readonly string[] _marks = { "LoadingView", "TutorialHand", "Cursor", "BalloonButton", "PopupBackground", "OverlayBackground",
+            "LoadingOverlay", "NoInternetOverlay", "AdsNotReadyOverlay", "PurchaseSuccessfulOverlay", "PurchaseFailedOverlay" };
 
         private readonly TextWriter _out;
         private readonly bool _realtime;
@@ -92,11 +94,12 @@ namespace Play
             return true;
         }
 
-        // An active object by name or by path (a/b/c, or its end).
+        // An active object by name, by path (a/b/c, or its end) or by the text it shows.
         public static GameObject Find(string name)
         {
             return EngineHost.AllObjects.FirstOrDefault(go => go.activeInHierarchy &&
                        (go.name == name || ("/" + EngineHost.PathOf(go)).EndsWith("/" + name)))
+                   ?? EngineHost.AllObjects.FirstOrDefault(go => go.activeInHierarchy && go.GetComponent<Text>()?.text == name)
                    ?? throw new ArgumentException("no active object " + name);
         }
 
@@ -107,6 +110,8 @@ namespace Play
             foreach (var go in Hierarchy().Where(go => go.activeInHierarchy && go.GetComponentInParent<BallBehaviour>() == null))
             {
                 var text = go.GetComponent<Text>()?.text ?? go.GetComponent<TMP_Text>()?.text ?? go.GetComponent<InputField>()?.text;
+                var picture = go.GetComponent<Image>()?.sprite;
+                text ??= picture != null && picture.name != "" ? "<" + picture.name + ">" : null;
                 if (!string.IsNullOrWhiteSpace(text))
                 {
                     screen.AppendLine(EngineHost.PathOf(go) + ": " + text.Replace("\n", "\\n"));
@@ -129,6 +134,20 @@ namespace Play
             {
                 var aim = (float)(Math.Atan2(-arrow.forward.x, -arrow.forward.z) * 180 / Math.PI);
                 screen.AppendLine("aim: " + Mathf.RoundToInt(aim < 0 ? aim + 360 : aim));
+            }
+            var carousel = UnityEngine.Object.FindObjectOfType<Game.Scripts.UI.Slider.NewCarouselSlider>();
+            if (carousel != null)
+            {
+                // The page the carousel is at (its scroll position: 0 left … 1 right) and the highlighted tab.
+                var tabs = (Game.Scripts.Utility.Interpolation.InterpolationAnimator[])SceneBuilder.Get(SceneBuilder.Get(carousel, "_bottomTabButtonsElement"), "_buttons");
+                screen.AppendLine("page: " + ((List<RectTransform>)SceneBuilder.Get(carousel, "_pages")).First(carousel.IsActivePage).name + " " +
+                    ((ScrollRect)SceneBuilder.Get(carousel, "_scroller")).horizontalNormalizedPosition.ToString("0.00", CultureInfo.InvariantCulture) +
+                    " tab: " + string.Join(" ", tabs.Where(t => t.T > 0.5f).Select(t => t.name)));
+            }
+            var gauge = UnityEngine.Object.FindObjectOfType<MultiplyPopup>();
+            if (gauge != null)
+            {
+                screen.AppendLine("gauge: " + Mathf.RoundToInt(Mathf.DeltaAngle(0, ((RectTransform)SceneBuilder.Get(gauge, "_gauge")).eulerAngles.z)));
             }
             var marks = _marks.Where(m => EngineHost.AllObjects.Any(go => go.name == m && go.activeInHierarchy)).ToList();
             if (UnityEngine.Object.FindObjectsOfType<ThornsBehaviour>().Any(t => (bool)SceneBuilder.Get(t, "_isInDanger")))

@@ -19,6 +19,7 @@ namespace Play.Scene
     public static partial class SceneBuilder
     {
         public static GameController GameController { get; private set; }
+        private static BaloonSpawnController _balloonSpawner;
 
         private static void BuildBoard()
         {
@@ -35,7 +36,7 @@ namespace Play.Scene
 
             var board = Make("Board", null);
             Add<BackgroundController>(board);
-            Make<BaloonSpawnController>("BalloonSpawner", board.transform);
+            Balloon(board.transform);
             Add<GizmosController>(board);
 
             var controllers = Make("Controllers", null);
@@ -49,7 +50,37 @@ namespace Play.Scene
             Add<ProfileController>(controllers);
             Add<TutorialController>(controllers);
             Add<FloatingTextController>(controllers);
-            Add<MovingCrystalAnimator>(controllers);
+            var crystals = Add<MovingCrystalAnimator>(controllers);
+            Set(crystals, "_crystals", Enumerable.Range(0, 3).Select(i => Make("Crystal", crystals.transform, false)).ToList());
+        }
+
+        // The ×2 balloon: the ground it raycasts (a box on layer 8), its path across the top of the board and its prefab.
+        // Its spawn anchor and the button that follows the balloon are on the HUD.
+        private static void Balloon(Transform board)
+        {
+            _balloonSpawner = Make<BaloonSpawnController>("BalloonSpawner", board);
+            var spawner = _balloonSpawner;
+            var ground = Make<BoxCollider>("Ground", board);
+            ground.size = new Vector3(20, 0.1f, 20);
+            ground.gameObject.layer = 8;
+            Set(spawner, "_groundLayer", (LayerMask)(1 << 8));
+            var path = Make<CinemachinePath>("BalloonPath", board);
+            path.m_Waypoints = new[]
+            {
+                new CinemachinePath.Waypoint { position = new Vector3(-1.5f, 0, 3.5f) },
+                new CinemachinePath.Waypoint { position = new Vector3(0, 0, 4f) },
+                new CinemachinePath.Waypoint { position = new Vector3(1.5f, 0, 3.5f) }
+            };
+            Set(spawner, "_baloonPath", path);
+            Set(spawner, "_spawnHeight", 2f);
+            Set(spawner, "_referenceScreenMoveDistance", 8f);
+            var balloon = Make<MultiplierBalloonBehaviour>("Balloon", _prefabs);
+            Set(balloon, "_startScale", 0.5f);
+            Set(balloon, "_defaultScale", 1f);
+            Set(balloon, "_scaleDuration", 0.3f);
+            Set(balloon, "_floatingSpeed", 0.2f);
+            Set(balloon, "_floatingRange", 0.1f);
+            Set(spawner, "_baloonPrefab", balloon);
         }
 
         // The level: the ring (BallSortingController), its thorns and the thrower with its aiming arrow; balls live under the level.

@@ -1,6 +1,8 @@
 // Unity's part for the game's scene: the main menu's carousel with its pages and tab buttons, the HUD (score, level,
 // coins, power-ups, medals, multiplier), the tutorial hand, the floating texts, the cursor and the loading view.
 using System.Collections.Generic;
+using System.Linq;
+using Assets.Game.Scripts.Enums;
 using Assets.Game.Scripts.Behaviours;
 using Assets.Game.Scripts.Views.Elements;
 using Game.Scripts.Behaviours;
@@ -9,6 +11,8 @@ using Game.Scripts.Models.NavParams;
 using Game.Scripts.UI.Elements;
 using Game.Scripts.UI.Slider;
 using Game.Scripts.Utility.Interpolation;
+using Game.Scripts.Utility.RewardedAds;
+using Game.Scripts.Utility.RewardedAds.Handlers;
 using Game.Scripts.Views.Elements;
 using Dranolio.Plugins.PanNavigation.Models;
 using UnityEngine;
@@ -22,6 +26,7 @@ namespace Play.Scene
         private static RectTransform _shopPage;
         private static RectTransform _gamePage;
         private static RectTransform _leaderboardPage;
+        private static GameObject _adScreenBlocker;
 
         private static void BuildHud()
         {
@@ -29,6 +34,8 @@ namespace Play.Scene
             _carousel = Make<NewCarouselSlider>("Carousel", menu);
             _carousel.InitialPage = 1;
             var scroller = Make<ScrollRect>("Viewport", _carousel.transform);
+            _carousel.GetComponent<RectTransform>().sizeDelta = new Vector2(EngineHost.ScreenWidth, EngineHost.ScreenHeight);
+            scroller.GetComponent<RectTransform>().sizeDelta = new Vector2(EngineHost.ScreenWidth, EngineHost.ScreenHeight);
             var content = Make("Content", scroller.transform).GetComponent<RectTransform>();
             scroller.content = content;
             scroller.horizontal = true;
@@ -68,13 +75,21 @@ namespace Play.Scene
             Set(level, "_sideLevelText", Label("Text", Make("Side", level.transform, false).transform));
             Set(Make<LevelBarBehaviour>("LevelBar", game), "_innerBar", Make<Image>("Fill", game.Find("LevelBar")));
             Set(Make<CoinTextBehaviour>("Coins", menu), "_coinText", Label("Text", menu.Find("Coins")));
+            Set(GameController.GetComponent<MovingCrystalAnimator>(), "_targetPosition", menu.Find("Coins"));
             var multiplier = Make<ScoreMultiplierElement>("Multiplier", game);
-            Set(multiplier, "_multiplierText", Label("Text", multiplier.transform));
+            Set(multiplier, "_multiplierText", Label("Text", Make("Badge", multiplier.transform).transform));
             Set(multiplier, "_timerText", Label("Text", Make("Timer", multiplier.transform, false).transform));
-            Make<MedalButton>("MedalButton", game);
+            Medals(game);
+            var balloon = MakeButton("BalloonButton", game);
+            balloon.onClick.AddListener(Add<MultiplierBalloonElement>(balloon.gameObject).OnPointerClick);
+            Set(_balloonSpawner, "_baloonButton", balloon);
+            var anchor = Make("BalloonSpawnPoint", game).GetComponent<RectTransform>();
+            anchor.position = new Vector3(0, 1650, 0);
+            Set(_balloonSpawner, "_spawnRectPoint", anchor);
 
             var powerUps = Make("PowerUps", game).transform;
             Set(MainMenu, "_jokerButton", powerUps.gameObject);
+            _adScreenBlocker = Make("AdScreenBlocker", _canvas, false);
             PowerUp<UndoElement>("UndoButton", powerUps, "撤销", ShopItemType.Undo);
             PowerUp<PopOneElement>("BombButton", powerUps, "炸弹", ShopItemType.PopOne);
             PowerUp<RainbowBallElement>("RainbowButton", powerUps, "彩虹球", ShopItemType.RainbowBall);
@@ -111,6 +126,7 @@ namespace Play.Scene
                 var page = pages[i];
                 var tab = MakeButton(names[i], bar.transform, () => _carousel.OpenPage(page));
                 tab.gameObject.AddComponent<LayoutElement>();
+                Set(Set(Add<CarouselButtonBehaviour>(tab.gameObject), "carouselSlider", _carousel), "selfButton", tab);
                 animators[i] = Add<InterpolationAnimator>(tab.gameObject);
                 var animator = new ButtonAnimator { Element = tab.GetComponent<LayoutElement>() };
                 Fill(animator, tab);
@@ -123,6 +139,33 @@ namespace Play.Scene
             Set(_carousel, "_leaderboardButton", animators[2].GetComponent<Button>());
         }
 
+        // The medal button (its icon, a dark cover while there is none) and the strip it opens: one medal a rank, the next
+        // one with a hint. The medal art and hint texts are MedalController's table.
+        private static void Medals(Transform game)
+        {
+            var button = Make<MedalButton>("MedalButton", game);
+            button.gameObject.AddComponent<Button>().onClick.AddListener(button.OnClick);
+            Set(button, "_medal", Make<Image>("Icon", button.transform));
+            var cover = Make<Image>("Locked", button.transform);
+            cover.sprite = Blank("Locked");
+            Set(button, "_blackenContainer", cover.transform);
+            var medal = Make<MedalElement>("Medal", _prefabs);
+            Set(medal, "_icon", Make<Image>("Icon", medal.transform));
+            var locked = Make<Image>("Locked", medal.transform);
+            locked.sprite = Blank("Locked");
+            Set(medal, "_blackenContainer", locked.transform);
+            Set(medal, "_hintContainer", Make("Hint", medal.transform).transform);
+            var hint = Make<TMPro.TextMeshProUGUI>("Text", medal.transform.Find("Hint"));
+            hint.text = "合成 {PlaceHolder} 解锁";
+            Set(medal, "_hintText", hint);
+            var strip = Make<MedalContainer>("MedalStrip", game);
+            Set(strip, "_container", Make("Medals", strip.transform).GetComponent<RectTransform>());
+            Set(strip, "_medalButton", button);
+            Set(strip, "_medalPrefab", medal);
+            Set(GameController.GetComponent<MedalController>(), "_medalDictionary", new[] { "2048", "2m", "2b" }.Select((text, i) =>
+                new MedalDictionary { Rank = (Rank)(i + 1), Data = new MedalData { Icon = Blank("Medal" + (i + 1)), PlaceHolderText = text } }).ToList());
+        }
+
         private static void PowerUp<T>(string name, Transform parent, string item, ShopItemType type) where T : PowerUpElement
         {
             var button = MakeButton(name, parent);
@@ -131,6 +174,11 @@ namespace Play.Scene
             Set(element, "rewardedButton", button);
             Set(element, "remainingCount", Label("Count", button.transform));
             Set(element, "_buyParams", new BuyPowerUpPopupParams(item, 0, Blank(), item, 0, type, "BuyPowerUpPopup", NavigationType.Queue));
+            // Its rewarded-ad trigger: the pipe's one handler (blocker, loading / no-internet / ads-not-ready overlays).
+            var handler = new GameRewardedAdTriggerHandler();
+            Set(handler, "_screenBlocker", _adScreenBlocker);
+            var pipe = Set(new RewardedTriggerPipe(), "_handlers", new List<IRewardedTriggerStateHandler> { handler });
+            Set(element, "rewardedTrigger", Set(Set(new RewardedAdTrigger(), "_reason", name), "_triggerPipe", pipe));
         }
 
         private static GameObject FloatingText<T>(string name) where T : FloatingUIObject

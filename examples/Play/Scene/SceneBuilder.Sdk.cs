@@ -1,4 +1,7 @@
 // Unity's part for the game's scene: the SDK object (first in script order), the ad objects and the TestAds panel.
+using System;
+using System.Collections;
+using System.Reflection;
 using RocketAd;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,8 +31,23 @@ namespace Play.Scene
             sdk.AutoInitSdk = true;
 
             var ads = Make("RocAd", null);
-            Add<RocAd>(ads);
+            SetAdUnitKeys(Add<RocAd>(ads));
             Add<RocAdController>(ads);
+        }
+
+        // RocAd's key table as its inspector held it: this bundle id, Android, Production -> the three ad units.
+        private static void SetAdUnitKeys(RocAd rocAd)
+        {
+            Type Nested(string name) => typeof(RocAd).GetNestedType(name, BindingFlags.NonPublic);
+            var unit = Activator.CreateInstance(Nested("AdUnit"), true);
+            Set(unit, "BannerKey", "banner-1");
+            Set(unit, "InterstitialKey", "interstitial-1");
+            Set(unit, "RewardedKey", "rewarded-1");
+            var android = (IDictionary)Activator.CreateInstance(Nested("Platforms"), true);
+            android[Enum.Parse(Nested("AdEnvironment"), "Production")] = unit;
+            var keys = (IDictionary)Activator.CreateInstance(Nested("AdUnitKeys"), true);
+            keys[Application.identifier] = Set(Activator.CreateInstance(Nested("PlatformSettings"), true), "Android", android);
+            Set(rocAd, "_adUnitKeys", keys);
         }
 
         // The debug panel: a button for each of its public calls.

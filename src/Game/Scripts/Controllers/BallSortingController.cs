@@ -307,6 +307,7 @@ namespace Game.Scripts.Controllers
 
         private void OnBallThrown(BallBehaviour ball, float angle)
         {
+            SaveBallList();
             if (ball.ballType != EBallType.Normal)
             {
                 BallBehaviour result = PossibleMerge(angle, ball.ballType);
@@ -315,7 +316,6 @@ namespace Game.Scripts.Controllers
                 return;
             }
 
-            SaveBallList();
             if (_balls.Count == 0)
             {
                 _balls.Add(ball);

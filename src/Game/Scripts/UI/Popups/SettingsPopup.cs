@@ -78,7 +78,7 @@ namespace Game.Scripts.UI.Popups
             
             _nameInputField.text = Singleton<LeaderboardDataHR>.Instance.PlayerName;
 
-            _vibrationToggleImage = _vibrationToggle.GetComponentsInChildren<Image>()[1];
+            _vibrationToggleImage = _vibrationToggle.GetComponentsInChildren<Image>(true)[1];
             _vibrationToggleImage.sprite = _vibrationImages[PlayerData.Instance.Vibration ? 1 : 0];
 
             AddListeners();
