@@ -116,6 +116,8 @@ namespace Game.Tests
             // the spawn timer starts at the first sort of the ring (after a throw)
             ThrowAt(135);
             Until(() => Line("marks").Contains("BalloonButton"));
+            // its spawn and exit points and the two rays found the ground (the scene's gizmos)
+            Assert.Equal(4, EngineHost.DrawGizmos().Count(g => g.StartsWith("sphere") || g.StartsWith("line")));
             Assert.Contains("Level/Center/Text", Shown);
             Do("tap BalloonButton");
             Until(() => Shown.Contains("Multiplier/Badge/Text: X2"));
