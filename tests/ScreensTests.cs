@@ -28,10 +28,10 @@ namespace Game.Tests
         [Fact]
         public void PopupsOpenOneAtATimeOverADimmedScreenAndCloseWithTheirButton()
         {
-            Start(prepare: () => GameConfig.Instance.FreeUndoCount = 0);
+            Start(prepare: () => GameConfig.Instance.FreePopOneCount = 0);
             OpenSettings();
             Assert.Contains("PopupBackground", Line("marks"));
-            Do("tap UndoButton");
+            Do("tap BombButton");
             Run(1);
             Assert.Equal("SettingsPopup", Popup);
             Assert.False(Shows("BuyPowerUpPopup"));
@@ -48,7 +48,7 @@ namespace Game.Tests
             Start();
             OpenSettings();
             Do("tap CoinPack");
-            Until(() => Line("marks").Contains("PurchaseFailedOverlay"));
+            Until(() => Shows("PurchaseFailedOverlay/CloseButton"));
             Assert.Contains("OverlayBackground", Line("marks"));
             Assert.True(Shows("SettingsPopup"));
             Do("tap PurchaseFailedOverlay/CloseButton");
