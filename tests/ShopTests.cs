@@ -97,11 +97,14 @@ namespace Game.Tests
         {
             Start(prepare: () =>
             {
-                PlayerData.SpecialOfferEndTime = DateTime.UtcNow.AddSeconds(1).ToString();
+                PlayerData.SpecialOfferEndTime = DateTime.UtcNow.AddSeconds(5).ToString();
                 Singleton<GameConfig>.Instance.SpecialOfferCooldown = 3;
             });
-            Assert.Matches(@"Timer: <mspace=11>00:00:0[01]", Shown);
-            EngineHost.Run(2, true);
+            Assert.Matches(@"Timer: <mspace=11>00:00:0[0-5]", Shown);
+            for (var i = 0; i < 30 && ShopController.Instance.TimerState != TimerState.Ended; i++)
+            {
+                EngineHost.Run(0.25f, true);
+            }
             Assert.Equal(TimerState.Ended, ShopController.Instance.TimerState);
             Assert.False(OfferShown);
             Run(4);
