@@ -17,22 +17,6 @@ namespace Game.Tests
 {
     public class AdsTests
     {
-        // What the game logs (standard error) while act runs.
-        private static string Logged(Action act)
-        {
-            var old = Console.Error;
-            var log = new StringWriter();
-            Console.SetError(log);
-            try
-            {
-                act();
-            }
-            finally
-            {
-                Console.SetError(old);
-            }
-            return log.ToString();
-        }
 
         // The JSON of each `[LG event] name {...}` line of the log, for that event name.
         private static JsonData[] Events(string log, string name) => log.Split('\n')

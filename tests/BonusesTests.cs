@@ -38,21 +38,6 @@ namespace Game.Tests
 
         private static int Gauge => int.Parse(Line("gauge"), CultureInfo.InvariantCulture);
 
-        private static string Logged(Action act)
-        {
-            var old = Console.Error;
-            var log = new StringWriter();
-            Console.SetError(log);
-            try
-            {
-                act();
-            }
-            finally
-            {
-                Console.SetError(old);
-            }
-            return log.ToString();
-        }
 
         [Fact]
         public void LongChainOpensMultiplyPopupAndTheArrowPicksTheReward()

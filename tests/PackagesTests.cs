@@ -1,41 +1,28 @@
-// Issue 11: the studio packages that the game does not use, one test a job, then the rules they rest on.
+// Issue 11: the studio packages that the game does not use, one test a job, then the rules they rest on. The scenes
+// are built by examples/Packages.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Dranolio.Plugins.DraneVel;
 using Dranolio.Plugins.DraneVel.Models;
 using Dranolio.Plugins.PanNavigation;
-using Dranolio.Plugins.PanNavigation.Demo;
 using Dranolio.Plugins.PanNavigation.Models;
+using Dranolio.Plugins.Utility;
 using Fentator.FloatingPoint;
-using Fentator.Views;
-using RalriNex.Behaviours.UI.BuiltIns;
 using RalriNex.Packages.AI;
-using RalriNex.Packages.AI.Enums;
-using RalriNex.Packages.AI.Interfaces;
-using RalriNex.Packages.AI.Logics;
 using RalriNex.Packages.AI.Logics.Conditions;
 using RalriNex.Packages.GizmosHelper;
-using RalriNex.Packages.InGameProfile.Controllers;
 using RalriNex.Packages.InGameProfile.Enums;
-using RalriNex.Packages.InGameProfile.Models;
 using RalriNex.Packages.PanObjectPool;
 using RalriNex.Packages.ParticlePooling;
 using RalriNex.Packages.SimpleNav;
-using RalriNex.Packages.TextAnimator;
-using RalriNex.Packages.TexturePainter.Behaviours;
-using RalriNex.Packages.Voxel.Scripts.Behaviours;
 using RalriNex.Packages.Voxel.Scripts.Models;
-using RalriNex.Packages.VoxelSeperator.Behaviours;
 using RalriNex.Utility;
-using RalriNex.Views.Elements;
-using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
+using static Packages.Program;
 
 namespace Game.Tests
 {
@@ -61,79 +48,12 @@ namespace Game.Tests
             }
         }
 
-        #region Scene helpers
-
-        private static void Run(float seconds) => EngineHost.Run(seconds, false);
-
-        private static GameObject Ui(string name, Transform parent = null, bool active = true)
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.transform.SetParent(parent, false);
-            go.SetActive(active);
-            return go;
-        }
-
-        private static T Set<T>(T target, string field, object value)
-        {
-            for (var t = target.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null)
-                {
-                    f.SetValue(target, value);
-                    return target;
-                }
-            }
-            throw new MissingFieldException(target.GetType().Name, field);
-        }
-
-        // A ScriptableObject as Unity loads an asset: serialized fields first, then OnEnable.
-        private static T Asset<T>(params (string Field, object Value)[] fields) where T : ScriptableObject
-        {
-            var asset = (T)Activator.CreateInstance(typeof(T), true);
-            foreach (var (field, value) in fields)
-            {
-                Set(asset, field, value);
-            }
-            for (var t = typeof(T); t != typeof(ScriptableObject); t = t.BaseType)
-            {
-                var onEnable = t.GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-                if (onEnable != null)
-                {
-                    onEnable.Invoke(asset, null);
-                    break;
-                }
-            }
-            return asset;
-        }
-
-        #endregion
-
         #region 1 UI behaviours
-
-        private static ButtonElement Button(bool scaleActivation)
-        {
-            ButtonElement button = null;
-            EngineHost.LoadScene(() =>
-            {
-                var go = Ui("Button");
-                go.AddComponent<Image>();
-                var content = Ui("Content", go.transform);
-                button = go.AddComponent<ButtonElement>();
-                Set(button, "_container", content);
-                Set(button, "_containerRect", content.transform);
-                if (scaleActivation)
-                {
-                    go.AddComponent<ButtonActivationScaleAnimationBehaviour>();
-                }
-            });
-            return button;
-        }
 
         [Fact]
         public void ButtonElementClicksUnlessThePressLeavesOrItIsNotInteractable()
         {
-            var button = Button(false);
+            var button = Scene(() => ScaledButton(null));
             var clicks = 0;
             button.Clicked += () => clicks++;
             var pointer = new PointerEventData(null);
@@ -152,7 +72,7 @@ namespace Game.Tests
         [Fact]
         public void UIElementHidesAfterItsActivationAnimationAndShowsAgain()
         {
-            var button = Button(true);
+            var button = Scene(() => ScaledButton(null));
             var changes = new List<bool>();
             button.ActiveStateChanged += changes.Add;
 
@@ -174,73 +94,9 @@ namespace Game.Tests
 
         #region 2 AI
 
-        private class Walker : MonoBehaviour, IAIAgent
-        {
-            public float Travelled;
-        }
-
-        private class WalkModel : AIBehaviourModel
-        {
-            protected override IAIBehaviour GetInstance() => new Walk(this);
-        }
-
-        private class Walk : AIBehaviour<WalkModel>
-        {
-            public Walker Walker;
-
-            public Walk(WalkModel data) : base(data)
-            {
-            }
-
-            public override void Initialize(IAIAgent character) => Walker = (Walker)character;
-        }
-
-        private class WalkState : AIStateBehaviour<Walk, WalkModel>
-        {
-            protected override void RunBehaviour() =>
-                Behaviour.Walker.Travelled += AIController.Instance.Parameters[Behaviour.BehaviourType]() * Time.deltaTime;
-        }
-
-        private class WalkStateModel : AIStateModel
-        {
-            public override IAiState GetState() => new WalkState();
-        }
-
         // Behaviour types are named per test: the behaviour pools are static, keyed by type.
-        private WalkModel Behaviour(string type, int priority, float lockSeconds, bool ignorePriorityAtEnd)
-        {
-            var locker = new AILocker { LockDuration = lockSeconds };
-            Set(locker, "_useTimeLock", true);
-            Set(locker, "_ignorePriorityOnLockTimeEnd", ignorePriorityAtEnd);
-            Set(locker, "_lockExceptionLogics", new AILocker.LockExceptionDictionary());
-            return Asset<WalkModel>(("_behaviourType", _id + type), ("_priority", priority), ("_lock", locker),
-                ("_overrideType", AIBehaviourOverrideType.PriorityCheck));
-        }
-
-        private static AILogic Logic(WalkModel variant, AICondition condition) =>
-            Asset<AILogic>(("_aiStateType", variant.BehaviourType), ("_priority", variant.Priority),
-                ("BehaviourVariants", new List<AIBehaviourModel> { variant }), ("Conditions", new List<AICondition> { condition }));
-
-        private AIBrain Brain(WalkModel first, AILogic[] firstLogics, WalkModel second, AILogic[] secondLogics)
-        {
-            AIBrain brain = null;
-            EngineHost.LoadScene(() =>
-            {
-                new GameObject("AI").AddComponent<AIController>();
-                var bot = new GameObject("Bot");
-                brain = bot.AddComponent<AIBrain>();
-                Set(brain, "_initialState", first.BehaviourType);
-                Set(brain, "_agent", bot.AddComponent<Walker>());
-                Set(brain, "_stateData", new AIBrain.StateDictionary
-                {
-                    { first.BehaviourType, Asset<WalkStateModel>(("DefaultState", first), ("Logics", firstLogics)) },
-                    { second.BehaviourType, Asset<WalkStateModel>(("DefaultState", second), ("Logics", secondLogics)) }
-                });
-            });
-            AIController.Instance.Parameters[first.BehaviourType] = () => 0f;
-            AIController.Instance.Parameters[second.BehaviourType] = () => 2f;
-            return brain;
-        }
+        private WalkModel Behaviour(string type, int priority, float lockSeconds, bool ignorePriorityAtEnd) =>
+            Walking(_id + type, priority, lockSeconds, ignorePriorityAtEnd);
 
         [Fact]
         public void AIBrainTakesTheLogicWhoseConditionsHoldOnceTheLockEnds()
@@ -292,15 +148,7 @@ namespace Game.Tests
         [Fact]
         public void VoxelVolumeBuildsItsCubesAndTheExploderScattersThem()
         {
-            VoxelVolumeBehaviour volume = null;
-            RigidbodyExploder exploder = null;
-            EngineHost.LoadScene(() =>
-            {
-                volume = new GameObject("Crate").AddComponent<VoxelVolumeBehaviour>();
-                exploder = volume.gameObject.AddComponent<RigidbodyExploder>();
-                Set(exploder, "explosionForce", 10f);
-                Set(exploder, "explosionRadius", 5f);
-            });
+            var (volume, exploder, ball, _) = Crate();
             var material = new Material((Shader)null);
             volume.Initialize(new VoxelVolumeModel
             {
@@ -312,7 +160,7 @@ namespace Game.Tests
             exploder.Initialize(bodies);
             Assert.All(bodies, b => Assert.True(b.isKinematic));
 
-            exploder.Explode(volume.transform.position, new GameObject("Ball").AddComponent<Rigidbody>());
+            exploder.Explode(volume.transform.position, ball);
 
             Assert.Equal(new Vector3(-1, 1, 0), volume.Cubes[0].transform.position);
             Assert.Equal(Vector3.one * 0.5f, volume.Cubes[1].transform.localScale);
@@ -323,17 +171,7 @@ namespace Game.Tests
         [Fact]
         public void SeparatorFreesEveryCubeOnceUntilReEnabled()
         {
-            VolumeBehaviour wall = null;
-            EngineHost.LoadScene(() =>
-            {
-                wall = new GameObject("Wall").AddComponent<VolumeBehaviour>();
-                for (var i = 0; i < 3; i++)
-                {
-                    var brick = new GameObject("Brick").AddComponent<Rigidbody>();
-                    brick.isKinematic = true;
-                    brick.transform.SetParent(wall.transform);
-                }
-            });
+            var wall = Crate().Wall;
             var bricks = wall.GetComponentsInChildren<Rigidbody>();
 
             wall.OpenPhysics();
@@ -351,59 +189,14 @@ namespace Game.Tests
 
         #region 4 Texture painting
 
-        // Reveals the picture under the brush; the painted share is the cleared part of the progress mask.
-        private class ScratchCard : PaintBaseBehaviour
-        {
-            public Texture2D Picture;
-            private int _cleared;
-
-            public override void Paint(Vector2 uv)
-            {
-                int x = (int)(uv.x * FinalTexture.width), y = (int)(uv.y * FinalTexture.height);
-                FinalPixels[y * FinalTextureWidth + x] = Picture.GetPixels32()[y * FinalTextureWidth + x];
-                var p = y / ProgressCompression * ProgressTextureWidth + x / ProgressCompression;
-                if (ProgressPixels[p].a > 0)
-                {
-                    ProgressPixels[p] = Clear;
-                    _cleared++;
-                }
-                FinalTexture.SetPixels32(FinalPixels);
-                _progress = _cleared / (float)ColoredPixelCount;
-            }
-
-            public override void FillTexture()
-            {
-            }
-        }
-
-        private static Texture2D Texture(int size, Func<int, Color32> pixel)
-        {
-            var texture = new Texture2D(size, size);
-            texture.SetPixels32(Enumerable.Range(0, size * size).Select(pixel).ToArray());
-            return texture;
-        }
-
-        private static ScratchCard Card(Texture2D cover)
-        {
-            ScratchCard card = null;
-            EngineHost.LoadScene(() =>
-            {
-                var renderer = new GameObject("Card").AddComponent<MeshRenderer>();
-                renderer.material = new Material((Shader)null) { mainTexture = cover };
-                card = renderer.gameObject.AddComponent<ScratchCard>();
-                card.Renderer = renderer;
-                card.Picture = Texture(6, i => new Color32(255, 0, 0, 255));
-                Set(card, "DrawProgress", true);
-            });
-            card.SetMainTexture();
-            card.SetProgressTexture();
-            return card;
-        }
+        // A brush of one pixel on a 6x6 card.
+        private static ScratchCard PixelCard(Func<int, Color32> cover) =>
+            Card(Filled(6, cover), Filled(6, i => new Color32(255, 0, 0, 255)), 0);
 
         [Fact]
         public void PaintingRevealsThePictureAndReportsThePaintedShare()
         {
-            var card = Card(Texture(6, i => new Color32(90, 90, 90, 255)));
+            var card = PixelCard(i => new Color32(90, 90, 90, 255));
 
             card.Paint(new Vector2(0.1f, 0.1f));
 
@@ -415,7 +208,7 @@ namespace Game.Tests
         [Fact]
         public void PaintedShareCountsOnlyTheCoversOpaquePixels()
         {
-            var card = Card(Texture(6, i => new Color32(90, 90, 90, (byte)(i < 18 ? 255 : 0))));
+            var card = PixelCard(i => new Color32(90, 90, 90, (byte)(i < 18 ? 255 : 0)));
 
             card.Paint(new Vector2(0.1f, 0.1f));
             card.Paint(new Vector2(0.9f, 0.1f));
@@ -428,24 +221,10 @@ namespace Game.Tests
 
         #region 5 In-game profiles
 
-        private static ProfilePickerController Picker(string names, params Color[] colours)
-        {
-            ProfilePickerController picker = null;
-            EngineHost.LoadScene(() =>
-            {
-                picker = new GameObject("Profiles").AddComponent<ProfilePickerController>();
-                Set(picker, "_botNameDatabaseText", new TextAsset(names));
-                Set(picker, "_colorDatabase", new ColorStorage { Colors = colours.ToList() });
-                picker.Flags = new FlagDictionary { Global = Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero) };
-                picker.Flags.Flags.Add(Nationality.Japan, Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero));
-            });
-            return picker;
-        }
-
         [Fact]
         public void BotProfileGetsANationsNameItsFlagAndAColour()
         {
-            var picker = Picker("Japan\n2\nHaruto\nYui\nSpain\n1\nHugo", Color.red);
+            var picker = Scene(() => Picker("Japan|Haruto|Yui Spain|Hugo", Color.red));
 
             var name = picker.GetName(Nationality.Japan);
 
@@ -458,7 +237,7 @@ namespace Game.Tests
         [Fact]
         public void BotNamesAndColoursDoNotRepeatUntilTheListsRunOut()
         {
-            var picker = Picker("Japan\n2\nHaruto\nYui\nSpain\n2\nHugo\nLucia", Color.red, Color.green, Color.black);
+            var picker = Scene(() => Picker("Japan|Haruto|Yui Spain|Hugo|Lucia", Color.red, Color.green, Color.black));
 
             var names = Enumerable.Range(0, 4).Select(i => picker.GetName()).ToList();
             var colours = Enumerable.Range(0, 3).Select(i => picker.GetColor()).ToList();
@@ -476,28 +255,11 @@ namespace Game.Tests
         [Fact]
         public void PoolReusesRecycledObjectsAndParticlesReturnWhenStopped()
         {
-            GameObject star = null;
-            ParticleSystem spark = null;
-            EngineHost.LoadScene(() =>
-            {
-                var prefabs = new GameObject("Prefabs");
-                prefabs.SetActive(false);
-                star = new GameObject("Star");
-                star.transform.SetParent(prefabs.transform);
-                spark = new GameObject("Spark").AddComponent<ParticleSystem>();
-                var main = spark.main;
-                main.loop = false;
-                main.duration = 0.5f;
-                main.stopAction = ParticleSystemStopAction.Callback;
-                spark.gameObject.AddComponent<ParticleHandlerBehaviour>();
-                spark.transform.SetParent(prefabs.transform);
-                var particles = new GameObject("Particles").AddComponent<ParticleController>();
-                Set(particles, "_particles", new ParticleController.ParticleDictionary { { spark, 1 } });
-            });
+            var (star, spark, field) = Pool();
 
-            var first = star.Spawn(null);
+            var first = star.Spawn(field);
             first.Recycle();
-            Assert.Same(first, star.Spawn(null));
+            Assert.Same(first, star.Spawn(field));
             var played = spark.Play(Vector3.one);
             Assert.True(played.isPlaying);
             Assert.Equal(Vector3.one, played.transform.position);
@@ -513,20 +275,7 @@ namespace Game.Tests
         [Fact]
         public void QueuedTotalShowsTheSumOnceAddsStop()
         {
-            QueuedTotalTextAnimator totals = null;
-            Text text = null;
-            EngineHost.LoadScene(() =>
-            {
-                var go = Ui("Totals");
-                text = Ui("Text", go.transform).AddComponent<Text>();
-                var coin = Ui("Coin", go.transform).AddComponent<Image>();
-                var fade = coin.gameObject.AddComponent<RalriNex.Behaviours.UI.BuiltIns.ActivationAnimationTypes.ActivationFadeAnimationBehaviour>();
-                Set(fade, "AnimationTarget", coin.transform);
-                totals = go.AddComponent<QueuedTotalTextAnimator>();
-                Set(totals, "_text", text);
-                Set(totals, "_delay", 0.5f);
-                Set(totals, "_coinAnimation", fade);
-            });
+            var (totals, text, _) = Totals();
 
             totals.Add(5);
             Run(0.3f);
@@ -544,14 +293,10 @@ namespace Game.Tests
 
         #region 8 Simple panels
 
-        private class ShopPanel : Panel<ShopPanel>
-        {
-        }
-
         [Fact]
         public void PanelOpensAndClosesWithItsStaticEvents()
         {
-            EngineHost.LoadScene(() => Ui("Shop").AddComponent<ShopPanel>());
+            Scene(() => Ui("Shop").AddComponent<ShopPanel>());
             var events = new List<string>();
             Action<Panel<ShopPanel>> opened = p => events.Add("opened"), closed = p => events.Add("closed");
             ShopPanel.Opened += opened;
@@ -575,8 +320,7 @@ namespace Game.Tests
         [Fact]
         public void GizmosKeepWhatIsDrawnByKeyUntilRemoved()
         {
-            GizmosController gizmos = null;
-            EngineHost.LoadScene(() => gizmos = new GameObject("Gizmos").AddComponent<GizmosController>());
+            var gizmos = Scene(() => new GameObject("Gizmos").AddComponent<GizmosController>());
 
             gizmos.DrawLine(new LineDebugPack(Color.green, "ray", Vector3.zero, Vector3.up));
             gizmos.DrawLine(new LineDebugPack(Color.green, "ray", Vector3.zero, Vector3.right));
@@ -592,46 +336,21 @@ namespace Game.Tests
 
         #region 10 DraneVel stats
 
-        private static Dictionary<string, BaseStat> Stats() => new Dictionary<string, BaseStat>
-        {
-            { "Level", new IntStat(1, 10, 1) },
-            { "Coins", new LongStat(0, long.MaxValue, 0) },
-            { "Volume", new FloatStat(0, 1, 1) },
-            { "Vibration", new BoolStat(true) },
-            { "Nick", new StringStat("guest") },
-            { "Since", new DateStat() },
-            { "Medals", new ListStat<string>("") },
-            { "Best", new DictStat<int, int>("") }
-        };
-
         [Fact]
         public void PlayerStatsSurviveARestartAndTempStatsDoNot()
         {
-            PlayerStats.Initialize(Stats());
-            TempStats.Initialize(Stats());
-            PlayerStats.Set("Level", 40);
-            PlayerStats.Set("Coins", 5000000000L);
-            PlayerStats.Set("Volume", 0.25f);
-            PlayerStats.Set("Vibration", false);
-            PlayerStats.Set("Nick", "Zed");
-            PlayerStats.Set("Since", new DateTime(2024, 5, 1));
-            PlayerStats.Get<Dranolio.Plugins.Utility.ObservableList<string>>("Medals").Add("gold");
-            PlayerStats.Get<Dranolio.Plugins.Utility.ObservableDict<int, int>>("Best").Add(2, 300);
-            TempStats.Set("Level", 3);
+            FillStats();
             Run(15f);
-
-            EngineHost.Reset();
-            PlayerStats.Initialize(Stats());
-            TempStats.Initialize(Stats());
+            RestartStats();
 
             Assert.Equal(10, PlayerStats.Get<int>("Level"));
-            Assert.Equal(5000000000L, PlayerStats.Get<long>("Coins"));
+            Assert.Equal(12000000000L, PlayerStats.Get<long>("Coins"));
             Assert.Equal(0.25f, PlayerStats.Get<float>("Volume"));
-            Assert.False(PlayerStats.Get<bool>("Vibration"));
+            Assert.False(PlayerStats.Get<bool>(StatKeys.Vibration));
             Assert.Equal("Zed", PlayerStats.Get<string>("Nick"));
-            Assert.Equal(new DateTime(2024, 5, 1), PlayerStats.Get<DateTime>("Since"));
-            Assert.Equal(1, PlayerStats.Get<Dranolio.Plugins.Utility.ObservableList<string>>("Medals").Count);
-            Assert.True(PlayerStats.Get<Dranolio.Plugins.Utility.ObservableDict<int, int>>("Best").TryGetValue(2, out var best) && best == 300);
+            Assert.Equal(new DateTime(2024, 5, 1), PlayerStats.Get<DateTime>(StatKeys.InitialLaunchTime));
+            Assert.Equal(1, PlayerStats.Get<ObservableList<string>>("Medals").Count);
+            Assert.True(PlayerStats.Get<ObservableDict<int, int>>("BestByMode").TryGetValue(1, out var best) && best == 300);
             Assert.Equal(1, TempStats.Get<int>("Level"));
         }
 
@@ -642,16 +361,7 @@ namespace Game.Tests
         [Fact]
         public void AnimatorsCountTheShownNumberUpToItsNewValue()
         {
-            MoneyIndicator money = null;
-            Text text = null;
-            TextMeshProUGUI score = null;
-            EngineHost.LoadScene(() =>
-            {
-                text = Ui("Money").AddComponent<Text>();
-                money = text.gameObject.AddComponent<MoneyIndicator>();
-                Set(money, "_text", text);
-                score = Ui("Score").AddComponent<TextMeshProUGUI>();
-            });
+            var (money, text, score) = Counters();
             var animator = new ScientificNumberAnimator(score, 1000);
             var completed = false;
 
@@ -675,29 +385,7 @@ namespace Game.Tests
         [Fact]
         public void DemoViewsOpenAndCloseThroughNav()
         {
-            var events = new List<string>();
-            EngineHost.LoadScene(() =>
-            {
-                var root = Ui("Navigation");
-                root.AddComponent<Canvas>();
-                root.AddComponent<Nav>();
-                var popups = root.GetComponent<PopupManager>();
-                popups.BackgroundImage = Ui("PopupBackground", root.transform, false).AddComponent<RawImage>();
-                popups.PopupRaycastBlocker = Ui("Blocker", root.transform, false);
-                var overlays = root.GetComponent<OverlayManager>();
-                overlays.BackgroundImage = Ui("OverlayBackground", root.transform, false).AddComponent<RawImage>();
-                root.GetComponent<PanelManager>().AddDefinition("MyPanel", Ui("MyPanel", root.transform, false).AddComponent<MyPanel>());
-                popups.AddDefinition("MyPopup", Ui("MyPopup", root.transform, false).AddComponent<MyPopup>());
-                popups.AddDefinition("MyAsyncPopup", Ui("MyAsyncPopup", root.transform, false).AddComponent<MyAsyncPopup>());
-                overlays.AddDefinition("MyOverlay", Ui("MyOverlay", root.transform, false).AddComponent<MyOverlay>());
-            });
-            Nav.Panel.Opened += t => events.Add("+" + t);
-            Nav.Panel.Closed += t => events.Add("-" + t);
-            Nav.Popup.Opened += t => events.Add("+" + t);
-            Nav.Popup.Closed += t => events.Add("-" + t);
-            Nav.Overlay.Opened += t => events.Add("+" + t);
-            Nav.Overlay.Closed += t => events.Add("-" + t);
-            Run(0.1f);
+            var events = NavScene();
 
             Nav.Panel.Open("MyPanel");
             Nav.Popup.Register("MyPopup");
@@ -710,7 +398,8 @@ namespace Game.Tests
             Run(0.5f);
             Nav.Panel.Close();
 
-            Assert.Equal(new[] { "+MyPanel", "+MyPopup", "-MyPopup", "+MyOverlay", "-MyOverlay", "+MyAsyncPopup", "-MyAsyncPopup", "-MyPanel" }, events);
+            Assert.Equal(new[] { "panel+ MyPanel", "popup+ MyPopup", "popup- MyPopup", "overlay+ MyOverlay", "overlay- MyOverlay",
+                "popup+ MyAsyncPopup", "popup- MyAsyncPopup", "panel- MyPanel" }, events);
         }
 
         #endregion

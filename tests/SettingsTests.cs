@@ -26,22 +26,6 @@ namespace Game.Tests
             Until(() => Nav.Popup.ActiveView == null);
         }
 
-        // What the game logs (standard error) while act runs.
-        private static string Logged(Action act)
-        {
-            var old = Console.Error;
-            var log = new StringWriter();
-            Console.SetError(log);
-            try
-            {
-                act();
-            }
-            finally
-            {
-                Console.SetError(old);
-            }
-            return log.ToString();
-        }
 
         [Fact]
         public void SettingsButtonOpensThePopupWithTheLeaderboardNameAndPicture()

@@ -117,6 +117,23 @@ namespace Game.Tests
         public static string Line(string name) =>
             Shown.Split('\n').Select(l => l.TrimEnd('\r')).FirstOrDefault(l => l.StartsWith(name + ": "))?.Substring(name.Length + 2) ?? "";
 
+        // What the game logs (standard error) while act runs.
+        public static string Logged(Action act)
+        {
+            var old = Console.Error;
+            var log = new StringWriter();
+            Console.SetError(log);
+            try
+            {
+                act();
+            }
+            finally
+            {
+                Console.SetError(old);
+            }
+            return log.ToString();
+        }
+
         // The screen point that aims at the given angle (degrees clockwise from the top of the ring).
         public static string Aim(float degrees)
         {

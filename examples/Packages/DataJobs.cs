@@ -16,9 +16,9 @@ namespace Packages
     public static partial class Program
     {
         // The stats a game declares, with their defaults.
-        private static Dictionary<string, BaseStat> DefaultStats() => new Dictionary<string, BaseStat>
+        public static Dictionary<string, BaseStat> DefaultStats() => new Dictionary<string, BaseStat>
         {
-            { "Level", new IntStat(1, 100, 1) },
+            { "Level", new IntStat(1, 10, 1) },
             { "Coins", new LongStat(0, long.MaxValue, 0) },
             { "Volume", new FloatStat(0, 1, 1) },
             { StatKeys.Vibration, new BoolStat(true) },
@@ -46,13 +46,14 @@ namespace Packages
                    $"Medals [{string.Join(", ", medals)}], BestByMode {{{string.Join(", ", best)}}}";
         }
 
-        private static void Stats()
+        // Both stores on the default stats, with values set in each (Level 40 is out of its range).
+        public static void FillStats()
         {
             PlayerStats.Initialize(DefaultStats());
             TempStats.Initialize(DefaultStats());
-            PlayerStats.Set("Level", 7);
+            PlayerStats.Set("Level", 40);
             PlayerStats.Set("Coins", 12000000000L);
-            PlayerStats.Set("Volume", 3f);
+            PlayerStats.Set("Volume", 0.25f);
             PlayerStats.Set(StatKeys.Vibration, false);
             PlayerStats.Set("Nick", "Zed");
             PlayerStats.Set(StatKeys.InitialLaunchTime, new DateTime(2024, 5, 1));
@@ -61,15 +62,26 @@ namespace Packages
             TempStats.Set("Level", 3);
             TempStats.Set("Nick", "Ann");
             TempStats.Get<ObservableList<string>>("Medals").Add("silver");
-            Print("PlayerStats: " + Stats(true));
-            Print("TempStats:   " + Stats(false));
-            Print($"Volume was set to 3, clamped to [{PlayerStats.GetMin<float>("Volume")}, {PlayerStats.GetMax<float>("Volume")}]; " +
-                  "changed stats are saved every 15 s (and on the game's pause and quit)");
-            Run(15f);
+        }
 
+        // A new process: the engine and both stores start again.
+        public static void RestartStats()
+        {
             EngineHost.Reset();
             PlayerStats.Initialize(DefaultStats());
             TempStats.Initialize(DefaultStats());
+        }
+
+        private static void Stats()
+        {
+            FillStats();
+            Print("PlayerStats: " + Stats(true));
+            Print("TempStats:   " + Stats(false));
+            Print($"Level was set to 40, clamped to [{PlayerStats.GetMin<int>("Level")}, {PlayerStats.GetMax<int>("Level")}]; " +
+                  "changed stats are saved every 15 s (and on the game's pause and quit)");
+            Run(15f);
+
+            RestartStats();
             Print("after a restart:");
             Print("PlayerStats: " + Stats(true));
             Print("TempStats:   " + Stats(false));

@@ -1,4 +1,5 @@
 // Jobs 2-6 and 9: AI, voxel, texture painting, in-game profiles, pools, gizmos.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using RalriNex.Packages.AI;
@@ -27,17 +28,17 @@ namespace Packages
         #region AI
 
         // A project's agent, behaviour, state and their assets: the agent walks at the speed AIController gives its behaviour.
-        private class Walker : MonoBehaviour, IAIAgent
+        public class Walker : MonoBehaviour, IAIAgent
         {
             public float Travelled;
         }
 
-        private class WalkModel : AIBehaviourModel
+        public class WalkModel : AIBehaviourModel
         {
             protected override IAIBehaviour GetInstance() => new Walk(this);
         }
 
-        private class Walk : AIBehaviour<WalkModel>
+        public class Walk : AIBehaviour<WalkModel>
         {
             public Walker Walker;
 
@@ -48,58 +49,61 @@ namespace Packages
             public override void Initialize(IAIAgent character) => Walker = (Walker)character;
         }
 
-        private class WalkState : AIStateBehaviour<Walk, WalkModel>
+        public class WalkState : AIStateBehaviour<Walk, WalkModel>
         {
             protected override void RunBehaviour() =>
                 Behaviour.Walker.Travelled += AIController.Instance.Parameters[Behaviour.BehaviourType]() * Time.deltaTime;
         }
 
-        private class WalkStateModel : AIStateModel
+        public class WalkStateModel : AIStateModel
         {
             public override IAiState GetState() => new WalkState();
         }
 
-        private static AILocker Lock(float seconds, bool ignorePriorityAtEnd)
+        // Behaviour types are pooled statically by their name.
+        public static WalkModel Walking(string type, int priority, float lockSeconds, bool ignorePriorityAtEnd,
+            AIBehaviourOverrideType overrideType = AIBehaviourOverrideType.PriorityCheck)
         {
-            var locker = new AILocker { LockDuration = seconds };
+            var locker = new AILocker { LockDuration = lockSeconds };
             Set(locker, "_useTimeLock", true);
             Set(locker, "_ignorePriorityOnLockTimeEnd", ignorePriorityAtEnd);
-            return Set(locker, "_lockExceptionLogics", new AILocker.LockExceptionDictionary());
+            Set(locker, "_lockExceptionLogics", new AILocker.LockExceptionDictionary());
+            return Asset<WalkModel>(("_behaviourType", type), ("_priority", priority), ("_lock", locker), ("_overrideType", overrideType));
         }
 
-        private static WalkModel Behaviour(string type, int priority, AILocker locker, AIBehaviourOverrideType overrideType) =>
-            Asset<WalkModel>(("_behaviourType", type), ("_priority", priority), ("_lock", locker), ("_overrideType", overrideType));
+        public static AILogic Logic(WalkModel variant, AICondition condition) =>
+            Asset<AILogic>(("_aiStateType", variant.BehaviourType), ("_priority", variant.Priority),
+                ("BehaviourVariants", new List<AIBehaviourModel> { variant }), ("Conditions", new List<AICondition> { condition }));
 
-        private static AILogic Logic(string type, int priority, AIBehaviourModel variant, AICondition condition) =>
-            Asset<AILogic>(("_aiStateType", type), ("_priority", priority), ("BehaviourVariants", new List<AIBehaviourModel> { variant }),
-                ("Conditions", new List<AICondition> { condition }));
-
-        private static void Ai()
+        // An agent that starts in first's state; AIController walks it at 0 m/s in first, 2 m/s in second.
+        public static AIBrain Brain(WalkModel first, AILogic[] firstLogics, WalkModel second, AILogic[] secondLogics)
         {
-            var idle = Behaviour("Idle", 0, Lock(0.5f, false), AIBehaviourOverrideType.DoNotOverride);
-            var chase = Behaviour("Chase", 1, Lock(1f, true), AIBehaviourOverrideType.PriorityCheck);
-            var flee = Behaviour("Flee", 2, Lock(1f, false), AIBehaviourOverrideType.Override);
-            var idleState = Asset<WalkStateModel>(("DefaultState", idle), ("Logics", new[]
-            {
-                Logic("Flee", 2, flee, Asset<Dice>(("rate", 0f))),
-                Logic("Chase", 1, chase, Asset<True>())
-            }));
-            var chaseState = Asset<WalkStateModel>(("DefaultState", chase), ("Logics", new[] { Logic("Idle", 0, idle, Asset<Dice>(("rate", 1f))) }));
-
             AIBrain brain = null;
-            Walker walker = null;
             EngineHost.LoadScene(() =>
             {
                 new GameObject("AI").AddComponent<AIController>();
                 var bot = new GameObject("Bot");
-                walker = bot.AddComponent<Walker>();
                 brain = bot.AddComponent<AIBrain>();
-                Set(brain, "_initialState", "Idle");
-                Set(brain, "_agent", walker);
-                Set(brain, "_stateData", new AIBrain.StateDictionary { { "Idle", idleState }, { "Chase", chaseState } });
+                Set(brain, "_initialState", first.BehaviourType);
+                Set(brain, "_agent", bot.AddComponent<Walker>());
+                Set(brain, "_stateData", new AIBrain.StateDictionary
+                {
+                    { first.BehaviourType, Asset<WalkStateModel>(("DefaultState", first), ("Logics", firstLogics)) },
+                    { second.BehaviourType, Asset<WalkStateModel>(("DefaultState", second), ("Logics", secondLogics)) }
+                });
             });
-            AIController.Instance.Parameters["Idle"] = () => 0f;
-            AIController.Instance.Parameters["Chase"] = () => 3f;
+            AIController.Instance.Parameters[first.BehaviourType] = () => 0f;
+            AIController.Instance.Parameters[second.BehaviourType] = () => 2f;
+            return brain;
+        }
+
+        private static void Ai()
+        {
+            var idle = Walking("Idle", 0, 0.5f, false, AIBehaviourOverrideType.DoNotOverride);
+            var chase = Walking("Chase", 1, 1f, true);
+            var flee = Walking("Flee", 2, 1f, false, AIBehaviourOverrideType.Override);
+            var brain = Brain(idle, new[] { Logic(flee, Asset<Dice>(("rate", 0f))), Logic(chase, Asset<True>()) },
+                chase, new[] { Logic(idle, Asset<Dice>(("rate", 1f))) });
 
             brain.Enable();
             var timeline = new List<string> { "Idle at 0.00 s" };
@@ -114,7 +118,7 @@ namespace Packages
             }
             Print("Idle locks 0.5 s, then Chase (True; Flee's Dice(0) never passes); Chase locks 1 s, then lets lower Idle in (Dice(1)):");
             Print("  " + string.Join(", ", timeline));
-            Print($"walked {walker.Travelled:0.00} m at AIController's speeds (Idle 0, Chase 3)");
+            Print($"walked {brain.GetComponent<Walker>().Travelled:0.00} m at AIController's speeds (Idle 0, Chase 2)");
             var replaced = new List<string>();
             foreach (var model in new[] { chase, idle, idle })
             {
@@ -129,30 +133,30 @@ namespace Packages
 
         #region Voxel
 
+        // A crate that explodes, a ball to hit it and a wall of four held bricks for the separator.
+        public static (VoxelVolumeBehaviour Volume, RigidbodyExploder Exploder, Rigidbody Ball, VolumeBehaviour Wall) Crate() => Scene(() =>
+        {
+            var go = new GameObject("Crate");
+            var volume = go.AddComponent<VoxelVolumeBehaviour>();
+            var exploder = go.AddComponent<RigidbodyExploder>();
+            Set(exploder, "explosionForce", 12f);
+            Set(exploder, "explosionRadius", 4f);
+            Set(exploder, "explosionDamping", 0.25f);
+            var ball = new GameObject("Ball").AddComponent<Rigidbody>();
+            var wall = new GameObject("Wall").AddComponent<VolumeBehaviour>();
+            for (var i = 0; i < 4; i++)
+            {
+                var brick = new GameObject("Brick" + i).AddComponent<Rigidbody>();
+                brick.isKinematic = true;
+                brick.useGravity = false;
+                brick.transform.SetParent(wall.transform, false);
+            }
+            return (volume, exploder, ball, wall);
+        });
+
         private static void Voxel()
         {
-            VoxelVolumeBehaviour volume = null;
-            RigidbodyExploder exploder = null;
-            Rigidbody ball = null;
-            VolumeBehaviour wall = null;
-            EngineHost.LoadScene(() =>
-            {
-                var go = new GameObject("Crate");
-                volume = go.AddComponent<VoxelVolumeBehaviour>();
-                exploder = go.AddComponent<RigidbodyExploder>();
-                Set(exploder, "explosionForce", 12f);
-                Set(exploder, "explosionRadius", 4f);
-                Set(exploder, "explosionDamping", 0.25f);
-                ball = new GameObject("Ball").AddComponent<Rigidbody>();
-                wall = new GameObject("Wall").AddComponent<VolumeBehaviour>();
-                for (var i = 0; i < 4; i++)
-                {
-                    var brick = new GameObject("Brick" + i).AddComponent<Rigidbody>();
-                    brick.isKinematic = true;
-                    brick.useGravity = false;
-                    brick.transform.SetParent(wall.transform, false);
-                }
-            });
+            var (volume, exploder, ball, wall) = Crate();
             var red = new Material((Shader)null) { name = "Red" };
             var cubes = new List<CubeModel>();
             for (var i = 0; i < 8; i++)
@@ -183,7 +187,7 @@ namespace Packages
 
         // A scratch card as a project would write it: the brush reveals the picture under the cover, and the share of
         // the progress mask that the brush has cleared is the painted share.
-        private class ScratchCard : PaintBaseBehaviour
+        public class ScratchCard : PaintBaseBehaviour
         {
             public Texture2D Picture;
             public int Radius = 1;
@@ -223,34 +227,38 @@ namespace Packages
             }
         }
 
-        private static Texture2D Plain(int size, Color32 colour)
+        public static Texture2D Filled(int size, Func<int, Color32> pixel)
         {
             var texture = new Texture2D(size, size);
-            texture.SetPixels32(Enumerable.Repeat(colour, size * size).ToArray());
+            texture.SetPixels32(Enumerable.Range(0, size * size).Select(pixel).ToArray());
             texture.Apply();
             return texture;
         }
 
-        private static void TexturePainting()
+        // A card on a renderer whose material shows the cover, with its textures set up.
+        public static ScratchCard Card(Texture2D cover, Texture2D picture, int radius)
         {
-            ScratchCard card = null;
-            Renderer renderer = null;
-            var grey = new Color32(128, 128, 128, 255);
-            var gold = new Color32(255, 200, 0, 255);
-            EngineHost.LoadScene(() =>
+            var card = Scene(() =>
             {
-                var go = new GameObject("ScratchCard");
-                renderer = go.AddComponent<MeshRenderer>();
-                renderer.material = new Material((Shader)null) { mainTexture = Plain(12, grey) };
-                card = go.AddComponent<ScratchCard>();
-                card.Renderer = renderer;
-                card.Picture = Plain(12, gold);
-                Set(card, "DrawProgress", true);
+                var renderer = new GameObject("ScratchCard").AddComponent<MeshRenderer>();
+                renderer.material = new Material((Shader)null) { mainTexture = cover };
+                var scratch = renderer.gameObject.AddComponent<ScratchCard>();
+                scratch.Renderer = renderer;
+                scratch.Picture = picture;
+                scratch.Radius = radius;
+                return Set(scratch, "DrawProgress", true);
             });
             card.SetMainTexture();
             card.SetProgressTexture();
+            return card;
+        }
+
+        private static void TexturePainting()
+        {
+            var gold = new Color32(255, 200, 0, 255);
+            var card = Card(Filled(12, i => new Color32(128, 128, 128, 255)), Filled(12, i => gold), 1);
             card.Activate();
-            Print($"cover {card.InitialTexture.width}x{card.InitialTexture.height} on the renderer: {renderer.material.mainTexture == card.FinalTexture}; " +
+            Print($"cover {card.InitialTexture.width}x{card.InitialTexture.height} on the renderer: {card.Renderer.material.mainTexture == card.FinalTexture}; " +
                   $"progress mask {card.ProgressTexture.width}x{card.ProgressTexture.height}");
             card.Paint(new Vector2(0.2f, 0.2f));
             var revealed = card.FinalTexture.GetPixels32().Count(c => c.Equals(gold));
@@ -270,17 +278,16 @@ namespace Packages
             "Japan|Haruto|Yui Mexico|Diego|Sofia Netherlands|Daan|Emma Poland|Jakub|Zofia Portugal|Joao|Beatriz Russia|Ivan|Olga " +
             "SaudiArabia|Faisal|Noura SouthKorea|Minjun|Seoyeon Spain|Hugo|Lucia Turkey|Emre|Elif UnitedKingdom|Oliver|Amelia UnitedStates|Liam|Ava";
 
-        // The name list as a text asset holds it: the nation, the count of its names, then the names, one a line.
-        private static TextAsset NameList() => new TextAsset(string.Join("\n", BotNames.Split(' ').Select(entry =>
-        {
-            var parts = entry.Split('|');
-            return parts[0] + "\n" + (parts.Length - 1) + "\n" + string.Join("\n", parts.Skip(1));
-        })));
-
-        private static ProfilePickerController Picker(params Color[] colours)
+        // The picker with a name list ("Nation|Name|Name ...", space-separated) as its text asset holds it: the nation,
+        // the count of its names, then the names, one a line; the given colours; the global flag and four nations' flags.
+        public static ProfilePickerController Picker(string names, params Color[] colours)
         {
             var picker = new GameObject("Profiles").AddComponent<ProfilePickerController>();
-            Set(picker, "_botNameDatabaseText", NameList());
+            Set(picker, "_botNameDatabaseText", new TextAsset(string.Join("\n", names.Split(' ').Select(entry =>
+            {
+                var parts = entry.Split('|');
+                return parts[0] + "\n" + (parts.Length - 1) + "\n" + string.Join("\n", parts.Skip(1));
+            }))));
             Set(picker, "_colorDatabase", new ColorStorage { Colors = colours.ToList() });
             picker.Flags = new FlagDictionary { Global = Sprite("flag-global") };
             foreach (var nation in new[] { Nationality.Japan, Nationality.Brazil, Nationality.Turkey, Nationality.France })
@@ -296,7 +303,7 @@ namespace Packages
             var bots = new List<InGameProfileElement>();
             EngineHost.LoadScene(() =>
             {
-                picker = Picker(Color.red, Color.green, Color.white, Color.black);
+                picker = Picker(BotNames, Color.red, Color.green, Color.white, Color.black);
                 for (var i = 0; i < 4; i++)
                 {
                     var bot = Ui("Bot" + i);
@@ -327,28 +334,28 @@ namespace Packages
 
         #region Pools
 
+        // A star and a spark (two pooled copies, 0.5 s, back to the pool when stopped) under inactive prefabs, and a field.
+        public static (GameObject Star, ParticleSystem Spark, Transform Field) Pool() => Scene(() =>
+        {
+            var prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            var star = new GameObject("Star");
+            star.transform.SetParent(prefabs.transform, false);
+            var spark = new GameObject("Spark").AddComponent<ParticleSystem>();
+            var main = spark.main;
+            main.loop = false;
+            main.duration = 0.5f;
+            main.stopAction = ParticleSystemStopAction.Callback;
+            spark.gameObject.AddComponent<ParticleHandlerBehaviour>();
+            spark.transform.SetParent(prefabs.transform, false);
+            var particles = new GameObject("Particles").AddComponent<ParticleController>();
+            Set(particles, "_particles", new ParticleController.ParticleDictionary { { spark, 2 } });
+            return (star, spark, new GameObject("Field").transform);
+        });
+
         private static void Pools()
         {
-            GameObject star = null;
-            ParticleSystem spark = null;
-            Transform field = null;
-            EngineHost.LoadScene(() =>
-            {
-                var prefabs = new GameObject("Prefabs");
-                prefabs.SetActive(false);
-                star = new GameObject("Star");
-                star.transform.SetParent(prefabs.transform, false);
-                spark = new GameObject("Spark").AddComponent<ParticleSystem>();
-                var main = spark.main;
-                main.loop = false;
-                main.duration = 0.5f;
-                main.stopAction = ParticleSystemStopAction.Callback;
-                spark.gameObject.AddComponent<ParticleHandlerBehaviour>();
-                spark.transform.SetParent(prefabs.transform, false);
-                var particles = new GameObject("Particles").AddComponent<ParticleController>();
-                Set(particles, "_particles", new ParticleController.ParticleDictionary { { spark, 2 } });
-                field = new GameObject("Field").transform;
-            });
+            var (star, spark, field) = Pool();
             var first = star.Spawn(field);
             var second = star.Spawn(field);
             first.Recycle();
@@ -370,8 +377,7 @@ namespace Packages
 
         private static void GizmosJob()
         {
-            GizmosController gizmos = null;
-            EngineHost.LoadScene(() => gizmos = new GameObject("Gizmos").AddComponent<GizmosController>());
+            var gizmos = Scene(() => new GameObject("Gizmos").AddComponent<GizmosController>());
             gizmos.DrawLine(new LineDebugPack(Color.green, "ray", Vector3.zero, new Vector3(0, 5, 0)));
             gizmos.DrawSphere(new SphereDebugPack(Color.red, 0.5f, "spawn", new Vector3(1, 1, 0)));
             gizmos.DrawPath(new PathDebugPack("route", new[] { Vector3.zero, Vector3.one, new Vector3(2, 0, 0) },

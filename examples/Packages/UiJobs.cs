@@ -20,13 +20,28 @@ namespace Packages
         {
         }
 
+        // A button with a container, the scale activation, the press scale and a mask shown while disabled.
+        public static ButtonElement ScaledButton(Transform parent)
+        {
+            var go = Ui("Button", parent);
+            go.AddComponent<Image>();
+            var content = Ui("Content", go.transform);
+            content.AddComponent<Image>();
+            var button = go.AddComponent<ButtonElement>();
+            Set(button, "_container", content);
+            Set(button, "_containerRect", content.transform);
+            go.AddComponent<ButtonActivationScaleAnimationBehaviour>();
+            Set(go.AddComponent<ButtonClickScaleAnimationBehaviour>(), "Button", button);
+            go.AddComponent<ElementMaskBehaviour>().Masks.Add(Ui("Mask", go.transform, false).AddComponent<Image>());
+            return button;
+        }
+
         private static void UiBehaviours()
         {
             ButtonElement button = null, shadowButton = null;
             ImageElement badge = null;
             PulseAnimationBehaviour pulse = null;
             ShadowedPress shadow = null;
-            Image mask = null;
             Button oneShot = null;
             FeedbackTextElement feedback = null;
             Text feedbackText = null;
@@ -37,18 +52,7 @@ namespace Packages
                 new GameObject("EventSystem").AddComponent<EventSystem>();
                 var canvas = Ui("Canvas");
 
-                // A button with a container, the scale activation, the press scale and a mask shown while disabled.
-                var buttonGo = Ui("Button", canvas.transform);
-                buttonGo.AddComponent<Image>();
-                var content = Ui("Content", buttonGo.transform);
-                content.AddComponent<Image>();
-                button = buttonGo.AddComponent<ButtonElement>();
-                Set(button, "_container", content);
-                Set(button, "_containerRect", content.transform);
-                buttonGo.AddComponent<ButtonActivationScaleAnimationBehaviour>();
-                Set(buttonGo.AddComponent<ButtonClickScaleAnimationBehaviour>(), "Button", button);
-                mask = Ui("Mask", buttonGo.transform, false).AddComponent<Image>();
-                buttonGo.AddComponent<ElementMaskBehaviour>().Masks.Add(mask);
+                button = ScaledButton(canvas.transform);
 
                 // An image element that fades in, with an idle pulse on its content.
                 var badgeGo = Ui("Badge", canvas.transform);
@@ -114,6 +118,7 @@ namespace Packages
             button.InteractableStateChanged += i => interactable = i;
             var pointer = new PointerEventData(EventSystem.current);
             var content = button.ContainerRect;
+            var mask = button.GetComponent<ElementMaskBehaviour>().Masks[0];
 
             EventSystem.Tap(button.gameObject);
             Print($"tap: clicks {clicks}");

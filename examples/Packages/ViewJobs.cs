@@ -16,24 +16,25 @@ namespace Packages
 {
     public static partial class Program
     {
+        // "+N" totals shown 0.5 s after the last Add, with a coin that fades out.
+        public static (QueuedTotalTextAnimator Totals, Text Text, Image Coin) Totals() => Scene(() =>
+        {
+            var go = Ui("Totals");
+            var text = Ui("Text", go.transform).AddComponent<Text>();
+            var coin = Ui("Coin", go.transform).AddComponent<Image>();
+            var fade = coin.gameObject.AddComponent<ActivationFadeAnimationBehaviour>();
+            Set(fade, "AnimationTarget", coin.transform);
+            var totals = go.AddComponent<QueuedTotalTextAnimator>();
+            Set(totals, "_text", text);
+            Set(totals, "_delay", 0.5f);
+            Set(totals, "_verticalMovementDuration", 0.5f);
+            Set(totals, "_coinAnimation", fade);
+            return (totals, text, coin);
+        });
+
         private static void TextAnimators()
         {
-            QueuedTotalTextAnimator totals = null;
-            Text text = null;
-            Image coin = null;
-            EngineHost.LoadScene(() =>
-            {
-                var go = Ui("Totals");
-                text = Ui("Text", go.transform).AddComponent<Text>();
-                coin = Ui("Coin", go.transform).AddComponent<Image>();
-                var fade = coin.gameObject.AddComponent<ActivationFadeAnimationBehaviour>();
-                Set(fade, "AnimationTarget", coin.transform);
-                totals = go.AddComponent<QueuedTotalTextAnimator>();
-                Set(totals, "_text", text);
-                Set(totals, "_delay", 0.5f);
-                Set(totals, "_verticalMovementDuration", 0.5f);
-                Set(totals, "_coinAnimation", fade);
-            });
+            var (totals, text, coin) = Totals();
             totals.Add(5);
             Run(0.2f);
             totals.Add(3);
@@ -48,7 +49,7 @@ namespace Packages
             Print($"then Add(2): \"{text.text}\"");
         }
 
-        private class ShopPanel : Panel<ShopPanel>
+        public class ShopPanel : Panel<ShopPanel>
         {
         }
 
@@ -68,19 +69,19 @@ namespace Packages
             Print($"Close(): active {closed}; Open(params): active {ShopPanel.Instance.gameObject.activeSelf}; events: {string.Join(", ", events)}");
         }
 
+        // A MoneyIndicator on a Text and a TextMeshPro score.
+        public static (MoneyIndicator Money, Text MoneyText, TextMeshProUGUI Score) Counters() => Scene(() =>
+        {
+            var canvas = Ui("Canvas");
+            var moneyText = Ui("Money", canvas.transform).AddComponent<Text>();
+            var money = moneyText.gameObject.AddComponent<MoneyIndicator>();
+            Set(money, "_text", moneyText);
+            return (money, moneyText, Ui("Score", canvas.transform).AddComponent<TextMeshProUGUI>());
+        });
+
         private static void Animators()
         {
-            MoneyIndicator money = null;
-            Text moneyText = null;
-            TextMeshProUGUI score = null;
-            EngineHost.LoadScene(() =>
-            {
-                var canvas = Ui("Canvas");
-                moneyText = Ui("Money", canvas.transform).AddComponent<Text>();
-                money = moneyText.gameObject.AddComponent<MoneyIndicator>();
-                Set(money, "_text", moneyText);
-                score = Ui("Score", canvas.transform).AddComponent<TextMeshProUGUI>();
-            });
+            var (money, moneyText, score) = Counters();
             money.InitializeValue(1000);
             money.UpdateValue(2500);
             Run(0.25f);
@@ -98,7 +99,8 @@ namespace Packages
             Print($"ScientificNumberAnimator {first} -> 2.5e6: {mid} at 0.25 s, {score.text} at the end, completed {done}");
         }
 
-        private static void Navigation()
+        // Nav with the demo views as definitions; returns the list its open and close events go to.
+        public static List<string> NavScene()
         {
             var events = new List<string>();
             EngineHost.LoadScene(() =>
@@ -122,7 +124,12 @@ namespace Packages
             Nav.Overlay.Opened += t => events.Add("overlay+ " + t);
             Nav.Overlay.Closed += t => events.Add("overlay- " + t);
             Run(0.1f);
+            return events;
+        }
 
+        private static void Navigation()
+        {
+            var events = NavScene();
             Nav.Panel.Open("MyPanel");
             Nav.Overlay.Open("MyOverlay");
             Run(0.5f);

@@ -107,7 +107,10 @@ namespace Dranolio.Plugins.PanNavigation
                     _underParams = ActiveParams;
                     _underView = ActiveView;
                     Open(popupToBeOpened);
-                    if (ActiveView == _underView) _underView = null;
+                    if (ActiveView == _underView)
+                    {
+                        _underView = null;
+                    }
                     break;
                 case NavigationType.Overlay:
                 case NavigationType.Stack:

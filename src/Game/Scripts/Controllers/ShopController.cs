@@ -195,7 +195,9 @@ namespace Game.Scripts.Controllers
 
             var item = Array.Find(PurchaseItems, purchaseItem => purchaseItem.Id == id);
             foreach (var content in item.Content)
+            {
                 AddItem(content.Key, (int) content.Value.Value);
+            }
 
             if (item.Type.HasFlag(PurchaseType.SpecialOffer))
             {
