@@ -15,8 +15,10 @@ using LeaderboardSystem.Behaviours;
 using LeaderboardSystem.Models;
 using LeaderboardSystem.Variations.HR.Controllers;
 using LeaderboardSystem.Variations.HR.Models;
+using Dranolio.Plugins.PanRewards.Controllers;
 using Dranolio.Plugins.Utility;
 using CalreTroPackages.RocketUtils.Runtime;
+using RocketCoroutine;
 using RocketLog;
 using RocketUtils;
 using UnityEngine.Networking;
@@ -39,6 +41,32 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
 
         private string _serverUrl;
         private string initRankJson;
+
+        public LeaderboardServerConnector()
+        {
+            _serverUrl = LeaderboardSystem.Game.Models.LeaderboardConfig.Instance.ServerUrl?.TrimEnd('/');
+            CoroutineController.StartCoroutine(FetchInit());
+        }
+
+        private IEnumerator FetchInit()
+        {
+            yield return new WaitUntil(() => LeaderboardControllerHR.Instance != null);
+
+            var www = UnityWebRequest.Get($"{_serverUrl}/leaderboard/init?playerId={GameController.Instance.PlayerId}");
+            www.timeout = 10;
+            yield return www.SendWebRequest();
+
+            if (www.responseCode != 200)
+            {
+                Log.Error($"Init request failed. Response Code: {www.responseCode} {www.error}");
+                yield break;
+            }
+
+            var parameters = JsonMapper.ToObject<Dictionary<string, object>>(www.downloadHandler.text);
+            PlayerPrefs.SetString("initRankJson", parameters["initRankJson"] as string);
+            Initialize(parameters);
+            PanRewardsController.NotifyRewards();
+        }
 
         /// <summary>
         /// Initializes the leaderboard configuration.
