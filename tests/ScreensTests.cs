@@ -71,6 +71,19 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void OverlayTypePopupAskedAsTheShownOneClosesOpensAfterItAndPopupsStillOpen()
+        {
+            Start();
+            Nav.Popup.GetPopupView("SettingsPopup").Closed += _ => PlayerData.PlayerLevel = 2;
+            OpenSettings();
+            Do("key escape");
+            Until(() => Popup == "LevelUpPopup");
+            Assert.False(Shows("SettingsPopup"));
+            Until(() => Popup == null);
+            OpenSettings();
+        }
+
+        [Fact]
         public void EscapeClosesTheTopPopupAndThatPressEndsThereThenTwoQuickPressesQuit()
         {
             Start();

@@ -102,7 +102,7 @@ namespace Dranolio.Plugins.PanNavigation
                 case NavigationType.Queue:
                     _waitStackQueue.Enqueue(popupToBeOpened);
                     break;
-                case NavigationType.Overlay when ActiveView != null && _underView == null
+                case NavigationType.Overlay when ActiveView != null && ActiveView.gameObject.activeSelf && _underView == null
                                                  && ActiveView.ContentType != popupToBeOpened.ContentType:
                     _underParams = ActiveParams;
                     _underView = ActiveView;
@@ -110,6 +110,11 @@ namespace Dranolio.Plugins.PanNavigation
                     if (ActiveView == _underView)
                     {
                         _underView = null;
+                    }
+                    else
+                    {
+                        _underView.Closed -= ContentClosed;
+                        _underView.Closed += UnderViewClosed;
                     }
                     break;
                 case NavigationType.Overlay:
@@ -277,6 +282,8 @@ namespace Dranolio.Plugins.PanNavigation
             // A popup opened over another hands the manager back to the one below
             if (_underView != null)
             {
+                _underView.Closed -= UnderViewClosed;
+                _underView.Closed += ContentClosed;
                 ActiveParams = _underParams;
                 ActiveView = _underView;
                 _underView = null;
@@ -290,6 +297,13 @@ namespace Dranolio.Plugins.PanNavigation
             });
         }
         
+        // The popup below closed first: the one over it stays the active popup
+        private void UnderViewClosed(bool isSuccess)
+        {
+            _underView.Closed -= UnderViewClosed;
+            _underView = null;
+        }
+
         protected void UpdateBackground(bool showBackgroundImage = true)
         {
             if (ActiveView == null)
