@@ -280,6 +280,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void HourlyAdButtonWithNoAdReadyOpensTheOverlayAndLaterGivesTheCoins()
+        {
+            Start();
+            Do("tap HourlyClaimButton");
+            Until(() => Shown.Contains("Coins/Text: 110"));
+            Do("tap TestAds/ShowVideoBtn", "tap HourlyAdButton");
+            Until(() => Shown.Contains("AdsNotReadyOverlay"));
+            Do("tap CloseButton");
+            Until(MelravanSdkUtils.IsRewardVideoAvailable);
+            Do("tap HourlyAdButton");
+            Until(() => Shown.Contains("Coins/Text: 140"));
+        }
+
+        [Fact]
         public void HighestTierSetsTheMedalShownOnTheButtonAndStrip()
         {
             Start(prepare: () => Saved(10, 3, 10, 5, 7));

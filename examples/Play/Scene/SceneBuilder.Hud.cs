@@ -81,7 +81,9 @@ namespace Play.Scene
             Set(multiplier, "_timerText", Label("Text", Make("Timer", multiplier.transform, false).transform));
             Medals(game);
             var balloon = MakeButton("BalloonButton", game);
-            balloon.onClick.AddListener(Add<MultiplierBalloonElement>(balloon.gameObject).OnPointerClick);
+            var balloonElement = Add<MultiplierBalloonElement>(balloon.gameObject);
+            balloon.onClick.AddListener(balloonElement.OnPointerClick);
+            Set(balloonElement, "_rewardAdTrigger", RewardedTrigger("BalloonButton"));
             Set(_balloonSpawner, "_baloonButton", balloon);
             var anchor = Make("BalloonSpawnPoint", game).GetComponent<RectTransform>();
             anchor.position = new Vector3(0, 1650, 0);
@@ -89,7 +91,6 @@ namespace Play.Scene
 
             var powerUps = Make("PowerUps", game).transform;
             Set(MainMenu, "_jokerButton", powerUps.gameObject);
-            _adScreenBlocker = Make("AdScreenBlocker", _canvas, false);
             PowerUp<UndoElement>("UndoButton", powerUps, "撤销", ShopItemType.Undo);
             PowerUp<PopOneElement>("BombButton", powerUps, "炸弹", ShopItemType.PopOne);
             PowerUp<RainbowBallElement>("RainbowButton", powerUps, "彩虹球", ShopItemType.RainbowBall);
@@ -174,11 +175,16 @@ namespace Play.Scene
             Set(element, "rewardedButton", button);
             Set(element, "remainingCount", Label("Count", button.transform));
             Set(element, "_buyParams", new BuyPowerUpPopupParams(item, 0, Blank(), item, 0, type, "BuyPowerUpPopup", NavigationType.Queue));
-            // Its rewarded-ad trigger: the pipe's one handler (blocker, loading / no-internet / ads-not-ready overlays).
+            Set(element, "rewardedTrigger", RewardedTrigger(name));
+        }
+
+        // A rewarded-ad trigger: its pipe's one handler (blocker, loading / no-internet / ads-not-ready overlays).
+        private static RewardedAdTrigger RewardedTrigger(string reason)
+        {
             var handler = new GameRewardedAdTriggerHandler();
             Set(handler, "_screenBlocker", _adScreenBlocker);
             var pipe = Set(new RewardedTriggerPipe(), "_handlers", new List<IRewardedTriggerStateHandler> { handler });
-            Set(element, "rewardedTrigger", Set(Set(new RewardedAdTrigger(), "_reason", name), "_triggerPipe", pipe));
+            return Set(Set(new RewardedAdTrigger(), "_reason", reason), "_triggerPipe", pipe);
         }
 
         private static GameObject FloatingText<T>(string name) where T : FloatingUIObject

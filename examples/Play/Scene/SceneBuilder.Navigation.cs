@@ -33,6 +33,7 @@ namespace Play.Scene
             _canvas = Make<Canvas>("UI", null).gameObject.AddComponent<RectTransform>();
             _canvas.gameObject.AddComponent<CanvasScaler>().referenceResolution = new Vector2(EngineHost.ScreenWidth, EngineHost.ScreenHeight);
             Make<EventSystem>("EventSystem", null);
+            _adScreenBlocker = Make("AdScreenBlocker", _canvas, false);
 
             _nav = Make<Nav>("Nav", _canvas);
             var canvas = _nav.GetComponent<Canvas>() ?? _nav.gameObject.AddComponent<Canvas>();
@@ -60,6 +61,7 @@ namespace Play.Scene
             var multiply = View<MultiplyPopup>(popups, "MultiplyPopup");
             Set(multiply, "_multiplyButton", MakeButton("MultiplyButton", multiply.transform, multiply.MultiplyButtonPressed));
             Set(multiply, "_noThanksButton", MakeButton("NoThanksButton", multiply.transform, multiply.NoThanks));
+            Set(multiply, "_rewardedTrigger", RewardedTrigger("MultiplyButton"));
             View<LevelUpPopup>(popups, "LevelUpPopup");
             var settings = View<SettingsPopup>(popups, "SettingsPopup");
             Set(settings, "_decrementButton", MakeButton("PreviousPicture", settings.transform, null, "<"));

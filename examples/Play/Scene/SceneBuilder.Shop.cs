@@ -31,6 +31,7 @@ namespace Play.Scene
             var hourly = Make<HourlyRewardElement>("HourlyReward", _shopPage);
             Set(hourly, "_claimButton", MakeButton("HourlyClaimButton", hourly.transform, null, "领取"));
             Set(hourly, "_rewardedClaimButton", MakeButton("HourlyAdButton", hourly.transform, null, "看广告领取"));
+            Set(hourly, "_rewardedTrigger", RewardedTrigger("HourlyAdButton"));
         }
 
         // A shop card: its price, a label per content, the store's amounts; a card on the shop page is its buy button.
