@@ -115,6 +115,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void BackKeyOnTheDefeatPanelStartsANewRoundAsContinueDoes()
+        {
+            Start(prepare: () => Saved(1, Enumerable.Range(0, 19).Select(i => 5 + i % 2).ToArray()));
+            Do("throw " + Aim(5));
+            Until(() => Shown.Contains("DefeatPanel/ContinueButton"));
+            Do("key escape");
+            Until(() => Line("ring").Split(' ').Length == 10 && Shown.Contains("MainMenuPanel"));
+            Settle();
+            var balls = Ring.Balls.ToList();
+            ThrowAt(90);
+            Assert.NotEqual(balls, Ring.Balls);
+        }
+
+        [Fact]
         public void TutorialShowsHandAndTwoUntilTheFirstThrow()
         {
             Start();
