@@ -1,9 +1,11 @@
 // Issue 7, the shop, through the scene as Play builds it: items, store purchases, restore, the special offer.
 using System;
+using AdNetworkStandIn;
 using Dranolio.Plugins.PanNavigation;
 using Game.Scripts.Controllers;
 using Game.Scripts.Enums;
 using Game.Scripts.Models;
+using RocketAd;
 using StoreStandIn;
 using UnityEngine;
 using Xunit;
@@ -66,6 +68,23 @@ namespace Game.Tests
             Assert.Equal(80, PlayerData.CoinAmount);
             Assert.Equal(1, PlayerData.UndoFreeUsages);
             Assert.Equal(1, PlayerData.RainbowBallFreeUsages);
+        }
+
+        [Fact]
+        public void PaidNoAdsPurchaseTurnsBannerAndInterstitialOffForGood()
+        {
+            Start();
+            Until(() => AdNetwork.IsBannerShown);
+            AppStore.Answer = id => id == "no_ads";
+            Do("tap NoAds");
+            Until(() => Overlay == "PurchaseSuccessfulOverlay");
+            Assert.False(AdNetwork.IsBannerShown);
+            Assert.DoesNotContain(ShopPage + "NoAds/", Shown);
+            Restart();
+            Run(3);
+            Assert.False(AdNetwork.IsBannerShown);
+            Assert.False(RocAdController.Instance.IsForcedAdsActive);
+            Assert.DoesNotContain(ShopPage + "NoAds/", Shown);
         }
 
         [Fact]

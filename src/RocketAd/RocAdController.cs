@@ -88,7 +88,7 @@ namespace RocketAd
             // The stored flag defaults to 1 when never written, so ads count as active unless
             // switched off, and a switch-off date still in the future overrides it.
             get { return PlayerPrefs.GetInt(_isAdsActiveKey, 1) == 1 && AdsDisabledUntilDate <= DateTime.UtcNow; }
-            private set
+            internal set
             {
                 ToggleAds(!value, !value, false);
                 PlayerPrefs.SetInt(_isAdsActiveKey, value ? 1 : 0);

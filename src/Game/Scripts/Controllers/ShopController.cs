@@ -205,6 +205,12 @@ namespace Game.Scripts.Controllers
                 RefreshShop();
             }
 
+            if (item.Type.HasFlag(PurchaseType.NoAds))
+            {
+                RocAdController.Instance.IsForcedAdsActive = false;
+                RefreshShop();
+            }
+
             Nav.Overlay.Open(ContentTypes.PurchaseSuccessfulOverlay);
         }
 
