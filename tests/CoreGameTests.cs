@@ -151,7 +151,7 @@ namespace Game.Tests
             PlayerData.UndoFreeUsages = 0;
             var ring = Line("ring").Replace("(", "").Replace(")", "");
             var next = Line("next");
-            Restart();
+            Assert.DoesNotContain("[Exception]", Logged(() => Restart()));
             Run(1.5f);
             Assert.Equal(ring, Line("ring"));
             Assert.Equal(next, Line("next"));
