@@ -303,7 +303,7 @@ namespace Game.Tests
             Assert.Contains("MedalButton/Icon: <Medal1>", Shown);
             Assert.DoesNotContain("MedalButton/Locked", Shown);
             Do("tap MedalButton");
-            Until(() => Shown.Contains("Hint/Text: 合成 2m 解锁"));
+            Until(() => Shown.Contains("Hint/Text: 合成 2048k 解锁"));
         }
     }
 }

@@ -163,7 +163,7 @@ namespace Play.Scene
             Set(strip, "_container", Make("Medals", strip.transform).GetComponent<RectTransform>());
             Set(strip, "_medalButton", button);
             Set(strip, "_medalPrefab", medal);
-            Set(GameController.GetComponent<MedalController>(), "_medalDictionary", new[] { "2048", "2m", "2b" }.Select((text, i) =>
+            Set(GameController.GetComponent<MedalController>(), "_medalDictionary", new[] { "2048", "2048k", "2048m" }.Select((text, i) =>
                 new MedalDictionary { Rank = (Rank)(i + 1), Data = new MedalData { Icon = Blank("Medal" + (i + 1)), PlaceHolderText = text } }).ToList());
         }
 

@@ -36,6 +36,8 @@ namespace Play.Scene
             icons.Icons = Enumerable.Range(0, 10).Select(i => Blank("Icon" + i)).ToArray();
             var flags = ScriptableObject.CreateInstance<CountryFlagsContainer>();
             flags.DefaultFlag = Blank();
+            flags.Regions = new[] { "CN", "US", "JP", "KR", "DE", "FR", "GB", "BR", "RU", "IN", "TR" };
+            flags.Flags = flags.Regions.Select(region => Blank("Flag" + region)).ToArray();
             Set(controller, "_characterIconContainer", icons);
             Set(controller, "_countryFlagsContainer", flags);
             MainMenu.transform.Find("LeaderboardButton").GetComponent<Button>().onClick.AddListener(MainMenu.OnLeaderboardButtonClicked);
