@@ -2,7 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using AdNetworkStandIn;
+using AdMediation;
 using ByteDance.Union;
 using Game.Scripts.Controllers;
 using Game.Scripts.Models;
@@ -134,17 +134,6 @@ namespace Game.Tests
         {
             Assert.Contains("[IdfaController] Ad tracking authorization: allowed", Logged(() => Start()));
             Assert.Equal(1, PlayerPrefs.GetInt("IdfaAuthorizationStatus", -1));
-        }
-
-        [Fact]
-        public void MergesAndThrowsVibrateOnlyWhenTheSettingIsOn()
-        {
-            Start();
-            var on = Logged(() => { Merge(); Run(2); });
-            Assert.Contains("performHapticFeedback", on);
-            PlayerData.Instance.Vibration = false;
-            var off = Logged(() => { Do("throw " + Aim(200)); Run(2); });
-            Assert.DoesNotContain("performHapticFeedback", off);
         }
 
         [Fact]

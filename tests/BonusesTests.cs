@@ -263,7 +263,7 @@ namespace Game.Tests
                 Run(2);
             });
             Assert.Equal(adReady, log.Contains("[LG] full-screen ad shown"));
-            Assert.Equal(!adReady, log.Contains("Store review prompt asked for."));
+            Assert.Equal(!adReady, log.Contains("[Store] review prompt asked for"));
         }
 
         [Fact]

@@ -1,12 +1,12 @@
 // Issue 7, the shop, through the scene as Play builds it: items, store purchases, restore, the special offer.
 using System;
-using AdNetworkStandIn;
+using AdMediation;
+using Billing;
 using Dranolio.Plugins.PanNavigation;
 using Game.Scripts.Controllers;
 using Game.Scripts.Enums;
 using Game.Scripts.Models;
 using RocketAd;
-using StoreStandIn;
 using UnityEngine;
 using Xunit;
 using static Game.Tests.TestScene;

@@ -1,15 +1,13 @@
-using RocketLog;
+using Billing;
 
 namespace RocketRateUs
 {
-    // Stands in for the app store's review prompt: it only logs that the prompt was asked for.
+    // Asks the app store for its review prompt.
     public static class RocRateUsController
     {
-        private static readonly RocLog Log = new RocLog(nameof(RocRateUsController), DebugLevels.Debug);
-
         public static void ShowRateUs()
         {
-            Log.Info("Store review prompt asked for.");
+            AppStore.RequestReview();
         }
     }
 }

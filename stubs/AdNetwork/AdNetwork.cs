@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using StandInSupport;
 using UnityEngine;
 
-namespace AdNetworkStandIn
+namespace AdMediation
 {
     public static class AdNetwork
     {

@@ -1,8 +1,9 @@
-// Stand-in for the app-store billing service: every purchase answers unpaid; nothing is restored.
+// Stand-in for the app-store billing service and its review prompt: every purchase answers unpaid; nothing is restored;
+// the review prompt only logs.
 using System;
 using StandInSupport;
 
-namespace StoreStandIn
+namespace Billing
 {
     public static class AppStore
     {
@@ -21,6 +22,11 @@ namespace StoreStandIn
         {
             Console.Error.WriteLine("[Store] restore: nothing to restore");
             StandInLoop.Post(() => done?.Invoke(false));
+        }
+
+        public static void RequestReview()
+        {
+            Console.Error.WriteLine("[Store] review prompt asked for");
         }
     }
 }

@@ -13,7 +13,7 @@ using RocketAd;
 using Assets.CalreTroPackages.RocketUtils.Runtime;
 using RocketLog;
 using RocketUtils;
-using StoreStandIn;
+using Billing;
 using TMPro;
 using UnityEngine;
 using Object = UnityEngine.Object;
