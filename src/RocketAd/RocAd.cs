@@ -1,7 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using AdNetworkStandIn;
+using AdMediation;
 using Assets.CalreTroPackages.RocketUtils.Runtime;
 using RocketAd.Models;
 using RocketCoroutine;
@@ -224,7 +224,6 @@ namespace RocketAd
             {
                 _isInitialized = true;
                 _initialized?.Invoke();
-                LoadActiveAds();
             });
         }
         
