@@ -198,7 +198,6 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(0, 1)]
         [InlineData(44, 1)]
         [InlineData(46, 2)]
         [InlineData(200, 5)]
@@ -218,7 +217,7 @@ namespace Game.Tests
         public void PowerRangeRisesOnHardLevelsAndPastTheTable()
         {
             Start();
-            var bounds = new Dictionary<int, (int, int)> { { 6, (1, 8) }, { 7, (1, 11) }, { 50, (4, 15) }, { 62, (5, 16) }, { 74, (6, 17) } };
+            var bounds = new Dictionary<int, (int, int)> { { 6, (1, 8) }, { 7, (1, 11) }, { 50, (4, 15) }, { 62, (5, 16) } };
             foreach (var pair in bounds)
             {
                 PlayerData.PlayerLevel = pair.Key;

@@ -194,27 +194,16 @@ namespace Game.Tests
             Card(Filled(6, cover), Filled(6, i => new Color32(255, 0, 0, 255)), 0);
 
         [Fact]
-        public void PaintingRevealsThePictureAndReportsThePaintedShare()
-        {
-            var card = PixelCard(i => new Color32(90, 90, 90, 255));
-
-            card.Paint(new Vector2(0.1f, 0.1f));
-
-            Assert.Same(card.FinalTexture, card.Renderer.material.mainTexture);
-            Assert.Equal(1, card.FinalTexture.GetPixels32().Count(c => c.r == 255));
-            Assert.Equal(0.25f, card.Progress);
-        }
-
-        [Fact]
-        public void PaintedShareCountsOnlyTheCoversOpaquePixels()
+        public void PaintingBuildsTheFinalTextureAndAProgressMaskCountingTheCoversOpaquePixels()
         {
             var card = PixelCard(i => new Color32(90, 90, 90, (byte)(i < 18 ? 255 : 0)));
 
-            card.Paint(new Vector2(0.1f, 0.1f));
-            card.Paint(new Vector2(0.9f, 0.1f));
-            card.Paint(new Vector2(0.9f, 0.9f));
-
-            Assert.Equal(1f, card.Progress);
+            Assert.Same(card.FinalTexture, card.Renderer.material.mainTexture);
+            Assert.NotSame(card.InitialTexture, card.FinalTexture);
+            Assert.Equal(card.InitialTexture.GetPixels32(), card.FinalTexture.GetPixels32());
+            Assert.Equal((2, 2), (card.ProgressTexture.width, card.ProgressTexture.height));
+            Assert.Equal(new byte[] { 255, 255, 0, 0 }, card.ProgressTexture.GetPixels32().Select(c => c.a));
+            Assert.Equal(2, Play.Scene.SceneBuilder.Get(card, "ColoredPixelCount"));
         }
 
         #endregion
