@@ -43,16 +43,6 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             return !(a == b);
         }
 
-        public static bool operator ==(ObscuredString a, string b)
-        {
-            return string.Equals(a?._value, b);
-        }
-
-        public static bool operator !=(ObscuredString a, string b)
-        {
-            return !(a == b);
-        }
-
         public bool Equals(ObscuredString other)
         {
             return other is object && _value == other._value;

@@ -10,18 +10,12 @@ namespace ByteDance.Union
         public static event Action<PushArriveCallbackEntity> Android_Push_Message_Arrive_Callback;
 #pragma warning restore CS0067
 
-        internal bool RedBadge { get; private set; } = true;
-
-        internal bool CallbacksReady { get; private set; }
-
         public void Android_EnableRedBadgeWithDefaultStrategy(bool enable)
         {
-            RedBadge = enable;
         }
 
         public void InitAndroidCallbackFinish()
         {
-            CallbacksReady = true;
         }
 
         public void Android_StartLaunchActivity()

@@ -5,12 +5,6 @@ namespace ByteDance.Union
     {
         internal string CodeId { get; private set; }
 
-        internal bool SupportDeepLink { get; private set; }
-
-        internal int Width { get; private set; }
-
-        internal int Height { get; private set; }
-
         public class Builder
         {
             private readonly AdSlot _slot = new AdSlot();
@@ -23,14 +17,11 @@ namespace ByteDance.Union
 
             public Builder SetSupportDeepLink(bool support)
             {
-                _slot.SupportDeepLink = support;
                 return this;
             }
 
             public Builder SetImageAcceptedSize(int width, int height)
             {
-                _slot.Width = width;
-                _slot.Height = height;
                 return this;
             }
 

@@ -8,11 +8,8 @@ namespace ByteDance.Union
         public static event Action<LGUser, LGApiLoginType> Login_Success_Callback;
         public static event Action<LGSDKBaseResult, LGApiLoginType> Login_Fail_Callback;
 
-        internal bool Listening { get; private set; }
-
         public void InitListener()
         {
-            Listening = true;
         }
 
         internal static void Answer(LGApiLoginType type)

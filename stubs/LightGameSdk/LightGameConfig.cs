@@ -12,17 +12,10 @@ namespace ByteDance.Union
 
         internal string AppId;
         internal string AppName;
-        internal string CompanyName;
-        internal string CompanyAddress;
         internal string Channel;
         internal PrivacyTime PrivacyUpdated;
         internal PrivacyTime PrivacyValid;
-        internal bool IsDebug;
         internal LoginMode Mode;
-        internal LGOneKeyLoginConfig OneKeyLogin;
-        internal bool FloatBall;
-        internal bool DefaultLogo;
-        internal bool NickSystem;
 
         public class Builder
         {
@@ -42,7 +35,6 @@ namespace ByteDance.Union
 
             public Builder AppCompanyName(string companyName)
             {
-                _config.CompanyName = companyName;
                 return this;
             }
 
@@ -55,7 +47,6 @@ namespace ByteDance.Union
 
             public Builder AppCompanyRegisterAddress(string address)
             {
-                _config.CompanyAddress = address;
                 return this;
             }
 
@@ -67,7 +58,6 @@ namespace ByteDance.Union
 
             public Builder Debug(bool isDebug)
             {
-                _config.IsDebug = isDebug;
                 return this;
             }
 
@@ -79,25 +69,21 @@ namespace ByteDance.Union
 
             public Builder OneKeyLogin(LGOneKeyLoginConfig oneKeyLogin)
             {
-                _config.OneKeyLogin = oneKeyLogin;
                 return this;
             }
 
             public Builder EnableFloatBall(bool enable)
             {
-                _config.FloatBall = enable;
                 return this;
             }
 
             public Builder ShowDefaultLogo(bool show)
             {
-                _config.DefaultLogo = show;
                 return this;
             }
 
             public Builder RequestNickSystem(bool request)
             {
-                _config.NickSystem = request;
                 return this;
             }
 

@@ -19,11 +19,8 @@ namespace ByteDance.Union
         {
         }
 
-        internal ILGAntiAddictionGlobalCallback AntiAddiction { get; private set; }
-
         public void SetAntiAddictionGlobalCallback(ILGAntiAddictionGlobalCallback callback)
         {
-            AntiAddiction = callback;
         }
 
         public void SetGlobalRealNameAuthCallback(Action<bool, bool> onSuccess, Action<int, string> onFail)

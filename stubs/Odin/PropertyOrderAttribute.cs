@@ -8,9 +8,6 @@ namespace Sirenix.OdinInspector
     {
         public PropertyOrderAttribute(float order)
         {
-            Order = order;
         }
-
-        public float Order { get; }
     }
 }

@@ -1,27 +1,15 @@
 // Stand-in for the Unity engine (UnityEngine core): plain objects, real life cycle; see README.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
     public static class Application
     {
-        public static bool isPlaying => true;
-
         public static RuntimePlatform platform => RuntimePlatform.Android;
 
         public static int targetFrameRate { get; set; } = -1;
 
         public static string identifier { get; set; } = "com.DefaultCompany.Game";
-
-        public static string persistentDataPath
-        {
-            get
-            {
-                Directory.CreateDirectory(EngineHost.DataPath);
-                return EngineHost.DataPath;
-            }
-        }
 
         public static NetworkReachability internetReachability => EngineHost.InternetReachability;
 

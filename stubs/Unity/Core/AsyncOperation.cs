@@ -11,8 +11,6 @@ namespace UnityEngine
 
         public bool isDone => _isDone;
 
-        public float progress { get; protected set; }
-
         public event Action<AsyncOperation> completed
         {
             add
@@ -36,7 +34,6 @@ namespace UnityEngine
                 return;
             }
             _isDone = true;
-            progress = 1f;
             _completed?.Invoke(this);
         }
     }

@@ -15,19 +15,9 @@ namespace UnityEngine
             _extents = size * 0.5f;
         }
 
-        public Vector3 center { get => _center; set => _center = value; }
         public Vector3 size { get => _extents * 2f; set => _extents = value * 0.5f; }
-        public Vector3 extents { get => _extents; set => _extents = value; }
         public Vector3 min => _center - _extents;
         public Vector3 max => _center + _extents;
-
-        public void Encapsulate(Vector3 point)
-        {
-            var lo = Vector3.Min(min, point);
-            var hi = Vector3.Max(max, point);
-            _center = (lo + hi) * 0.5f;
-            _extents = (hi - lo) * 0.5f;
-        }
 
         public override string ToString() => $"Center: {_center}, Extents: {_extents}";
     }

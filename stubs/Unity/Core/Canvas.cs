@@ -10,16 +10,6 @@ namespace UnityEngine
 
         public int sortingOrder { get; set; }
 
-        public float scaleFactor
-        {
-            get => _scaleFactor;
-            set
-            {
-                _scaleFactor = value > 0f ? value : 1f;
-                FitToScreen();
-            }
-        }
-
         internal void FitToScreen()
         {
             if (!(transform is RectTransform rt) || rt.parent != null)

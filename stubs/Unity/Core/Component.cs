@@ -38,20 +38,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
 
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-
         public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
 
         public T GetComponentInChildren<T>() => _gameObject.GetComponentInChildren<T>();
 
-        public T GetComponentInChildren<T>(bool includeInactive) => _gameObject.GetComponentInChildren<T>(includeInactive);
-
         public T[] GetComponentsInChildren<T>() => _gameObject.GetComponentsInChildren<T>();
 
         public T[] GetComponentsInChildren<T>(bool includeInactive) => _gameObject.GetComponentsInChildren<T>(includeInactive);
-
-        public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
-
-        public T GetComponentInParent<T>(bool includeInactive) => _gameObject.GetComponentInParent<T>(includeInactive);
     }
 }

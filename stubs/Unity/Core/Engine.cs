@@ -352,13 +352,6 @@ namespace UnityEngine
             }
         }
 
-        internal static object CallByName(MonoBehaviour target, string methodName, object value)
-        {
-            var args = value == null ? new object[0] : new[] { value };
-            var method = FindMessage(target.GetType(), methodName, args.Length);
-            return method?.Invoke(target, method.GetParameters().Length == 0 ? null : args);
-        }
-
         #endregion
 
         #region Coroutines

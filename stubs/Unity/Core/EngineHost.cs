@@ -73,7 +73,6 @@ namespace UnityEngine
             FrameStarted = null;
             _pendingKeys.Clear();
             _keysThisFrame.Clear();
-            PointerHeld = false;
             PointerPosition = Vector2.zero;
             InternetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
         }
@@ -109,15 +108,12 @@ namespace UnityEngine
 
         public static Vector2 PointerPosition { get; private set; }
 
-        public static bool PointerHeld { get; private set; }
-
         // Raised with true on press and false on release.
         public static event Action<bool> PointerChanged;
 
         public static void PointerPress(Vector2 position)
         {
             PointerPosition = position;
-            PointerHeld = true;
             PointerChanged?.Invoke(true);
         }
 
@@ -125,7 +121,6 @@ namespace UnityEngine
 
         public static void PointerRelease()
         {
-            PointerHeld = false;
             PointerChanged?.Invoke(false);
         }
 

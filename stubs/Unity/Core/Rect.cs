@@ -24,16 +24,12 @@ namespace UnityEngine
         public float y { get => _y; set => _y = value; }
         public float width { get => _width; set => _width = value; }
         public float height { get => _height; set => _height = value; }
-        public Vector2 position { get => new Vector2(_x, _y); set { _x = value.x; _y = value.y; } }
         public Vector2 size { get => new Vector2(_width, _height); set { _width = value.x; _height = value.y; } }
         public Vector2 min => new Vector2(xMin, yMin);
-        public Vector2 max => new Vector2(xMax, yMax);
         public float xMin => Math.Min(_x, _x + _width);
         public float yMin => Math.Min(_y, _y + _height);
         public float xMax => Math.Max(_x, _x + _width);
         public float yMax => Math.Max(_y, _y + _height);
-
-        public bool Contains(Vector2 point) => point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
 
         public static bool operator ==(Rect a, Rect b) => a._x == b._x && a._y == b._y && a._width == b._width && a._height == b._height;
         public static bool operator !=(Rect a, Rect b) => !(a == b);

@@ -60,30 +60,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMin
-        {
-            get => anchoredPosition - Vector2.Scale(_sizeDelta, _pivot);
-            set
-            {
-                var offset = value - offsetMin;
-                var anchored = anchoredPosition + Vector2.Scale(offset, Vector2.one - _pivot);
-                _sizeDelta -= offset;
-                anchoredPosition = anchored;
-            }
-        }
-
-        public Vector2 offsetMax
-        {
-            get => anchoredPosition + Vector2.Scale(_sizeDelta, Vector2.one - _pivot);
-            set
-            {
-                var offset = value - offsetMax;
-                var anchored = anchoredPosition + Vector2.Scale(offset, _pivot);
-                _sizeDelta += offset;
-                anchoredPosition = anchored;
-            }
-        }
-
         public void SetSizeWithCurrentAnchors(Axis axis, float size)
         {
             var i = (int)axis;

@@ -1,30 +1,21 @@
 // Stand-in for Unity UI (UnityEngine.UI): a scroll view; dragging moves content (clamped, no inertia) and the
 // normalized positions are read from and written to the content's place within the viewport.
-using System;
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
 {
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
-        [Serializable]
-        public class ScrollRectEvent : UnityEvent<Vector2>
-        {
-        }
-
         [SerializeField] private RectTransform m_Content;
         [SerializeField] private bool m_Horizontal = true;
         [SerializeField] private bool m_Vertical = true;
         [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
         private Vector2 _velocity;
         private bool _dragging;
         private Vector2 _pointerStart;
         private Vector2 _contentStart;
         private Vector2 _prevPosition;
-        private Vector2? _lastNormalized;
 
         public RectTransform content
         {
@@ -54,22 +45,6 @@ namespace UnityEngine.UI
         {
             get => _velocity;
             set => _velocity = value;
-        }
-
-        public ScrollRectEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
-
-        public Vector2 normalizedPosition
-        {
-            get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-            set
-            {
-                SetNormalizedPosition(value.x, 0);
-                SetNormalizedPosition(value.y, 1);
-            }
         }
 
         public float horizontalNormalizedPosition
@@ -213,16 +188,6 @@ namespace UnityEngine.UI
                 _velocity = (position - _prevPosition) / deltaTime;
             }
             _prevPosition = position;
-            var normalized = normalizedPosition;
-            if (_lastNormalized == null)
-            {
-                _lastNormalized = normalized;
-            }
-            else if (_lastNormalized.Value != normalized)
-            {
-                _lastNormalized = normalized;
-                m_OnValueChanged.Invoke(normalized);
-            }
         }
 
         protected override void OnDisable()

@@ -81,8 +81,6 @@ namespace EnhancedUI.EnhancedScroller
                 }
 
                 view.dataIndex = i;
-                view.cellIndex = i;
-                view.active = true;
                 if (view.transform is RectTransform rt)
                 {
                     rt.anchorMin = new Vector2(0f, 1f);
@@ -185,7 +183,6 @@ namespace EnhancedUI.EnhancedScroller
                     continue;
                 }
 
-                view.active = false;
                 view.gameObject.SetActive(false);
                 _recycledCellViews.Add(view);
             }

@@ -8,9 +8,7 @@ namespace EnhancedUI.EnhancedScroller
     {
         public string cellIdentifier;
 
-        [NonSerialized] public int cellIndex;
         [NonSerialized] public int dataIndex;
-        [NonSerialized] public bool active;
 
         public virtual void RefreshCellView()
         {

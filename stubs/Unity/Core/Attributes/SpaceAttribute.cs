@@ -6,15 +6,12 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field | AttributeTargets.Class | AttributeTargets.Struct, Inherited = true, AllowMultiple = true)]
     public sealed class SpaceAttribute : PropertyAttribute
     {
-        public readonly float height;
-
         public SpaceAttribute() : this(8f)
         {
         }
 
         public SpaceAttribute(float height)
         {
-            this.height = height;
         }
     }
 }

@@ -56,15 +56,6 @@ namespace UnityEngine
             return target;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (json == null)
-                throw new ArgumentNullException(nameof(json));
-            if (objectToOverwrite == null)
-                throw new ArgumentNullException(nameof(objectToOverwrite));
-            Populate(json, objectToOverwrite);
-        }
-
         private static void Populate(string json, object target)
         {
             try

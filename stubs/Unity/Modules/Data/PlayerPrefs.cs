@@ -72,17 +72,6 @@ namespace UnityEngine
 
         public static void DeleteKey(string key) => Set(key, s => { });
 
-        public static void DeleteAll()
-        {
-            lock (_lock)
-            {
-                Current.Ints.Clear();
-                Current.Floats.Clear();
-                Current.Strings.Clear();
-                Write();
-            }
-        }
-
         public static void Save()
         {
             lock (_lock) Write();

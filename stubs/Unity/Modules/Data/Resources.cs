@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 
-        public static Object Load(string path) => Load(path, typeof(Object));
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             string key = systemTypeInstance.FullName + "|" + path;

@@ -23,8 +23,6 @@ namespace UnityEngine
 
         public string text => Encoding.UTF8.GetString(_bytes);
 
-        public byte[] bytes => (byte[])_bytes.Clone();
-
         public override string ToString() => text;
     }
 }

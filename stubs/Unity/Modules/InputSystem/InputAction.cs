@@ -9,17 +9,12 @@ namespace UnityEngine.InputSystem
 
         public struct CallbackContext
         {
-            public InputAction action { get; internal set; }
-            public InputActionPhase phase { get; internal set; }
-
-            public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
         }
 
         public event Action<CallbackContext> started;
         public event Action<CallbackContext> performed;
         public event Action<CallbackContext> canceled;
 
-        public string name { get; }
         public string binding { get; }
         public InputActionPhase phase { get; private set; } = InputActionPhase.Disabled;
         public bool enabled => phase != InputActionPhase.Disabled;
@@ -27,7 +22,6 @@ namespace UnityEngine.InputSystem
         public InputAction(string name = null, InputActionType type = default, string binding = null, string interactions = null,
             string processors = null, string expectedControlType = null)
         {
-            this.name = name;
             this.binding = binding;
         }
 
@@ -51,18 +45,6 @@ namespace UnityEngine.InputSystem
             phase = InputActionPhase.Disabled;
         }
 
-        public TValue ReadValue<TValue>() where TValue : struct
-        {
-            object value;
-            if (typeof(TValue) == typeof(Vector2))
-                value = (Vector2)EngineHost.PointerPosition;
-            else if (typeof(TValue) == typeof(float))
-                value = IsPressBinding && EngineHost.PointerHeld ? 1f : 0f;
-            else
-                value = default(TValue);
-            return (TValue)value;
-        }
-
         private void OnPointerChanged(bool pressed)
         {
             if (!IsPressBinding)
@@ -82,7 +64,7 @@ namespace UnityEngine.InputSystem
         private void Raise(InputActionPhase newPhase, Action<CallbackContext> handlers)
         {
             phase = newPhase;
-            handlers?.Invoke(new CallbackContext { action = this, phase = newPhase });
+            handlers?.Invoke(new CallbackContext());
         }
 
         public void Dispose() => Disable();

@@ -8,12 +8,10 @@ namespace UnityEngine.InputSystem
     {
         private readonly List<InputAction> _actions = new List<InputAction>();
 
-        public string name { get; }
         private bool _enabled;
 
         public InputActionMap(string name = null)
         {
-            this.name = name;
         }
 
         public InputAction AddAction(string name, InputActionType type = default, string binding = null, string interactions = null,
@@ -23,14 +21,6 @@ namespace UnityEngine.InputSystem
             _actions.Add(action);
             if (_enabled)
                 action.Enable();
-            return action;
-        }
-
-        public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)
-        {
-            InputAction action = _actions.Find(a => string.Equals(a.name, actionNameOrId, StringComparison.OrdinalIgnoreCase));
-            if (action == null && throwIfNotFound)
-                throw new ArgumentException($"No action '{actionNameOrId}' in map '{name}'");
             return action;
         }
 

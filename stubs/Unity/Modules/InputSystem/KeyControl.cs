@@ -11,7 +11,5 @@ namespace UnityEngine.InputSystem.Controls
         }
 
         public bool wasPressedThisFrame => EngineHost.IsKeyPressedThisFrame(_key);
-
-        public bool isPressed => EngineHost.IsKeyPressedThisFrame(_key);
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine.Networking): requests handed on to HttpClient, finished on the frame loop; see README.
 using System;
-using System.Collections.Generic;
 using System.Net.Http;
 using System.Threading;
 using System.Threading.Tasks;
@@ -12,17 +11,7 @@ namespace UnityEngine.Networking
         public const string kHttpVerbGET = "GET";
         public const string kHttpVerbPOST = "POST";
 
-        public enum Result
-        {
-            InProgress,
-            Success,
-            ConnectionError,
-            ProtocolError,
-            DataProcessingError
-        }
-
         private static readonly HttpClient _client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
-        private readonly Dictionary<string, string> _headers = new Dictionary<string, string>();
         private Task<(long code, byte[] body, string error)> _task;
         private UnityWebRequestAsyncOperation _operation;
         private bool _done;
@@ -35,17 +24,7 @@ namespace UnityEngine.Networking
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
         public long responseCode { get; private set; }
-        public Result result { get; private set; } = Result.InProgress;
         public string error { get; private set; }
-
-        public bool isDone
-        {
-            get
-            {
-                TryFinish();
-                return _done;
-            }
-        }
 
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
         {
@@ -63,8 +42,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), upload);
         }
 
-        public void SetRequestHeader(string name, string value) => _headers[name] = value;
-
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (_task != null)
@@ -77,13 +54,8 @@ namespace UnityEngine.Networking
                 if (uploadHandler.contentType != null)
                     message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
             }
-            foreach (KeyValuePair<string, string> header in _headers)
-            {
-                if (!message.Headers.TryAddWithoutValidation(header.Key, header.Value))
-                    message.Content?.Headers.TryAddWithoutValidation(header.Key, header.Value);
-            }
             _task = Send(message, timeout);
-            _operation = new UnityWebRequestAsyncOperation { webRequest = this };
+            _operation = new UnityWebRequestAsyncOperation();
             EngineHost.FrameStarted += TryFinish;
             return _operation;
         }
@@ -126,7 +98,6 @@ namespace UnityEngine.Networking
             _done = true;
             responseCode = answer.code;
             error = answer.error;
-            result = answer.code == 0 ? Result.ConnectionError : answer.error != null ? Result.ProtocolError : Result.Success;
             if (downloadHandler != null)
                 downloadHandler.Received = answer.body ?? new byte[0];
             _operation.Complete();

@@ -1,5 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine.Networking): requests handed on to HttpClient, finished on the frame loop; see README.
-using System.Collections.Generic;
 using System.Net;
 using System.Text;
 
@@ -9,8 +8,6 @@ namespace UnityEngine
     {
         private readonly StringBuilder _body = new StringBuilder();
 
-        public Dictionary<string, string> headers => new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } };
-
         public byte[] data => Encoding.UTF8.GetBytes(_body.ToString());
 
         public void AddField(string fieldName, string value)
@@ -19,7 +16,5 @@ namespace UnityEngine
                 _body.Append('&');
             _body.Append(WebUtility.UrlEncode(fieldName)).Append('=').Append(WebUtility.UrlEncode(value ?? ""));
         }
-
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
     }
 }

@@ -5,14 +5,7 @@ namespace UnityEngine
 {
     public class BoxCollider : Collider
     {
-        [SerializeField] private Vector3 _center;
         [SerializeField] private Vector3 _size = Vector3.one;
-
-        public Vector3 center
-        {
-            get => _center;
-            set => _center = value;
-        }
 
         public Vector3 size
         {
@@ -25,11 +18,11 @@ namespace UnityEngine
             get
             {
                 Vector3 extents = _size * 0.5f;
-                Vector3 min = transform.TransformPoint(_center - extents), max = min;
+                Vector3 min = transform.TransformPoint(-extents), max = min;
                 for (int i = 1; i < 8; i++)
                 {
                     var corner = new Vector3((i & 1) == 0 ? -extents.x : extents.x, (i & 2) == 0 ? -extents.y : extents.y, (i & 4) == 0 ? -extents.z : extents.z);
-                    Vector3 world = transform.TransformPoint(_center + corner);
+                    Vector3 world = transform.TransformPoint(corner);
                     min = Vector3.Min(min, world);
                     max = Vector3.Max(max, world);
                 }
@@ -41,8 +34,8 @@ namespace UnityEngine
         internal override bool Intersect(Ray ray, float maxDistance, out RaycastHit hit)
         {
             hit = default;
-            Vector3 origin = transform.InverseTransformPoint(ray.origin) - _center;
-            Vector3 direction = transform.InverseTransformPoint(ray.origin + ray.direction) - _center - origin;
+            Vector3 origin = transform.InverseTransformPoint(ray.origin);
+            Vector3 direction = transform.InverseTransformPoint(ray.origin + ray.direction) - origin;
             Vector3 half = _size * 0.5f;
             float near = float.NegativeInfinity, far = float.PositiveInfinity;
             for (int i = 0; i < 3; i++)

@@ -9,12 +9,6 @@ namespace UnityEngine
         [SerializeField] private RigidbodyConstraints _constraints;
         private Vector3 _velocity;
 
-        public float mass
-        {
-            get => _mass;
-            set => _mass = value;
-        }
-
         public bool isKinematic
         {
             get => _isKinematic;

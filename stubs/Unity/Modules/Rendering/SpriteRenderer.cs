@@ -3,14 +3,7 @@ namespace UnityEngine
 {
     public class SpriteRenderer : Renderer
     {
-        [SerializeField] private Sprite _sprite;
         [SerializeField] private Color _color = Color.white;
-
-        public Sprite sprite
-        {
-            get => _sprite;
-            set => _sprite = value;
-        }
 
         public Color color
         {

@@ -51,12 +51,10 @@ namespace UnityEngine.EventSystems
                 return false;
             }
             var data = Press(go);
-            var step = delta / SwipeSteps;
             for (var i = 1; i <= SwipeSteps; i++)
             {
                 EngineHost.Step();
                 data.position = data.pressPosition + delta * i / SwipeSteps;
-                data.delta = step;
                 if (!data.dragging && data.pointerDrag != null)
                 {
                     BeginDrag(data);
@@ -67,7 +65,6 @@ namespace UnityEngine.EventSystems
                 }
             }
             EngineHost.Step();
-            data.delta = Vector2.zero;
             Release(go, data);
             return true;
         }
@@ -80,10 +77,8 @@ namespace UnityEngine.EventSystems
                 button = PointerEventData.InputButton.Left,
                 position = position,
                 pressPosition = position,
-                delta = Vector2.zero,
                 eligibleForClick = true
             };
-            data.pointerEnter = go;
             for (var t = go.transform; t != null; t = t.parent)
             {
                 ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerEnterHandler);
@@ -132,7 +127,6 @@ namespace UnityEngine.EventSystems
             {
                 ExecuteEvents.Execute(t.gameObject, data, ExecuteEvents.pointerExitHandler);
             }
-            data.pointerEnter = null;
         }
     }
 }

@@ -14,10 +14,8 @@ namespace UnityEngine.EventSystems
         {
         }
 
-        // Screen pixels, origin bottom left; delta is the last move.
+        // Screen pixels, origin bottom left.
         public Vector2 position { get; set; }
-
-        public Vector2 delta { get; set; }
 
         public Vector2 pressPosition { get; set; }
 
@@ -26,8 +24,6 @@ namespace UnityEngine.EventSystems
         public bool dragging { get; set; }
 
         public bool eligibleForClick { get; set; }
-
-        public GameObject pointerEnter { get; set; }
 
         public GameObject pointerPress { get; set; }
 
