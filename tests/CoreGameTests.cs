@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Game.Scripts.Models;
+using Assets.Game.Scripts.WindowsBuild;
 using Fentator.FloatingPoint;
 using Game.Scripts.Behaviours;
 using Game.Scripts.Controllers;
@@ -234,6 +235,50 @@ namespace Game.Tests
             Assert.Equal(106, (double)data.GetNextLevelThreshold(1), 0.01);
             Assert.Equal(8018 * System.Math.Pow(1.02, 10), (double)data.GetCurrentLevelThreshold(60), 1.0);
             Assert.Equal(8018 * System.Math.Pow(1.02, 11), (double)data.GetNextLevelThreshold(60), 1.0);
+        }
+
+        [Fact]
+        public void ScoreLabelFollowsScoreOnlyWhileShown()
+        {
+            Start();
+            var scores = Object.FindObjectOfType<ScoreTextBehaviour>();
+            var label = scores.transform.Find("HighScore/Text").GetComponent<UnityEngine.UI.Text>();
+            scores.gameObject.SetActive(false);
+            PlayerData.Score += 50;
+            Assert.Equal("0", label.text);
+        }
+
+        [Fact]
+        public void BackgroundTakesThe3DOffsetsOnceAndGivesThemBackIn2D()
+        {
+            Start();
+            var background = GameObject.Find("Background").transform;
+            var flat = background.position.z;
+            MainCameraController.Instance.ToggleCamera(true);
+            var deep = background.position.z;
+            Assert.NotEqual(flat, deep, 3);
+            MainCameraController.Instance.ToggleCamera(false);
+            Assert.Equal(flat, background.position.z, 3);
+            MainCameraController.Instance.ToggleCamera(true);
+            MainCameraController.Instance.ToggleCamera(true);
+            Assert.Equal(deep, background.position.z, 3);
+        }
+
+        [Fact]
+        public void ResetSessionForgetsTheLoadedRing()
+        {
+            Start();
+            PlayerData.Balls = new List<int> { 1, 2, 3 };
+            PlayerData.ResetSession();
+            Assert.Empty(PlayerData.Balls);
+        }
+
+        [Fact]
+        public void CarouselContentIsAsHighAsTheViewAndAsWideAsItsPages()
+        {
+            Start();
+            var content = GameObject.Find("Carousel/Viewport/Content").GetComponent<RectTransform>().rect;
+            Assert.Equal((3240f, 1920f), (content.width, content.height));
         }
     }
 }

@@ -35,7 +35,10 @@ namespace Play.Scene
             Set(cameraController, "_2DVcam", Make<CinemachineVirtualCamera>("2DVcam", camera.transform));
 
             var board = Make("Board", null);
-            Add<BackgroundController>(board);
+            var background = Add<BackgroundController>(board);
+            Set(background, "_entireBackground", Make("Background", board.transform));
+            Set(background, "_backgroundLight", Make("BackgroundLight", board.transform));
+            Set(background, "_ballShadow", Make("BallShadow", board.transform));
             Balloon(board.transform);
             Add<GizmosController>(board);
 

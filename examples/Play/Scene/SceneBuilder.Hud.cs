@@ -37,6 +37,8 @@ namespace Play.Scene
             _carousel.GetComponent<RectTransform>().sizeDelta = new Vector2(EngineHost.ScreenWidth, EngineHost.ScreenHeight);
             scroller.GetComponent<RectTransform>().sizeDelta = new Vector2(EngineHost.ScreenWidth, EngineHost.ScreenHeight);
             var content = Make("Content", scroller.transform).GetComponent<RectTransform>();
+            Add<ContentSizeFitter>(content.gameObject).horizontalFit = ContentSizeFitter.FitMode.PreferredSize;
+            Add<HorizontalLayoutGroup>(content.gameObject);
             scroller.content = content;
             scroller.horizontal = true;
             scroller.vertical = false;

@@ -69,6 +69,7 @@ namespace Game.Scripts.Behaviours
             _highScoreText.transform.parent.gameObject.SetActive(true);
             
             PlayerData.SessionScoreUpdated -= UpdateScore;
+            PlayerData.ScoreChanged -= UpdateScore;
             PlayerData.ScoreChanged += UpdateScore;
         }
     }

@@ -12,6 +12,7 @@ namespace Game.Scripts.Controllers
         [SerializeField] private GameObject _ballShadow;
         private readonly Vector3 _background3dPositionDiff = new Vector3(0, 0, 0.56f);
         private Material _temp;
+        private bool _isIn3D;
 
         private void OnEnable()
         {
@@ -28,14 +29,17 @@ namespace Game.Scripts.Controllers
 
         private void TogglePosition(bool isCameraIn3D)
         {
+            // Applies the 3D offsets once when the camera turns to 3D and takes them back when it turns to 2D.
+            var step = Convert.ToInt32(isCameraIn3D) - Convert.ToInt32(_isIn3D);
+            _isIn3D = isCameraIn3D;
             var position = _entireBackground.transform.position;
-            position += Convert.ToInt32(isCameraIn3D) * _background3dPositionDiff;
+            position += step * _background3dPositionDiff;
             
-            _backgroundLight.transform.localPosition +=Convert.ToInt32(isCameraIn3D)*new Vector3(0,0,-0.15f);
-            _backgroundLight.transform.localScale += Convert.ToInt32(isCameraIn3D)*new Vector3(-0.04f, 0,-0.04f);
-            _ballShadow.transform.localPosition += Convert.ToInt32(isCameraIn3D)*new Vector3(0, 0,-0.24f);
+            _backgroundLight.transform.localPosition +=step*new Vector3(0,0,-0.15f);
+            _backgroundLight.transform.localScale += step*new Vector3(-0.04f, 0,-0.04f);
+            _ballShadow.transform.localPosition += step*new Vector3(0, 0,-0.24f);
             _entireBackground.transform.position = position;
-            _entireBackground.transform.localScale += Convert.ToInt32(isCameraIn3D)*new Vector3(0.22f, 0,0.22f);
+            _entireBackground.transform.localScale += step*new Vector3(0.22f, 0,0.22f);
         }
     }
 }

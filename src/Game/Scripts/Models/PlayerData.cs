@@ -265,6 +265,7 @@ namespace Game.Scripts.Models
             PlayerSessionLevel = 1;
             SessionScore = 0;
             PlayerPrefs.DeleteKey("Balls");
+            _balls = null;
             LastThrowingBall = -1;
             LastThrowingBallType = EBallType.Normal;
             SessionReset?.Invoke();

@@ -70,7 +70,7 @@ namespace Game.Scripts.UI.Slider
             _position = (corners[2] + corners[0]) / 2;
 
             _contentRoot.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _size.x);
-            _contentRoot.SetSizeWithCurrentAnchors(RectTransform.Axis.Horizontal, _size.y);
+            _contentRoot.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, _size.y);
 
             GameController.Instance.DoAfterDataLoaded(Initialize);
         }
