@@ -173,5 +173,34 @@ namespace Game.Tests
             Assert.DoesNotContain("bomb", Line("ring"));
             Assert.DoesNotContain("rainbow", Line("ring"));
         }
+
+        [Fact]
+        public void UndoIsOneStepSoASecondTapPlaysNoAd()
+        {
+            Start(prepare: () => GameConfig.Instance.ShopEnabled = false);
+            ThrowAt(90);
+            Tap("UndoButton");
+            var ring = Line("ring");
+            var log = Logged(() =>
+            {
+                Tap("UndoButton");
+                Run(2);
+            });
+            Assert.DoesNotContain("rewarded ad shown", log);
+            Assert.Equal(ring, Line("ring"));
+        }
+
+        [Fact]
+        public void WithTheShopOffGrantedUsesShowTheirCount()
+        {
+            Start(prepare: () =>
+            {
+                GameConfig.Instance.ShopEnabled = false;
+                GameConfig.Instance.FreeUndoCount = 0;
+            });
+            Assert.Equal("", Count("UndoButton"));
+            PlayerData.UndoFreeUsages = 2;
+            Assert.Equal("2", Count("UndoButton"));
+        }
     }
 }

@@ -176,6 +176,7 @@ namespace Play.Scene
             button.onClick.AddListener(element.OnClick);
             Set(element, "rewardedButton", button);
             Set(element, "remainingCount", Label("Count", button.transform));
+            Set(element, "adImage", Make<Image>("AdImage", button.transform, false));
             Set(element, "_buyParams", new BuyPowerUpPopupParams(item, 0, Blank(), item, 0, type, "BuyPowerUpPopup", NavigationType.Queue));
             Set(element, "rewardedTrigger", RewardedTrigger(name));
         }

@@ -70,7 +70,7 @@ namespace Game.Scripts.Views.Elements
             var item = PlayerData.PopOneFreeUsages;
             remainingCount.text = item.ToString();
 
-            if (item < 1)
+            if (item < 1 || !isShopActive)
                 ToggleAdImage();
         }
     }

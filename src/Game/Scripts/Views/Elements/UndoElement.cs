@@ -39,7 +39,7 @@ namespace Game.Scripts.Views.Elements
         protected override void UsePowerUp()
         {
             if (!canUsePowerUp) return;
-            ToggleRewardedButton(true);
+            ToggleRewardedButton(false);
             canUsePowerUp = false;
             UndoUsed?.Invoke();
             if (isFree)
@@ -68,7 +68,7 @@ namespace Game.Scripts.Views.Elements
             var item = PlayerData.UndoFreeUsages;
             remainingCount.text = item.ToString();
 
-            if (item < 1)
+            if (item < 1 || !isShopActive)
                 ToggleAdImage();
         }
     }

@@ -66,7 +66,7 @@ namespace Assets.Game.Scripts.Views.Elements
             var item = PlayerData.RainbowBallFreeUsages;
             remainingCount.text = item.ToString();
 
-            if (item < 1)
+            if (item < 1 || !isShopActive)
                 ToggleAdImage();
         }
     }
