@@ -168,5 +168,14 @@ namespace Game.Tests
             Run(52);
             Assert.True(OfferShown);
         }
+
+        [Fact]
+        public void OfferIsOnCooldownOnlyWhileItCoolsDown()
+        {
+            Start(prepare: () => PlayerData.SpecialOfferEndTime = DateTime.UtcNow.AddSeconds(-1).ToString());
+            Assert.True(ShopController.Instance.IsSpecialOfferOnCooldown);
+            Start();
+            Assert.False(ShopController.Instance.IsSpecialOfferOnCooldown);
+        }
     }
 }

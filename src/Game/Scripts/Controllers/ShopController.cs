@@ -71,7 +71,7 @@ namespace Game.Scripts.Controllers
         private TimerState _timerState;
         private RocLog _log = new RocLog("ShopController");
         public TimerState TimerState => _timerState;
-        public bool IsSpecialOfferOnCooldown => _specialOfferCooldownCoroutine == null;
+        public bool IsSpecialOfferOnCooldown => _specialOfferCooldownCoroutine != null;
 
         #region Special Offer Specifications
 
