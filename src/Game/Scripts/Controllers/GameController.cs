@@ -112,7 +112,7 @@ namespace Game.Scripts.Controllers
 
         private void Update()
         {
-            if (Keyboard.current.spaceKey.wasPressedThisFrame)
+            if (Keyboard.current != null && Keyboard.current.spaceKey.wasPressedThisFrame)
             {
                 _cursor.SetActive(!_cursor.activeSelf);
             }

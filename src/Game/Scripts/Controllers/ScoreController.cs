@@ -123,7 +123,7 @@ namespace Game.Scripts.Controllers
         {
             _comboCounter++;
             if (!CoroutineController.IsCoroutineRunning(ComboCoroutine()))
-                StartCoroutine(ComboCoroutine());
+                CoroutineController.StartCoroutine(ComboCoroutine());
 
             const float comboMultiplierModifier = .2f;
             if (_comboCounter > 1)

@@ -40,6 +40,7 @@ namespace Assets.Game.Scripts.WindowsBuild
         private void OnDestroy()
         {
             LevelBehaviour.Instantiated -= AdjustCamPos;
+            RenderTexture.ReleaseTemporary(_cameraRenderTexture);
         }
 
         private void AssignCamera()

@@ -9,7 +9,7 @@ namespace Game.Scripts.UI.Elements
     {
         [SerializeField] private TMP_Text _timerText;
         private bool timerActive = true;
-        private void Start()
+        private void OnEnable()
         {
             SingletonBehaviour<GameController>.Instance.DoAfterDataLoaded(() =>
             {
