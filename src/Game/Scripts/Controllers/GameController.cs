@@ -305,7 +305,7 @@ namespace Game.Scripts.Controllers
 
             var isCooldownPassed = (DateTime.UtcNow - RocAdController.Instance.InterstitialLastShownAt).TotalSeconds >
                                    RocAdController.Instance.CurrentInterstitialCooldown *
-                                   ((Singleton<GameConfig>.Instance.InterstitialAfterMergeCooldown / 100f) + 1);
+                                   ((afterMerge ? Singleton<GameConfig>.Instance.InterstitialAfterMergeCooldown / 100f : 0) + 1);
 
             //If cooldown of merged interstitial is not passed or its closed this slot, prevent it.
             if (!isCooldownPassed) return;

@@ -426,11 +426,11 @@ namespace Game.Scripts.Models
                 {
                     if (!powerUpMigration)
                     {
-                        PopOneFreeUsages = Mathf.Abs(Singleton<GameConfig>.Instance.FreePopOneCount -
+                        PopOneFreeUsages = Mathf.Max(0, Singleton<GameConfig>.Instance.FreePopOneCount -
                                                  PlayerPrefs.GetInt("PopOneUsageCount", 0));
-                        RainbowBallFreeUsages = Mathf.Abs(Singleton<GameConfig>.Instance.FreeRainbowBallCount -
+                        RainbowBallFreeUsages = Mathf.Max(0, Singleton<GameConfig>.Instance.FreeRainbowBallCount -
                                                       PlayerPrefs.GetInt("RainbowBallUsageCount", 0));
-                        UndoFreeUsages = Mathf.Abs(Singleton<GameConfig>.Instance.FreeUndoCount -
+                        UndoFreeUsages = Mathf.Max(0, Singleton<GameConfig>.Instance.FreeUndoCount -
                                                PlayerPrefs.GetInt("UndoUsageCount", 0));
                         powerUpMigration = true;
                     }

@@ -97,7 +97,7 @@ namespace Assets.Game.Scripts.Controllers
                                         _baloonPath.m_Waypoints[0].position + _baloonPath.transform.position) +
                                     _baloonPath.PathLength +
                                     Vector3.Distance(
-                                        _baloonPath.m_Waypoints[_baloonPath.m_Waypoints.Length - 1].position,
+                                        _baloonPath.m_Waypoints[_baloonPath.m_Waypoints.Length - 1].position + _baloonPath.transform.position,
                                         _destinationPoint);
             float refSpeed = _referenceScreenMoveDistance / Singleton<GameConfig>.Instance.BaloonMovementDuration;
             _moveSpeed = refSpeed * (currentDistance / _referenceScreenMoveDistance);

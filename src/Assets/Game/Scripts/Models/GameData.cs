@@ -57,7 +57,7 @@ namespace Assets.Game.Scripts.Models
 
         public ScientificFloat GetCurrentLevelThreshold(int level)
         {
-            if (level <= ScientificScores.Count - 1)
+            if (level <= ScientificScores.Count)
             {
                 return ScientificScores[level - 1];
             }

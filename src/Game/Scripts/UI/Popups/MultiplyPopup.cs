@@ -109,6 +109,7 @@ namespace Game.Scripts.UI.Popups
 
         public void NoThanks()
         {
+            Stop();
             Close(false);
         }
 

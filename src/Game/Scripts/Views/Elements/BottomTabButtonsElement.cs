@@ -30,7 +30,7 @@ namespace Game.Scripts.Views.Elements
 
         public void InitializeButtons(int initialPage)
         {
-            _currentPage = _slider.InitialPage;
+            _currentPage = initialPage;
             
             for (int i = 0; i < _buttons.Length; i++)
             {
