@@ -1,4 +1,4 @@
-// Stand-in for Unity UI (UnityEngine.UI): layout rebuild requests; there is no layout pass here, so they do nothing.
+// Stand-in for Unity UI (UnityEngine.UI): layout rebuild requests; the one layout pass here (HorizontalLayoutGroup's) runs every frame, so they do nothing.
 namespace UnityEngine.UI
 {
     public class LayoutRebuilder
