@@ -205,5 +205,13 @@ namespace Game.Tests
             Until(() => Shown.Contains("LeagueRewardPopup/amountText: 1.95k"));
             Assert.Contains("You've completed at 2. Place!", Shown);
         }
+
+        [Fact]
+        public void RewardDescriptorKeepsTheSourceType()
+        {
+            var reward = new LeaderboardSystem.Variations.HR.Models.LeagueReward(2, 6, 1160);
+            Assert.NotEqual(new Dranolio.Plugins.PanRewards.Models.RewardModel(1, 101, reward).GetDescriptor(),
+                new Dranolio.Plugins.PanRewards.Models.RewardModel(2, 101, reward).GetDescriptor());
+        }
     }
 }

@@ -169,8 +169,8 @@ namespace Dranolio.Plugins.PanRewards.Controllers
                             rewardDTO.GetHashCode(),
                             rewardDTO.ToString()));
                     
-                    // Only leaderboard rewards get a popup; other source types stay stored and are
-                    // still marked pending below.
+                    // Leaderboard rewards get the league popup; other source types get the plain
+                    // reward popup, which claims the reward when it closes.
                     switch (rewardModel.SourceType)
                     {
                         case RewardSourceType.Leaderboard:
@@ -186,6 +186,11 @@ namespace Dranolio.Plugins.PanRewards.Controllers
                                 // its field values.
                                 RewardData.Instance.UnclaimedRewards.Remove(rewardDTO);    
                             }
+                            break;
+                        }
+                        default:
+                        {
+                            Nav.Popup.Register(new PanRewardPopupParams(rewardModel));
                             break;
                         }
                     }

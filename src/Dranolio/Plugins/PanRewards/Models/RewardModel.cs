@@ -29,7 +29,7 @@ namespace Dranolio.Plugins.PanRewards.Models
         }
 
         public string GetDescriptor() =>
-                JsonUtility.ToJson(new { SourceType, Descriptor = CustomReward.GetDescriptor() });
+                string.Join(":", SourceType, CustomReward.GetDescriptor());
         
         /// <summary>
         /// Checks for null before calling CustomReward.Validate, so a model whose mapper produced

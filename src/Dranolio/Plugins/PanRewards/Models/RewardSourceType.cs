@@ -1,5 +1,5 @@
 /*
- * Source type ids; 1 marks leaderboard rewards, the only type the controller opens popups for.
+ * Source type ids; 1 marks leaderboard rewards, which the controller shows in the league popup.
  */
 namespace Dranolio.Plugins.PanRewards.Models
 {
