@@ -2,6 +2,7 @@
 // rules. Job 1 (main menu → defeat → main menu with a new ring) is CoreGameTests.FullRingWarnsThenBurstsAndANewRoundStarts.
 using System.Threading;
 using Dranolio.Plugins.PanNavigation;
+using Dranolio.Plugins.PanNavigation.Models;
 using Game.Scripts.Controllers;
 using Game.Scripts.Models;
 using Play.Scene;
@@ -194,6 +195,29 @@ namespace Game.Tests
             OpenSettings();
             Do("tap SettingsButton");
             Assert.True(Nav.Popup.IsQueueStackEmpty);
+        }
+
+        [Fact]
+        public void ContentIsLookedUpInTheSelectedVariationWithoutAnError()
+        {
+            Start();
+            Assert.DoesNotContain("Fallback to Default", Logged(OpenSettings));
+        }
+
+        [Fact]
+        public void PopupBackgroundKeepsItsColourAfterAPopupWithoutOneOrOneThatCouldNotOpen()
+        {
+            Start();
+            var colour = Nav.Popup.BackgroundImage.color;
+            Do("tap LeaderboardButton");
+            Until(() => Shows("NoInternetOverlay/CloseButton") && Popup == null);
+            Do("tap NoInternetOverlay/CloseButton");
+            Nav.Popup.Register(new PopupParams("InformationPopup", showBackgroundImage: false));
+            Until(() => Popup == "InformationPopup");
+            Do("tap SettingsButton");
+            Nav.Popup.Close();
+            Until(() => Popup == "SettingsPopup");
+            Assert.Equal(colour, Nav.Popup.BackgroundImage.color);
         }
     }
 }

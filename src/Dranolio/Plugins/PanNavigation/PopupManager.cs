@@ -62,6 +62,7 @@ namespace Dranolio.Plugins.PanNavigation
         protected void Awake()
         {
             _waitStackQueue = new StackQueue<PopupParams>();
+            _initialBackgroundColor = BackgroundImage.color;
         }
 
         protected override void Start()
@@ -319,7 +320,7 @@ namespace Dranolio.Plugins.PanNavigation
 
             if (BackgroundImage.gameObject.activeSelf) return;
             
-                _initialBackgroundColor = BackgroundImage.color;
+                BackgroundImage.color = _initialBackgroundColor;
             
             if (!showBackgroundImage) 
                 BackgroundImage.color = new Color(_initialBackgroundColor.r, _initialBackgroundColor.g,

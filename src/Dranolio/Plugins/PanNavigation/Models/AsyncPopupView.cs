@@ -35,7 +35,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
             Initialize(PopupParams);
             
             // if required conditions does NOT meet, close the popup
-            if (!CheckRequiredConditions(asyncPopupParams))
+            if (!CheckRequiredConditions(PopupParams))
             {
                 Close();
                 return false;
@@ -60,8 +60,9 @@ namespace Dranolio.Plugins.PanNavigation.Models
                 CoroutineController.StopCoroutine(_contentInitializationCoroutine);
                 CoroutineController.StopCoroutine(_waitTimerCoroutine);
                 
-                // Close Overlay
-                Nav.Overlay.Close();
+                // Close the loading overlay, if this popup opened one
+                if (PopupParams.ShowLoadingOverlay)
+                    Nav.Overlay.Close();
                 
             }
             

@@ -49,6 +49,11 @@ namespace Dranolio.Plugins.PanNavigation.Models
             #endregion
             };
 
+        /// <summary>
+        /// The variation whose definitions Definitions returns.
+        /// </summary>
+        public string SelectedVariation = "Default";
+
 
         [Serializable]
         public class UiVariationsDictionary :
@@ -70,7 +75,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
         {
             get
             {
-                var key = string.Empty;
+                var key = SelectedVariation;
                 if (string.IsNullOrEmpty(key))
                 {
                     ld.Error(
@@ -184,7 +189,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
             // With nothing active, the action runs at once, synchronously.
             if (ActiveView == null)
             {
-                onClosed();
+                onClosed?.Invoke();
                 return;
             }
 
