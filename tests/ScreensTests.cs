@@ -1,12 +1,18 @@
 // Issue 4, the screens through the scene as Play builds it: popups, overlays, the back key, the carousel; then the queue
 // rules. Job 1 (main menu → defeat → main menu with a new ring) is CoreGameTests.FullRingWarnsThenBurstsAndANewRoundStarts.
+using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
+using Dranolio.PanTabControl;
 using Dranolio.Plugins.PanNavigation;
 using Dranolio.Plugins.PanNavigation.Models;
+using Dranolio.Utility;
 using Game.Scripts.Controllers;
 using Game.Scripts.Models;
+using LeaderboardSystem.Views.Elements;
 using Play.Scene;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.TestScene;
 
@@ -218,6 +224,45 @@ namespace Game.Tests
             Nav.Popup.Close();
             Until(() => Popup == "SettingsPopup");
             Assert.Equal(colour, Nav.Popup.BackgroundImage.color);
+        }
+
+        [Fact]
+        public void TabsOpenOnTheFirstWhenTheSetInitialTabIsPastThem()
+        {
+            Start();
+            var popup = Nav.Popup.GetPopupView("LeaderboardPopup");
+            var tabs = (TabControl)SceneBuilder.Get(popup, "_tabControl");
+            SceneBuilder.Set(tabs, "_initialTabIndex", 2);
+            popup.gameObject.SetActive(true);
+            var boards = tabs.Initialize(2, (LeaderboardElement)SceneBuilder.Get(popup, "_leaderboardElementPrefab"));
+            Assert.True(boards[0].gameObject.activeSelf);
+            Assert.False(boards[1].gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ToggleGroupIndexesItsListAfterARemoval()
+        {
+            EngineHost.Reset();
+            var toggles = new Toggle[3];
+            PanToggleGroup group = null;
+            EngineHost.LoadScene(() =>
+            {
+                group = new GameObject("Group").AddComponent<PanToggleGroup>();
+                for (var i = 0; i < 3; i++)
+                {
+                    toggles[i] = new GameObject("Toggle" + i).AddComponent<Toggle>();
+                    toggles[i].transform.SetParent(group.transform, false);
+                }
+                group.ToggleList = toggles.ToList();
+            });
+            var changes = new List<int>();
+            group.OnChange += (toggle, index) => changes.Add(index);
+            group.RemoveToggle(0);
+            toggles[2].isOn = true;
+            group.SelectToggle(0);
+            Assert.True(toggles[1].isOn);
+            Assert.Equal(1, changes.First());
+            Assert.Equal(0, changes.Last());
         }
     }
 }

@@ -191,7 +191,7 @@ namespace Dranolio.PanTabControl
                 panels.Add(panel);
             }
 
-            if (_entries.Count > 0 && _initialTabIndex != -1)
+            if (_entries.Count > _initialTabIndex && _initialTabIndex != -1)
             {
                 SelectTab(_entries[_initialTabIndex]);
             }

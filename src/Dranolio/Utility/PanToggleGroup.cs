@@ -18,7 +18,7 @@ namespace Dranolio.Utility
         public void SelectToggle(int index)
         {
             SetAllTogglesOff(true);
-            GetComponentsInChildren<Toggle>()[index].isOn = true;
+            ToggleList[index].SetIsOnWithoutNotify(true);
             if (OnChange != null)
                 OnChange(ActiveToggle, index);
         }
@@ -55,7 +55,7 @@ namespace Dranolio.Utility
 
             for (int i = 0; i < ToggleList.Count; i++)
             {
-                var index = i;
+                var toggle = ToggleList[i];
 
                 ToggleList[i].group = this;
                 ToggleList[i].onValueChanged.AddListener((bool isSelected) =>
@@ -64,7 +64,7 @@ namespace Dranolio.Utility
                         return;
 
                     if (OnChange != null)
-                        OnChange(ActiveToggle, index);
+                        OnChange(ActiveToggle, ToggleList.IndexOf(toggle));
                 });
             }
         }
