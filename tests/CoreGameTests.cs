@@ -280,5 +280,15 @@ namespace Game.Tests
             var content = GameObject.Find("Carousel/Viewport/Content").GetComponent<RectTransform>().rect;
             Assert.Equal((3240f, 1920f), (content.width, content.height));
         }
+
+        [Fact]
+        public void ScientificFloatsRankBySignAndZeroAndModuloKeepsTheIntegerDigits()
+        {
+            ScientificFloat negative = -100000, hundred = 100, half = 0.5f, tiny = new ScientificFloat(5f, -40);
+            Assert.True(negative < hundred && hundred > negative && half > ScientificFloat.Zero);
+            Assert.Same(hundred, ScientificFloat.Max(negative, hundred));
+            Assert.True(ScientificFloat.Zero + tiny == tiny);
+            Assert.True((ScientificFloat)70 % 2 == ScientificFloat.Zero);
+        }
     }
 }

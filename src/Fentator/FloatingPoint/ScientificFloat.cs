@@ -2,7 +2,7 @@
  * Holds a mutable, Unity-serializable number as a signed float prefix times an integer power of
  * ten. The constructor normalizes the prefix magnitude into [1, 10). Addition aligns both prefixes
  * to the smaller power, while multiplication and division combine prefixes and sum powers; both
- * paths renormalize through the constructor. Comparisons rank by power and then by prefix. The
+ * paths renormalize through the constructor. Comparisons rank by sign, then by power and prefix. The
  * implicit conversions route through the Scientify extension methods. The Prefix and Power setters
  * raise PropertyChanged, and only when the value actually changes.
  */
@@ -128,15 +128,18 @@ namespace Fentator.FloatingPoint{
         }
 
         public static ScientificFloat operator + (ScientificFloat a, ScientificFloat b){
-            // When the powers are more than 30 apart, the larger operand itself is returned, not a
-            // copy. This also keeps Mathf.Pow(10, difference) in AddInternal within float range.
-            if(Mathf.Abs(a.Power - b.Power) > 30) return Max(a, b);
+            // When the powers are more than 30 apart, the operand of larger magnitude (a zero being
+            // the smallest) is returned itself, not a copy. This also keeps Mathf.Pow(10,
+            // difference) in AddInternal within float range.
+            if(Mathf.Abs(a.Power - b.Power) > 30) return b.Prefix == 0 || (a.Prefix != 0 && a.Power > b.Power) ? a : b;
             return AddInternal(a.Prefix, b.Prefix, a.Power, b.Power);
         }
 
         public static ScientificFloat operator - (ScientificFloat a, ScientificFloat b){
-            if( a >= b && Mathf.Abs(a.Power - b.Power) > 30) return a;
-            else if(a < b && Mathf.Abs(a.Power - b.Power) > 30) return new ScientificFloat(-b.Prefix, b.Power);
+            // As in +, past 30 powers apart the operand of larger magnitude decides the result.
+            bool aIsLarger = b.Prefix == 0 || (a.Prefix != 0 && a.Power > b.Power);
+            if( aIsLarger && Mathf.Abs(a.Power - b.Power) > 30) return a;
+            else if(!aIsLarger && Mathf.Abs(a.Power - b.Power) > 30) return new ScientificFloat(-b.Prefix, b.Power);
             else return AddInternal(a.Prefix, - b.Prefix, a.Power, b.Power);
         }
 
@@ -161,14 +164,16 @@ namespace Fentator.FloatingPoint{
         }
 
         /// <summary>
-        /// Truncates the quotient's prefix to an integer, or zeroes it when the quotient is below
-        /// 1, then subtracts b times that quotient. For 7 % 2 the quotient 3.5 truncates to 3, and
-        /// 7 - 6 = 1.
+        /// Truncates the quotient to an integer, keeping Power places of its prefix (at most 7, a
+        /// float's precision), or zeroes it when the quotient is below 1, then subtracts b times
+        /// that quotient. For 7 % 2 the quotient 3.5 truncates to 3, and 7 - 6 = 1; for 70 % 2
+        /// the quotient 3.5e1 keeps 35, and 70 - 70 = 0.
         /// </summary>
         public static ScientificFloat operator % (ScientificFloat a, ScientificFloat b){
             ScientificFloat division = a / b;
+            int places = Math.Min(division.Power, 7);
             if(division.Power < 0) division.Prefix = 0f;
-            else division.Prefix = (int) division.Prefix;
+            else division.Prefix = (float) (Math.Truncate((decimal) division.Prefix * (decimal) Math.Pow(10, places)) / (decimal) Math.Pow(10, places));
             return a - b * division;
         }
 
@@ -189,16 +194,16 @@ namespace Fentator.FloatingPoint{
         }
 
         public static bool operator > (ScientificFloat a, ScientificFloat b){
-            // Ranks by power first and compares prefixes only when the powers match, so 1e5 >
-            // 9.9e4.
-            if(a.Power > b.Power)return true;
-            else if(a.Power == b.Power && a.Prefix > b.Prefix) return true;
-            else return false;
+            // A zero or opposite signs rank by prefix alone. Same signs rank by power first and
+            // compare prefixes only when the powers match, so 1e5 > 9.9e4 and -9.9e4 > -1e5.
+            if(a.Prefix * b.Prefix <= 0) return a.Prefix > b.Prefix;
+            if(a.Power != b.Power) return (a.Power > b.Power) == (a.Prefix > 0);
+            else return a.Prefix > b.Prefix;
         }
         public static bool operator < (ScientificFloat a, ScientificFloat b){
-            if(a.Power < b.Power) return true;
-            else if(a.Power == b.Power && a.Prefix < b.Prefix) return true;
-            else return false;
+            if(a.Prefix * b.Prefix <= 0) return a.Prefix < b.Prefix;
+            if(a.Power != b.Power) return (a.Power < b.Power) == (a.Prefix > 0);
+            else return a.Prefix < b.Prefix;
         }
         public static bool operator >= (ScientificFloat a, ScientificFloat b){
             return a == b || a > b; 
