@@ -89,10 +89,10 @@ namespace Fentator.FloatingPoint{
             return prefix;
         }
         
-        private static int NoOverflow(int a){
-            if(a <= float.NegativeInfinity && a >= int.MinValue) return int.MaxValue;
-            if(a >= float.PositiveInfinity && a <= int.MaxValue) return int.MinValue;
-            return a;
+        private static int NoOverflow(long a){
+            if(a > int.MaxValue) return int.MaxValue;
+            if(a < int.MinValue) return int.MinValue;
+            return (int) a;
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Fentator.FloatingPoint{
             // floors to -1, giving a prefix of 5 and a power one lower.
             if(shift < 0) shift = Math.Floor(shift);
             result = result / Math.Pow(10, (int) shift);
-            minPower = NoOverflow(minPower + (int) shift);
+            minPower = NoOverflow((long) minPower + (int) shift);
             return new ScientificFloat(ClampPrefix((float)result), minPower);
         }
 
@@ -122,7 +122,7 @@ namespace Fentator.FloatingPoint{
         /// </summary>
         private static ScientificFloat MultiplyInternal(float aPrefix, float bPrefix, int aPower, int bPower){
             float result = aPrefix * bPrefix;
-            int power = aPower + bPower;
+            long power = (long) aPower + bPower;
             int shift = (int) Mathf.Log10(Mathf.Abs(result));
             return new ScientificFloat(ClampPrefix(result/Mathf.Pow(10, shift)), NoOverflow(power + shift));
         }
