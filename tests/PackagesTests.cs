@@ -367,6 +367,19 @@ namespace Game.Tests
             Assert.True(completed);
         }
 
+        [Fact]
+        public void AnAnimationChainedFromOnCompleteStopsWhenTheNextOneStarts()
+        {
+            var (_, _, score) = Counters();
+            var animator = new ScientificNumberAnimator(score, 1000);
+            animator.UpdateValue(2000, 0.2f, () => animator.UpdateValue(new ScientificFloat(3f, 6), 1f));
+            Run(0.3f);
+            animator.UpdateValue(5000, 0.1f);
+            Run(1f);
+
+            Assert.Equal("5k", score.text);
+        }
+
         #endregion
 
         #region 12 PanNavigation demo

@@ -87,8 +87,10 @@ namespace Fentator.FloatingPoint{
                 Value.Prefix = to.Prefix;
                 Value.Power = to.Power;
                 SetText(Formatter(Value));
-                UpdateComplete?.Invoke();
+                // Cleared before the callbacks, so an animation that one of them starts keeps its
+                // handle.
                 _updateRoutine = null;
+                UpdateComplete?.Invoke();
             }
         }
 
