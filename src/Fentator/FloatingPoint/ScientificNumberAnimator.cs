@@ -83,7 +83,8 @@ namespace Fentator.FloatingPoint{
                     SetText(Formatter(Value));
                 }
                 // Snapping to the target removes the drift that builds up from summing slices. It
-                // copies into the current instance rather than replacing it.
+                // copies into a new instance, so the number a caller holds is not changed.
+                Value = new ScientificFloat();
                 Value.Prefix = to.Prefix;
                 Value.Power = to.Power;
                 SetText(Formatter(Value));
