@@ -184,5 +184,18 @@ namespace Game.Tests
             Assert.Equal(MelravanSdkUtils.Did, (string)e["device_id"]);
             Assert.Equal("100001", (string)e["app_id"]);
         }
+
+        [Fact]
+        public void RewardedVideoStartedWhileCachingFinishesWithItsOwnReason()
+        {
+            var reasons = "";
+            Start(prepare: () => RocAdController.RewardedVideoFinished += (reason, result) => reasons += reason + ";");
+            Until(RocAd.Instance.IsRewardedVideoReady);
+            RocAdController.Instance.StartRewarded("first");
+            Until(RocAd.Instance.IsRewardedVideoCaching);
+            RocAdController.Instance.StartRewarded("second");
+            Until(() => reasons.Length > 6);
+            Assert.Equal("first;second;", reasons);
+        }
     }
 }

@@ -624,6 +624,7 @@ namespace RocketAd
             {
                 if(IsRewardedVideoCaching())
                 {
+                    _rewardedVideoReason = reason;
                     WaitForRewardedVideo();
                 }
 
