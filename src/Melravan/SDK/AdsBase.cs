@@ -11,6 +11,8 @@ namespace Melravan.SDK
         protected bool isJumpLink;
         //已获取收益
         protected bool isRewarded;
+        //已展示
+        protected bool isShown;
         
         //当前广告是否可用
         protected bool isAvailable;
@@ -96,6 +98,7 @@ namespace Melravan.SDK
         protected virtual void OnShow()
         {
             Log("OnShow");
+            isShown = true;
         }
 
         protected virtual void OnShowFailed()
@@ -158,6 +161,7 @@ namespace Melravan.SDK
             this.callback = callback;
             isJumpLink = false;
             isRewarded = false;
+            isShown = false;
 
             if (!isAdAvailable || !ShowMediationAd())
             {

@@ -71,7 +71,7 @@ namespace Melravan.SDK
 
         protected override void OnPreClose()
         {
-            OnRewardVerify();
+            if (isShown) OnRewardVerify();
         }
 
         protected override bool ShowMediationAd()
@@ -116,7 +116,7 @@ namespace Melravan.SDK
         protected override void OnClose()
         {
             base.OnClose();
-            ReportManager.ReportFullScreenAdShowStatue("插屏广告", "成功");
+            ReportManager.ReportFullScreenAdShowStatue("插屏广告", isShown ? "成功" : "失败");
         }
     }
 }

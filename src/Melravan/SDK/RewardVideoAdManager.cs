@@ -129,7 +129,7 @@ namespace Melravan.SDK
         protected override void OnClose()
         {
             base.OnClose();
-            ReportManager.ReportRewardAdShowStatue("激励广告", "成功");
+            ReportManager.ReportRewardAdShowStatue("激励广告", isShown ? "成功" : "失败");
         }
     }
 }
