@@ -584,7 +584,8 @@ public class MelravanSdkUtils : MonoBehaviour
         ByteDance.Union.LightGameSdkHelper.LightGameSDK.GetPushService().Android_EnableRedBadgeWithDefaultStrategy(false);
 
         // These are static events on AbsPushService, so the handlers stay subscribed until
-        // removed. The IsInitialized guard keeps them from being added more than once.
+        // OnDestroy removes them. The IsInitialized guard keeps them from being added more than
+        // once.
         ByteDance.Union.AbsPushService.Android_Notification_Click_Callback += this.NotificationClickCallback;
         ByteDance.Union.AbsPushService.Android_Push_Message_Arrive_Callback += this.PushMessageArriveCallback;
 
@@ -741,9 +742,9 @@ public class MelravanSdkUtils : MonoBehaviour
 
 
     /// <summary>
-    /// Lets each module release its resources, then empties the dictionary and clears the instance.
-    /// Static values such as IsSdkInitFinished, Did and the IDs copied by InitIds keep their
-    /// values.
+    /// Lets each module release its resources, removes the push handlers, then empties the
+    /// dictionary and clears the instance. Static values such as IsSdkInitFinished, Did and the
+    /// IDs copied by InitIds keep their values.
     /// </summary>
     private void OnDestroy()
     {
@@ -752,6 +753,8 @@ public class MelravanSdkUtils : MonoBehaviour
             module.OnDestroy();
         }
 
+        ByteDance.Union.AbsPushService.Android_Notification_Click_Callback -= this.NotificationClickCallback;
+        ByteDance.Union.AbsPushService.Android_Push_Message_Arrive_Callback -= this.PushMessageArriveCallback;
         modules.Clear();
         _instance = null;
     }
