@@ -41,8 +41,7 @@ namespace Rocket.Controllers
 
         /// <summary>
         /// Raw Android HapticFeedbackConstants values passed to performHapticFeedback: Soft and
-        /// Normal share 0, and Hard uses 1. Default is handled before the lookup. Intensities
-        /// absent here, such as None, make Vibrate throw KeyNotFoundException.
+        /// Normal share 0, and Hard uses 1. Default and None are handled before the lookup.
         /// </summary>
         private static Dictionary<VibrationIntensity, int> _androidFeedbackKey = new Dictionary<VibrationIntensity, int>
         {
@@ -103,12 +102,12 @@ namespace Rocket.Controllers
         #region Class Methods
 
         /// <summary>
-        /// Checks the setting first. Default uses Unity's Handheld.Vibrate; every other intensity
-        /// becomes a view haptic through the mapping above.
+        /// Checks the setting first; None sends nothing. Default uses Unity's Handheld.Vibrate;
+        /// every other intensity becomes a view haptic through the mapping above.
         /// </summary>
         public static void Vibrate(VibrationIntensity vibrationIntensity = VibrationIntensity.Default)
         {
-            if (!Data.Vibration)
+            if (!Data.Vibration || vibrationIntensity == VibrationIntensity.None)
                 return;
 
             if (vibrationIntensity == VibrationIntensity.Default)
