@@ -10,15 +10,19 @@ using Dranolio.Plugins.PanNavigation;
 using Dranolio.Plugins.PanNavigation.Models;
 using Dranolio.Plugins.Utility;
 using Fentator.FloatingPoint;
+using RalriNex.Extensions;
 using RalriNex.Packages.AI;
+using RalriNex.Packages.AI.Enums;
 using RalriNex.Packages.AI.Logics.Conditions;
 using RalriNex.Packages.GizmosHelper;
 using RalriNex.Packages.InGameProfile.Enums;
 using RalriNex.Packages.PanObjectPool;
 using RalriNex.Packages.ParticlePooling;
 using RalriNex.Packages.SimpleNav;
+using RalriNex.Packages.TexturePainter.Extensions;
 using RalriNex.Packages.Voxel.Scripts.Models;
 using RalriNex.Utility;
+using RalriNex.Views.Elements;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -420,6 +424,22 @@ namespace Game.Tests
 
             Assert.Equal(new[] { 75f }, changes);
             Assert.Equal(75f, (float)health);
+        }
+
+        #endregion
+
+        #region 14 Issue 27
+
+        [Fact]
+        public void ListAndTagHelpersKeepSourceIndicesSpansAndEachObjectOnce()
+        {
+            var source = new List<int> { 10, 11, 12, 13, 14 };
+            var crate = Scene(() => new GameObject("Crate") { tag = "Loot" });
+            new GameObject("Lid") { tag = "Loot" }.transform.SetParent(crate.transform);
+
+            Assert.All(source.GetIndexedRandomElements(5), p => Assert.Equal(source[p.index], p.value));
+            Assert.Equal(new[] { 11, 12 }, source.Subset(1, 2));
+            Assert.Equal(2, GameObjectExtensions.FindObjectsWithTag("Loot", crate).Count);
         }
 
         #endregion

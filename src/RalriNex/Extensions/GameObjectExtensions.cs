@@ -32,7 +32,7 @@ namespace RalriNex.Extensions
             {
                 result.Add(parent);
             }
-            result.AddRange(from child in children where child.CompareTag(tag) select child.gameObject);
+            result.AddRange(from child in children where child != parent.transform && child.CompareTag(tag) select child.gameObject);
 
             return result;
         }

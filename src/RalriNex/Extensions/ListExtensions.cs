@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Random = UnityEngine.Random;
 
@@ -85,14 +86,14 @@ namespace RalriNex.Extensions
 
         public static IList<(int index, T value)> GetIndexedRandomElements<T>(this IList<T> source, int count)
         {
-            List<T> tempList = new List<T>(source);
+            List<int> tempList = Enumerable.Range(0, source.Count).ToList();
             List<(int index, T value)> resultList = new List<(int index, T value)>();
 
             int min = Mathf.Min(count, tempList.Count);
             while (resultList.Count < min)
             {
                 int rnd = Random.Range(0, tempList.Count);
-                resultList.Add((rnd, tempList[rnd]));
+                resultList.Add((tempList[rnd], source[tempList[rnd]]));
                 tempList.RemoveAt(rnd);
             }
 
@@ -102,7 +103,7 @@ namespace RalriNex.Extensions
         public static IList<T> Subset<T>(this IList<T> ts, int startIndex, int count)
         {
             var subListList = new List<T>();
-            for (var i = startIndex; i < count; i++)
+            for (var i = startIndex; i < startIndex + count; i++)
             {
                 subListList.Add(ts[i]);
             }

@@ -114,6 +114,11 @@ namespace RalriNex.Extensions
 
         public static void PutParentToChildrenBottom(this Transform parent)
         {
+            if (parent.childCount == 0)
+            {
+                return;
+            }
+
             List<Transform> temp = new List<Transform>();
 
             Vector3 origin = Vector3.zero;

@@ -127,9 +127,9 @@ namespace RalriNex.Extensions
 
         /// <summary>
         /// Finds a spot distance units short of targetPosition along the last leg of the agent's
-        /// navmesh path. It returns false when the agent is inactive or no path to the target is
-        /// found. On success, point is either the stepped-back spot or, when that spot has no path,
-        /// the corner before the target.
+        /// navmesh path. It returns false when the agent is inactive or no complete path to the
+        /// target is found (a partial path ends short of it). On success, point is either the
+        /// stepped-back spot or, when that spot has no complete path, the corner before the target.
         /// </summary>
         public static bool AgentPointTo(this Vector3 targetPosition, NavMeshAgent agent, float distance, out Vector3 point)
         {
@@ -147,15 +147,15 @@ namespace RalriNex.Extensions
                 return false;
             }
 
-            if (agent.CalculatePath(targetPosition, _path))
+            if (agent.CalculatePath(targetPosition, _path) && _path.status == NavMeshPathStatus.PathComplete)
             {
                 // The second-to-last corner is where the final straight leg toward the target
                 // begins, so stepping back along that leg keeps the point on the route.
                 var previousCorner = _path.corners[_path.corners.Length - 2];
                 point = targetPosition.PointTo(previousCorner, distance);
                 // Reuses the cached path only to check that the stepped-back spot can be reached;
-                // only the bool result is used.
-                if (!agent.CalculatePath(point, _path))
+                // only the result and the path's status are used.
+                if (!agent.CalculatePath(point, _path) || _path.status != NavMeshPathStatus.PathComplete)
                 {
                     point = previousCorner;
                 }
