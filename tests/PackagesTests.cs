@@ -442,6 +442,33 @@ namespace Game.Tests
             Assert.Equal(2, GameObjectExtensions.FindObjectsWithTag("Loot", crate).Count);
         }
 
+        [Fact]
+        public void LockHoldsLogicsThatAreNoExceptionAndARejectedBehaviourGoesBackToThePool()
+        {
+            var idle = Behaviour("Idle", 0, 1f, false);
+            var chase = Walking(_id + "Chase", 1, 5f, false, AIBehaviourOverrideType.DoNotOverride);
+            idle.Lock.LockExceptionLogics.Add("Flee", 0f);
+            var brain = Brain(idle, new[] { Logic(chase, Asset<True>()) }, chase, new AILogic[0]);
+
+            brain.Enable();
+            Run(0.5f);
+            Assert.Equal(idle.BehaviourType, brain.CurrentBehaviour.BehaviourType);
+            Run(0.6f);
+            var again = chase.GetBehaviour();
+            var recycled = false;
+            again.Recycled += b => recycled = true;
+            brain.SetBehaviour(again);
+
+            Assert.Equal(chase.BehaviourType, brain.CurrentBehaviour.BehaviourType);
+            Assert.True(recycled);
+        }
+
+        [Fact]
+        public void DiceKeepsItsRateInACopyOfTheAsset()
+        {
+            Assert.True(UnityEngine.Object.Instantiate(Asset<Dice>(("rate", 1f))).CheckCondition(null, null));
+        }
+
         #endregion
     }
 }

@@ -79,10 +79,14 @@ namespace RalriNex.Packages.AI
                 switch (behaviour.OverrideType)
                 {
                     case AIBehaviourOverrideType.DoNotOverride:
+                        behaviour.Recycle();
                         return;
                     case AIBehaviourOverrideType.PriorityCheck:
                         if (behaviour.Priority < CurrentBehaviour.Priority)
+                        {
+                            behaviour.Recycle();
                             return;
+                        }
                         break;
                 }
             }

@@ -22,11 +22,17 @@ namespace RalriNex.Packages.AI
             var variant = BehaviourVariants.GetRandomElement();
             behaviour = variant.GetBehaviour();
             if(brain == null)
+            {
+                behaviour.Recycle();
                 return false;
+            }
             foreach (AICondition condition in Conditions)
             {
                 if (!condition.CheckCondition(brain, behaviour))
+                {
+                    behaviour.Recycle();
                     return false;
+                }
             }
             return true;
         }

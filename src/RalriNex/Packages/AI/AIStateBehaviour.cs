@@ -109,7 +109,7 @@ namespace RalriNex.Packages.AI
                     {
                         if (PassedTime >= check && logic.CheckBehaviour(Brain, ref selectedBehaviour))
                             return selectedBehaviour;
-                    } else if (logic.Priority >= Behaviour.Data.Priority && logic.CheckBehaviour(Brain, ref selectedBehaviour))
+                    } else if (!_behaviourLocked && logic.Priority >= Behaviour.Data.Priority && logic.CheckBehaviour(Brain, ref selectedBehaviour))
                         return selectedBehaviour;
                 }
                 else
