@@ -469,6 +469,17 @@ namespace Game.Tests
             Assert.True(UnityEngine.Object.Instantiate(Asset<Dice>(("rate", 1f))).CheckCondition(null, null));
         }
 
+        [Fact]
+        public void ShadowedButtonComesBackUpOnRelease()
+        {
+            var button = Scene(() => ShadowButton(null));
+
+            EventSystem.Tap(button.gameObject);
+
+            Assert.Equal(ShadowedButtonClickAnimationBehaviour.ButtonAnimationState.Idle, button.GetComponent<ShadowedButtonClickAnimationBehaviour>().State);
+            Assert.Equal(Vector2.zero, button.GetComponent<UnityEngine.UI.Image>().rectTransform.anchoredPosition);
+        }
+
         #endregion
     }
 }

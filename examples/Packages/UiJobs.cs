@@ -36,6 +36,23 @@ namespace Packages
             return button;
         }
 
+        // A button whose face moves onto its shadow while pressed.
+        public static ButtonElement ShadowButton(Transform parent)
+        {
+            var go = Ui("ShadowButton", parent);
+            go.AddComponent<Image>();
+            var button = go.AddComponent<ButtonElement>();
+            Set(button, "_container", Ui("Face", go.transform));
+            var shadow = go.AddComponent<ShadowedPress>();
+            Set(shadow, "_defaultColor", Color.white);
+            Set(shadow, "_pressedColor", new Color(0.5f, 0.5f, 0.5f));
+            Set(shadow, "_movement", new Vector2(0, -8));
+            Set(shadow, "HasShadow", true);
+            Set(shadow, "_shadowImage", Ui("Shadow", go.transform).transform);
+            Set(shadow, "_shadowMovement", new Vector2(0, 4));
+            return button;
+        }
+
         private static void UiBehaviours()
         {
             ButtonElement button = null, shadowButton = null;
@@ -69,18 +86,8 @@ namespace Packages
                 Set(pulse, "_defaultScale", Vector3.one);
                 Set(pulse, "_setToDefaultOnDisable", true);
 
-                // A button whose face moves onto its shadow while pressed.
-                var shadowGo = Ui("ShadowButton", canvas.transform);
-                shadowGo.AddComponent<Image>();
-                shadowButton = shadowGo.AddComponent<ButtonElement>();
-                Set(shadowButton, "_container", Ui("Face", shadowGo.transform));
-                shadow = shadowGo.AddComponent<ShadowedPress>();
-                Set(shadow, "_defaultColor", Color.white);
-                Set(shadow, "_pressedColor", new Color(0.5f, 0.5f, 0.5f));
-                Set(shadow, "_movement", new Vector2(0, -8));
-                Set(shadow, "HasShadow", true);
-                Set(shadow, "_shadowImage", Ui("Shadow", shadowGo.transform).transform);
-                Set(shadow, "_shadowMovement", new Vector2(0, 4));
+                shadowButton = ShadowButton(canvas.transform);
+                shadow = shadowButton.GetComponent<ShadowedPress>();
 
                 // A Unity button that may be pressed once, with a subscription element beside it.
                 oneShot = Ui("OneShot", canvas.transform).AddComponent<Image>().gameObject.AddComponent<Button>();

@@ -1,8 +1,8 @@
 /*
  * Abstract base for press animations on a ButtonElement. In Awake it resolves its references, then
- * subscribes to the button's pointer-down and pointer-up events. Those events are routed to the
- * DownAnimation and UpAnimation hooks, which subclasses override. A press is passed on only while
- * State is Idle, and a release only while State is Down.
+ * subscribes to the button's pointer-down and pointer-up events (OnDestroy unsubscribes). Those
+ * events are routed to the DownAnimation and UpAnimation hooks, which subclasses override. A press
+ * is passed on only while State is Idle, and a release only while State is Down.
  */
 using RalriNex.Behaviours.UI;
 using DG.Tweening;
@@ -46,6 +46,8 @@ namespace RalriNex.Views.Elements
 
         protected virtual void OnDestroy()
         {
+            _button.PointerDown -= OnDown;
+            _button.PointerUp -= OnUp;
         }
 
         protected virtual void DownAnimation()
