@@ -470,6 +470,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TextureHelpersRenderThroughTheirMaterialsAndRestoreTheActiveTarget()
+        {
+            var red = Filled(2, i => new Color32(255, 0, 0, 255));
+            var output = new Texture2D(2, 2);
+            var screen = new RenderTexture(4, 4, 0);
+            RenderTexture.active = screen;
+
+            TextureExtensions.Combine(red, Filled(2, i => new Color32(0, 255, 0, 255)), output);
+            TextureExtensions.Reverse(red, output);
+            TextureExtensions.RevealPaint(new Vector2(0.5f, 0.5f), red, Filled(1, i => new Color32(0, 0, 0, 255)), new RenderTexture(4, 4, 0));
+
+            Assert.Same(screen, RenderTexture.active);
+            RenderTexture.active = null;
+        }
+
+        [Fact]
         public void ShadowedButtonComesBackUpOnRelease()
         {
             var button = Scene(() => ShadowButton(null));
@@ -478,6 +494,17 @@ namespace Game.Tests
 
             Assert.Equal(ShadowedButtonClickAnimationBehaviour.ButtonAnimationState.Idle, button.GetComponent<ShadowedButtonClickAnimationBehaviour>().State);
             Assert.Equal(Vector2.zero, button.GetComponent<UnityEngine.UI.Image>().rectTransform.anchoredPosition);
+        }
+
+        [Fact]
+        public void BotNamesOfChosenNationsStartOverOnceAllAreUsed()
+        {
+            var picker = Scene(() => Picker("Japan|Haruto|Yui Spain|Hugo", Color.red));
+
+            var names = Enumerable.Range(0, 3).Select(i => picker.GetName(Nationality.Japan, Nationality.Spain)).ToList();
+
+            Assert.Equal(3, names.Distinct().Count());
+            Assert.Contains(picker.GetName(Nationality.Japan, Nationality.Spain), names);
         }
 
         #endregion
