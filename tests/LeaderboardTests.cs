@@ -6,14 +6,20 @@ using System.Diagnostics;
 using System.Linq;
 using System.Net.Http;
 using System.Threading;
+using Assets.Game.Packages.PanLeaderboard.Scripts.Controllers;
+using Dranolio.Plugins.PanNavigation;
 using Dranolio.Plugins.PanRewards.Controllers;
 using Game.Scripts.Models;
 using LeaderboardSystem.Behaviours;
+using LeaderboardSystem.Models.DTO;
+using LeaderboardSystem.Models.UI;
+using LeaderboardSystem.Variations.HR.Models;
 using LeaderboardSystem.Variations.HR.Controllers;
 using Play.Scene;
 using RocketAd;
 using RewardSystem.Models;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static Game.Tests.TestScene;
 
@@ -212,6 +218,23 @@ namespace Game.Tests
             var reward = new LeaderboardSystem.Variations.HR.Models.LeagueReward(2, 6, 1160);
             Assert.NotEqual(new Dranolio.Plugins.PanRewards.Models.RewardModel(1, 101, reward).GetDescriptor(),
                 new Dranolio.Plugins.PanRewards.Models.RewardModel(2, 101, reward).GetDescriptor());
+        }
+
+        // Issue 24: a failed score sent to the league alone keeps the regional board tracked and saved.
+        [Fact]
+        public void AFailedScoreForOneBoardKeepsTheOthers()
+        {
+            var server = new Server("--seed", "52");
+            Start();
+            Started();
+            server.Dispose();
+            LeaderboardDataHR.Instance.LeagueIds.Clear();
+            LeaderboardDataHR.Instance.LeagueIds.Add(2, League.LeaderboardId);
+            Do("throw " + Aim(0));
+            Wait(() => League.RankingData.Players.Any(p => p.IsPlayer && p.Score > 0) && !League.Pending);
+            Assert.NotNull(LeaderboardControllerHR.Instance.GetLeaderboardByMode(1));
+            var saved = JsonUtility.FromJson<LeaderboardRankingCollectionDTO>(PlayerPrefs.GetString("initRankJson"));
+            Assert.Equal(new[] { 101, 102 }, saved.Leaderboards.Select(b => b.leaderboardId));
         }
     }
 }

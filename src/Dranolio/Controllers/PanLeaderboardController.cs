@@ -308,7 +308,6 @@ namespace Dranolio.Controllers
                 }
                 else
                 {
-                    var leaderboards = new List<Leaderboard>();
                     foreach (var leaderboardId in leaderboardIds)
                     {
                         var leaderboard = GetLeaderboard(leaderboardId);
@@ -326,12 +325,10 @@ namespace Dranolio.Controllers
                             var currentIndex = leaderboard.PlayerRank;
                             leaderboard.UpdateRanking(leaderboard.RankingData);
                             leaderboard.Pending = false;
-                            leaderboards.Add(leaderboard);
                         }
                     }
 
-                    _leaderboards = leaderboards;
-                    LeaderboardServerConnector.Instance.updateLocalRank(leaderboards);
+                    LeaderboardServerConnector.Instance.updateLocalRank(_leaderboards);
                 }
 
                 OnIncreaseScore(leaderboardDatas, updateReqLeaderboards);

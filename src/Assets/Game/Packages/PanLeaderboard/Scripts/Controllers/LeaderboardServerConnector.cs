@@ -134,8 +134,7 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
 
         public void updateLocalRank(List<Leaderboard> infos)
         {
-            Leaderboards.Clear();
-            Leaderboards.AddRange(infos);
+            Leaderboards = infos;
 
             if (Leaderboards.Count > 0 && Leaderboards[0].RankingData != null)
             {
