@@ -236,5 +236,16 @@ namespace Game.Tests
             var saved = JsonUtility.FromJson<LeaderboardRankingCollectionDTO>(PlayerPrefs.GetString("initRankJson"));
             Assert.Equal(new[] { 101, 102 }, saved.Leaderboards.Select(b => b.leaderboardId));
         }
+
+        [Fact]
+        public void DataAskedForABoardThatIsNotThereAnswersAFailure()
+        {
+            using var server = new Server("--seed", "52");
+            Start();
+            Started();
+            bool? answer = null;
+            LeaderboardControllerHR.Instance.GetLeaderboardData((ok, data) => answer = ok, false, League.LeaderboardId, 999);
+            Assert.False(answer);
+        }
     }
 }

@@ -370,7 +370,7 @@ namespace Dranolio.Controllers
                     {
                         var param = GetLeaderboardParams(leaderboardIds);
             
-                        if (param == null)
+                        if (param == null || param.Contains(null))
                         {
                             _log.Debug("<color=yellow>Leaderboard params null.</color>");
                             callback(false, null);   
@@ -566,6 +566,7 @@ namespace Dranolio.Controllers
             var leaderboard = GetLeaderboard(leaderboardId);
             if (leaderboard == null)
             {
+                callback?.Invoke(RankingState.NotInitialized, LeaderboardState.Expired);
                 return;
             }
 
