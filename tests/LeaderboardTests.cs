@@ -247,5 +247,20 @@ namespace Game.Tests
             LeaderboardControllerHR.Instance.GetLeaderboardData((ok, data) => answer = ok, false, League.LeaderboardId, 999);
             Assert.False(answer);
         }
+
+        [Fact]
+        public void InitHandlersGetTheBoardsAndASecondSetReplacesThem()
+        {
+            using var server = new Server("--seed", "52");
+            Start();
+            Started();
+            LeaderboardCollectionDTO collection = null;
+            LeaderboardServerConnector.Instance.DoAfterInitialized(c => collection = c);
+            Assert.Equal(2, collection.Leaderboards.Length);
+            var old = League;
+            LeaderboardControllerHR.Instance.SetLeaderboardCollection(collection.Leaderboards);
+            Assert.Equal(2, LeaderboardControllerHR.Instance._leaderboards.Count);
+            Assert.NotSame(old, League);
+        }
     }
 }

@@ -74,6 +74,7 @@ namespace Dranolio.Controllers
             int i = 0;
 
             LeaderboardDataHR.Instance.LeagueIds.Clear();
+            _leaderboards.Clear();
             foreach (var info in leaderboardDTOs)
             {
                 _leaderboardInfos[i] = PanTypeMapper.GetMapper<LeaderboardInfoDTO, LeaderboardInfo>().Map(info);

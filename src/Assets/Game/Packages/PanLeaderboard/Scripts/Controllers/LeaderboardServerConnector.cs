@@ -103,6 +103,7 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
 
                     Leaderboards = LeaderboardControllerHR.Instance._leaderboards;
 
+                    _leaderboardCollectionInfo = collectionInfo;
                     _initialized = true;
                     Initialized?.Invoke(_leaderboardCollectionInfo);
                 }
