@@ -262,5 +262,18 @@ namespace Game.Tests
             Assert.Equal(2, LeaderboardControllerHR.Instance._leaderboards.Count);
             Assert.NotSame(old, League);
         }
+
+        [Fact]
+        public void AClimbPopupWithoutRowsClosesItself()
+        {
+            Start();
+            var log = Logged(() =>
+            {
+                Nav.Popup.Register(new LeaderboardProgressPopupParams(new LeaderboardParams()));
+                Run(2);
+            });
+            Assert.DoesNotContain("PopupBackground", Shown);
+            Assert.DoesNotContain("Exception", log);
+        }
     }
 }

@@ -97,7 +97,7 @@ namespace LeaderboardSystem.Views.Elements
 
         private void OnDisable()
         {
-            Scroller.SetDataAfterAnimation(LeaderboardData, _playerNewIndex);
+            if (LeaderboardData != null) Scroller.SetDataAfterAnimation(LeaderboardData, _playerNewIndex);
             Scroller.InitPlayerCellClone();
             Scroller.Enable(true);
             Scroller.ClearAll();
@@ -149,6 +149,7 @@ namespace LeaderboardSystem.Views.Elements
 
         public void Animate()
         {
+            if (Data.LeaderboardEntryData == null) return;
             SwapPlayerRank(_playerNewIndex, _playerPreviousIndex);
             Scroller.SetCellViewElement(_cellElement);
             Scroller.Initialize(_cellElement, LeaderboardData, _playerNewIndex,
@@ -392,6 +393,7 @@ namespace LeaderboardSystem.Views.Elements
 
         public virtual void OnOkayButtonClicked()
         {
+            Nav.Popup.Close();
         }
     }
 }
