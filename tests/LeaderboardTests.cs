@@ -275,5 +275,21 @@ namespace Game.Tests
             Assert.DoesNotContain("PopupBackground", Shown);
             Assert.DoesNotContain("Exception", log);
         }
+
+        // A climb in the middle of the league: the popup's list opens at the player's row and stays there.
+        [Fact]
+        public void AClimbInTheMiddleOpensAtThePlayerWithoutAJump()
+        {
+            using var server = new Server("--seed", "52");
+            server.Give(9052);
+            Start();
+            Started();
+            Do("throw " + Aim(0));
+            Wait(() => Shown.Contains("Progress/List/Container/LeagueRow"));
+            var list = GameObject.Find("Progress/List").GetComponent<ScrollRect>().content;
+            var opened = list.anchoredPosition.y;
+            Run(0.2f);
+            Assert.Equal(list.anchoredPosition.y, opened);
+        }
     }
 }

@@ -192,12 +192,12 @@ namespace LeaderboardSystem.Behaviours
             _playerIndex = playerIndex;
             SnappingEnabled = snappingEnable;
             _animateInternal = animateInternal;
-            _enhancedScroller.ReloadData(IndexToPercentage(_playerIndex));
 
             // calculate total height
             var totalSpacing = Spacing * (_data.Count - 1);
             var totalCellSize = GetCellViewSize() * _data.Count;
             _totalHeight = totalSpacing + totalCellSize;
+            _enhancedScroller.ReloadData(IndexToPercentage(_playerIndex));
             _handleCloneDelay = 0.3f;
         }
 
@@ -241,6 +241,7 @@ namespace LeaderboardSystem.Behaviours
         {
             _data = data;
             _playerIndex = index;
+            _totalHeight = Spacing * (_data.Count - 1) + GetCellViewSize() * _data.Count;
             _enhancedScroller.ReloadData(IndexToPercentage(index));
         }
 
