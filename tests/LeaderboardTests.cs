@@ -291,5 +291,20 @@ namespace Game.Tests
             Run(0.2f);
             Assert.Equal(list.anchoredPosition.y, opened);
         }
+
+        // A minute on, the board is read again from the boards in memory: the other players keep their pictures.
+        [Fact]
+        public void ABoardReadAgainKeepsThePictures()
+        {
+            using var server = new Server("--seed", "52");
+            Start();
+            Started();
+            OpenBoards();
+            var pictures = Column("profilePicture");
+            Do("key escape");
+            Run(61);
+            OpenBoards();
+            Assert.Equal(pictures, Column("profilePicture"));
+        }
     }
 }

@@ -6,6 +6,7 @@ using LeaderboardSystem.Enums;
 using LeaderboardSystem.Game.Models;
 using LeaderboardSystem.Models;
 using LeaderboardSystem.Models.DTO;
+using LeaderboardSystem.Variations.HR.Models;
 using LitJson;
 using Dranolio.Plugins.PanLeaderboard.Models;
 using RocketCoroutine;
@@ -187,6 +188,8 @@ namespace LeaderboardSystem.Behaviours
                 Dictionary<string, object> dict = new Dictionary<string, object>();
                 dict["region"] = profile.region;
                 dict["playerName"] = profile.playerName; 
+                dict["playerLevel"] = profile.playerLevel;
+                if (profile is LeaderboardProfileHR profileHr) dict["profilePicture"] = profileHr.profilePicture;
                 playerDTO.playerData = JsonMapper.ToJson(dict);
                 data.players[index++] = playerDTO;
             }
