@@ -23,7 +23,7 @@ namespace LeaderboardSystem.Extensions
         public static IEnumerator SendRequest(WWWForm request, string uri, Action<UnityWebRequest> onSuccess,
             Action<UnityWebRequest> onFail)
         {
-            var www = UnityWebRequest.Post(uri, request);
+            using var www = UnityWebRequest.Post(uri, request);
             www.chunkedTransfer = false;
             www.useHttpContinue = false;
             www.timeout = 10;
@@ -43,7 +43,7 @@ namespace LeaderboardSystem.Extensions
         public static IEnumerator SendRequest(WWWForm request, string uri, Action<UnityWebRequest, int[]> onSuccess,
             Action<UnityWebRequest, int[]> onFail, int[] ids)
         {
-            var www = UnityWebRequest.Post(uri, request);
+            using var www = UnityWebRequest.Post(uri, request);
             www.chunkedTransfer = false;
             www.useHttpContinue = false;
             www.timeout = 10;

@@ -228,7 +228,7 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
             form.AddField("leaderboards", GetUpdateIdRequest(leaderboardIds));
             form.AddField("playerData", LeaderboardDataHR.Instance.SerializedPlayerProfile);
             form.AddField("deltaScore", deltaScore.ToString());
-            var www = UnityWebRequest.Post($"{_serverUrl}/leaderboard/increaseScore", form);
+            using var www = UnityWebRequest.Post($"{_serverUrl}/leaderboard/increaseScore", form);
             www.chunkedTransfer = false;
             www.useHttpContinue = false;
             www.timeout = 10;
