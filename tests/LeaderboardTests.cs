@@ -218,6 +218,7 @@ namespace Game.Tests
             var reward = new LeaderboardSystem.Variations.HR.Models.LeagueReward(2, 6, 1160);
             Assert.NotEqual(new Dranolio.Plugins.PanRewards.Models.RewardModel(1, 101, reward).GetDescriptor(),
                 new Dranolio.Plugins.PanRewards.Models.RewardModel(2, 101, reward).GetDescriptor());
+            Assert.NotEqual(reward.GetDescriptor(), new LeaderboardSystem.Variations.HR.Models.LeagueReward(1, 6, 1160).GetDescriptor());
         }
 
         // Issue 24: a failed score sent to the league alone keeps the regional board tracked and saved.

@@ -34,7 +34,7 @@ namespace LeaderboardSystem.Variations.HR.Models
 
         public override string GetDescriptor()
         {
-            return JsonUtility.ToJson((Mode, Rank));
+            return string.Join(":", Mode, Rank);
         }
 
         public override IEnumerable<(string, float)> Enumerate()
