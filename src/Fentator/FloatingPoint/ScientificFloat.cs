@@ -102,9 +102,9 @@ namespace Fentator.FloatingPoint{
         /// </summary>
         private static ScientificFloat AddInternal(float aPrefix, float bPrefix, int aPower, int bPower){
             int minPower = Math.Min(aPower, bPower);
-            float aC = ClampPrefix(aPrefix * Mathf.Pow(10, aPower - minPower));
-            float bC = ClampPrefix(bPrefix * Mathf.Pow(10, bPower - minPower));
-            double result = aC + bC;
+            float aScaled = ClampPrefix(aPrefix * Mathf.Pow(10, aPower - minPower));
+            float bScaled = ClampPrefix(bPrefix * Mathf.Pow(10, bPower - minPower));
+            double result = aScaled + bScaled;
             // Exact cancellation returns Zero, since Log10 of 0 is negative infinity.
             if(result == 0f) return ScientificFloat.Zero;
             double shift = Math.Log10(Math.Abs(result));
@@ -189,7 +189,7 @@ namespace Fentator.FloatingPoint{
             if(object.Equals(a, null) || object.Equals(b, null)) return true;
             // Passing the same instance twice returns false; every other pair gets the negation of
             // ==.
-            if((!object.Equals(a, b) || !object.Equals(a, b)) && !(a.Prefix == 0 && b.Prefix == 0)) return a.Power != b.Power || a.Prefix != b.Prefix;
+            if(!object.Equals(a, b) && !(a.Prefix == 0 && b.Prefix == 0)) return a.Power != b.Power || a.Prefix != b.Prefix;
             return false;
         }
 
@@ -238,7 +238,7 @@ namespace Fentator.FloatingPoint{
 
         public static explicit operator double (ScientificFloat a){
             try{
-                return (double)(a.Prefix * Math.Pow(10, a.Power));
+                return a.Prefix * Math.Pow(10, a.Power);
             }catch(OverflowException e){
                 Debug.LogError(a.ToString() +" cannot be converted to double. Overflow");
                 return 0;
