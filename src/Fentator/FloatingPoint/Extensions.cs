@@ -41,13 +41,13 @@ namespace Fentator.FloatingPoint{
             // number of digits after the first one (at most five), and the power is the length
             // minus one. "1234567" gives 123456 / 1e5 = 1.23456 with power 6, and "42" gives 4.2
             // with power 1. An empty or unparseable string yields Zero.
-            string beautifiedNumber = s.Substring(0, Mathf.Min(6, s.Length));
-            int digitsInTotal = Mathf.Min(5, Mathf.Max(s.Length - 1, 0));
+            string leadingDigits = s.Substring(0, Mathf.Min(6, s.Length));
+            int fractionDigits = Mathf.Min(5, Mathf.Max(s.Length - 1, 0));
             float floatNumber;
-            if(float.TryParse(beautifiedNumber, out floatNumber)){
+            if(float.TryParse(leadingDigits, out floatNumber)){
                 int power = s.Length - 1;
                 if(floatNumber == 0 && power == 0) return ScientificFloat.Zero;
-                else return new ScientificFloat(floatNumber / Mathf.Pow(10, digitsInTotal), power);
+                else return new ScientificFloat(floatNumber / Mathf.Pow(10, fractionDigits), power);
             }else return ScientificFloat.Zero;
         }
 
@@ -111,14 +111,14 @@ namespace Fentator.FloatingPoint{
         /// With power 1 only one place survives: 12.3456 becomes 12, so the prefix is 1.2.
         /// </summary>
         public static ScientificFloat Round(this ScientificFloat value, int digits = 3){
-            int floor = Mathf.RoundToInt(value.Prefix * (float)Math.Pow(10, Math.Min(digits, System.Math.Abs(value.Power))));
-            value.Prefix = (float) (floor * Math.Pow(10, - Math.Min(digits, Math.Abs(value.Power))));
+            int rounded = Mathf.RoundToInt(value.Prefix * (float)Math.Pow(10, Math.Min(digits, System.Math.Abs(value.Power))));
+            value.Prefix = (float) (rounded * Math.Pow(10, - Math.Min(digits, Math.Abs(value.Power))));
             return value;
         }
 
         public static ScientificFloat FloorToInt(this ScientificFloat value, int digits = 3){
             int floor = Mathf.FloorToInt(value.Prefix * (float)Math.Pow(10, Math.Min(digits, System.Math.Abs(value.Power))));
-            value.Prefix = (float) (floor * (float)Math.Pow(10, - Math.Min(digits, Math.Abs(value.Power))));
+            value.Prefix = floor * (float)Math.Pow(10, - Math.Min(digits, Math.Abs(value.Power)));
             return value;
         }
 
@@ -162,9 +162,9 @@ namespace Fentator.FloatingPoint{
                 default:
                     int asciiA = 97;
                     int shiftedAsciiValue = labelOrder - 5;
-                    char posterChar = (char)(asciiA + (shiftedAsciiValue % 26));
-                    char prefixChar = (char)(asciiA + (shiftedAsciiValue / 26));
-                    return prefixChar.ToString() + posterChar.ToString();
+                    char secondLetter = (char)(asciiA + (shiftedAsciiValue % 26));
+                    char firstLetter = (char)(asciiA + (shiftedAsciiValue / 26));
+                    return firstLetter.ToString() + secondLetter.ToString();
             }
         }
     }
