@@ -78,7 +78,7 @@ namespace Fentator.FloatingPoint{
                     timer -= Time.deltaTime;
                     // Each frame adds difference × deltaTime / duration. A difference of 100 over
                     // 0.5 s with a 0.02 s frame adds 4.
-                    ScientificFloat newChange = (difference * (ScientificFloat)Time.deltaTime) / (ScientificFloat)duration;
+                    ScientificFloat newChange = (difference * Time.deltaTime) / duration;
                     Value += newChange;
                     SetText(Formatter(Value));
                 }
