@@ -23,8 +23,8 @@ namespace Fentator.Utilities
             // The step is clamped to what remains, in either direction, so the value stops exactly
             // on the target. From 0 to 100 over 0.5 s with 0.1 s frames, each frame moves about
             // 20, and the fifth frame lands on 100.
-            var deltaSpeed = step >= 0 ? Mathf.Min(remaining, step) : Mathf.Max(remaining, step);
-            CurrentValue += deltaSpeed;
+            var clampedStep = step >= 0 ? Mathf.Min(remaining, step) : Mathf.Max(remaining, step);
+            CurrentValue += clampedStep;
         }
 
         public void InitializeValue(int value)
