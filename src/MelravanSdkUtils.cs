@@ -367,8 +367,7 @@ public class MelravanSdkUtils : MonoBehaviour
     {
         if (!ShowLog)
             return;
-        string werFormat = format;
-        Debug.LogFormat(string.Format("<color={0}>{1}</color>", "#FF33FF", werFormat), args);
+        Debug.LogFormat(string.Format("<color={0}>{1}</color>", "#FF33FF", format), args);
     }
 
     /// <summary>
@@ -593,7 +592,7 @@ public class MelravanSdkUtils : MonoBehaviour
 
 
 
-        // Braces here follow the same style as the other native callbacks.
+        // APM monitoring starts only when it is switched on in the inspector.
         if (APMInsight_Android){
             ApmAgent.Init();
         }
@@ -606,9 +605,9 @@ public class MelravanSdkUtils : MonoBehaviour
     /// Logs the clicked notification's fields and then asks the push service to bring up the launch
     /// activity.
     /// </summary>
-    private void NotificationClickCallback(NotifyClickCallbackEntity obj)
+    private void NotificationClickCallback(NotifyClickCallbackEntity notification)
     {
-        ByteDance.Union.Log.D("LG_Push-onNotificationClick : from = " + obj.from + "--title = " + obj.title + "--text = " + obj.text + "--imgUrl = " + obj.imgUrl + "--uri = " + obj.openUrl + " --msgId = " + obj.msgId);
+        ByteDance.Union.Log.D("LG_Push-onNotificationClick : from = " + notification.from + "--title = " + notification.title + "--text = " + notification.text + "--imgUrl = " + notification.imgUrl + "--uri = " + notification.openUrl + " --msgId = " + notification.msgId);
         ByteDance.Union.LightGameSdkHelper.LightGameSDK.GetPushService().Android_StartLaunchActivity();
     }
 
@@ -623,16 +622,16 @@ public class MelravanSdkUtils : MonoBehaviour
     /// The native arrival callback is posted to the Unity thread before the log line and the
     /// OnSdkPush event run.
     /// </summary>
-    private void PushMessageArriveCallback(PushArriveCallbackEntity obj)
+    private void PushMessageArriveCallback(PushArriveCallbackEntity push)
     {
 
         UnityDispatcher.PostTask(()=>{
 
-            string r = "LG_Push-PushMessageArriveCallback : from = " + obj.from + "--title = " + obj.title + "--text = " + obj.text + "--imgUrl = " + obj.imgUrl + "--openUrl = " + obj.openUrl + "--msgId = " + obj.msgId;
-            ByteDance.Union.Log.D(r);
+            string message = "LG_Push-PushMessageArriveCallback : from = " + push.from + "--title = " + push.title + "--text = " + push.text + "--imgUrl = " + push.imgUrl + "--openUrl = " + push.openUrl + "--msgId = " + push.msgId;
+            ByteDance.Union.Log.D(message);
 
             if (MelravanSdkUtils.OnSdkPush != null){
-                MelravanSdkUtils.OnSdkPush(r);
+                MelravanSdkUtils.OnSdkPush(message);
             }
 
         });
