@@ -2,7 +2,7 @@
  * Wraps a RocAd component on the same GameObject and adds two things: a wait between interstitials
  * and a persisted, time-limited switch-off of forced ads. It also re-raises RocAd's events as
  * static events. Start sets the first cooldown. It then either initializes ads or, if a stored
- * switch-off is still running, schedules their return. NextInterstitalDate is the shared gate:
+ * switch-off is still running, schedules their return. NextInterstitialDate is the shared gate:
  * StartInterstitial checks it, and only a finished interstitial moves it forward. Player state
  * lives in PlayerPrefs: a first-session marker, an ads-active flag, a shown-interstitial count and
  * the switch-off end as an invariant-culture date string.
@@ -35,7 +35,7 @@ namespace RocketAd
         /// UTC instant before which StartInterstitial returns OnCooldown; only Start and
         /// OnAdFinished set it.
         /// </summary>
-        protected DateTime NextInterstitalDate;
+        protected DateTime NextInterstitialDate;
         protected RocketLog.RocLog Log = new RocketLog.RocLog(nameof(RocAdController), RocketLog.DebugLevels.Debug);
         /// <summary>
         /// PlayerPrefs keys; for the first-session key only its presence counts, and the stored 0
@@ -90,7 +90,7 @@ namespace RocketAd
             get { return PlayerPrefs.GetInt(_isAdsActiveKey, 1) == 1 && AdsDisabledUntilDate <= DateTime.UtcNow; }
             internal set
             {
-                ToggleAds(!value, !value, false);
+                RemoveAds(!value, !value, false);
                 PlayerPrefs.SetInt(_isAdsActiveKey, value ? 1 : 0);
             }
         }
@@ -119,11 +119,11 @@ namespace RocketAd
 
         
 
-        public bool IsInterstitialInCooldown => NextInterstitalDate > DateTime.UtcNow;
+        public bool IsInterstitialInCooldown => NextInterstitialDate > DateTime.UtcNow;
         /// <summary>
         /// Negative once the cooldown has passed.
         /// </summary>
-        public double RemainingInterstitialCooldown => (NextInterstitalDate - DateTime.UtcNow).TotalSeconds;
+        public double RemainingInterstitialCooldown => (NextInterstitialDate - DateTime.UtcNow).TotalSeconds;
 
         /// <summary>
         /// Static, so listeners need no instance reference but must unsubscribe themselves; most
@@ -175,9 +175,9 @@ namespace RocketAd
             _initialInterstitialCooldown =
                 _isFirstSession ? InterstitialCooldownForFirstSession : InterstitialCooldown;
             CurrentInterstitialCooldown = _initialInterstitialCooldown;
-            NextInterstitalDate = DateTime.UtcNow.AddSeconds(_initialInterstitialCooldown);
+            NextInterstitialDate = DateTime.UtcNow.AddSeconds(_initialInterstitialCooldown);
             Log.Debug(
-                $"InterstitialInitialCooldown: {_initialInterstitialCooldown}, NextInterstitalDate: {NextInterstitalDate.ToString("G", CultureInfo.InvariantCulture)}", nameof(Start));
+                $"InterstitialInitialCooldown: {_initialInterstitialCooldown}, NextInterstitialDate: {NextInterstitialDate.ToString("G", CultureInfo.InvariantCulture)}", nameof(Start));
 
 
             // Restores the switch-off end written by DisableForcedAdsFor; unreadable text leaves
@@ -248,7 +248,7 @@ namespace RocketAd
             #endregion
 
             // The cooldown is not restarted here; only a finished interstitial in OnAdFinished
-            // moves NextInterstitalDate.
+            // moves NextInterstitialDate.
             var isShowAd = RocAd.StartInterstitialAd();
 
             if (!isShowAd)
@@ -258,7 +258,7 @@ namespace RocketAd
             }
 
             Log.Info(
-                $"Interstitial can be watched now: {NextInterstitalDate.ToString("G", CultureInfo.InvariantCulture)}", nameof(StartInterstitial));
+                $"Interstitial can be watched now: {NextInterstitialDate.ToString("G", CultureInfo.InvariantCulture)}", nameof(StartInterstitial));
             LastStartInterstitialResult = StartInterstitialResult.AdStarted;
             return LastStartInterstitialResult;
         }
@@ -277,11 +277,11 @@ namespace RocketAd
             {
                 CurrentInterstitialCooldown = InterstitialCooldown;
                 InterstitialLastShownAt = DateTime.UtcNow;
-                NextInterstitalDate = DateTime.UtcNow.AddSeconds(InterstitialCooldown);
+                NextInterstitialDate = DateTime.UtcNow.AddSeconds(InterstitialCooldown);
                 ShownInterstitialCount++;
 
                 Log.Info(
-                    $"Next time interstitial will be watched: {NextInterstitalDate.ToString("G", CultureInfo.InvariantCulture)}",
+                    $"Next time interstitial will be watched: {NextInterstitialDate.ToString("G", CultureInfo.InvariantCulture)}",
                     "AdFinished");
             }
 
@@ -369,7 +369,7 @@ namespace RocketAd
         /// <summary>
         /// Passes the three flags through to RocAd.RemoveAds unchanged.
         /// </summary>
-        public void ToggleAds(bool shouldRemoveBanner, bool shouldRemoveInterstitial, bool shouldRemoveRewarded)
+        public void RemoveAds(bool shouldRemoveBanner, bool shouldRemoveInterstitial, bool shouldRemoveRewarded)
         {
             RocAd.RemoveAds(shouldRemoveBanner, shouldRemoveInterstitial, shouldRemoveRewarded);
         }
