@@ -157,9 +157,7 @@ namespace RocketAd
 
         private string GenerateKeyword()
         {
-            var keyword = "";
-         
-            return keyword;
+            return "";
         }
 
         #endregion

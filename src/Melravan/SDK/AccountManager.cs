@@ -13,10 +13,10 @@ namespace Melravan.SDK
         {
             get
             {
-                var t =canPlayTime- (int) Time.time;
-                if (t >= 0)
+                var remaining =canPlayTime- (int) Time.time;
+                if (remaining >= 0)
                 {
-                    return t;
+                    return remaining;
                 }
 
                 return 0;

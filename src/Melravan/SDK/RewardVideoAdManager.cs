@@ -65,22 +65,22 @@ namespace Melravan.SDK
                 Mediation_RewardVideoAd_OnRequest();
             }
 
-            LGMediationRewardVideoAdDTO lGMediationRewardVideoAdParams = new LGMediationRewardVideoAdDTO();
-            lGMediationRewardVideoAdParams.android_AdId = MelravanSdkUtils.RewardVideoId;
-            lGMediationRewardVideoAdParams.isExpressAd = true;
-            lGMediationRewardVideoAdParams.userID = "user123";
+            var lgRewardVideoAdDTO = new LGMediationRewardVideoAdDTO();
+            lgRewardVideoAdDTO.android_AdId = MelravanSdkUtils.RewardVideoId;
+            lgRewardVideoAdDTO.isExpressAd = true;
+            lgRewardVideoAdDTO.userID = "user123";
 
             if (Screen.orientation == ScreenOrientation.LandscapeLeft ||
                 Screen.orientation == ScreenOrientation.LandscapeRight)
             {
-                lGMediationRewardVideoAdParams.videoPlayOrientation = 1;
+                lgRewardVideoAdDTO.videoPlayOrientation = 1;
             }
             else
             {
-                lGMediationRewardVideoAdParams.videoPlayOrientation = 2;
+                lgRewardVideoAdDTO.videoPlayOrientation = 2;
             }
 
-            LightGameSdkHelper.LightGameSDK.GetMediationAdService().LoadRewardVideoAd(lGMediationRewardVideoAdParams);
+            LightGameSdkHelper.LightGameSDK.GetMediationAdService().LoadRewardVideoAd(lgRewardVideoAdDTO);
 
             ReportManager.ReportGameRequest();
         }
