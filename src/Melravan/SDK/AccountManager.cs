@@ -195,48 +195,48 @@ namespace Melravan.SDK
             ByteDance.Union.LightGameSdkHelper.LightGameSDK.GetFeedbackService().OpenUserFeedback();
         }
 
-        public void InquireRedeemCode(string redeemCode, Action<bool, string> inquireback)
+        public void InquireRedeemCode(string redeemCode, Action<bool, string> inquireCallback)
         {
 
             ByteDance.Union.AbsRedemptonService.Redemption_Inquire_OnSuc = (string json) =>
             {
                 Log("CheckRedeem isSuc = {0}, info = {1}", true, json);
-                if (inquireback != null)
+                if (inquireCallback != null)
                 {
-                    inquireback(true, json);
+                    inquireCallback(true, json);
                 }
             };
 
             ByteDance.Union.AbsRedemptonService.Redemption_Inquire_OnError = (int code, string message) =>
             {
                 Log("CheckRedeem isSuc = {0}, code = {1}, message = {2}", false, code, message);
-                if (inquireback != null)
+                if (inquireCallback != null)
                 {
-                    inquireback(false, code.ToString());
+                    inquireCallback(false, code.ToString());
                 }
             };
 
             ByteDance.Union.LightGameSdkHelper.LightGameSDK.GetRedemptonService().InquireRedeemCode(redeemCode);
         }
 
-        public void ConfirmRedeemCode(string redeemCode, Action<bool, string> confirmback)
+        public void ConfirmRedeemCode(string redeemCode, Action<bool, string> confirmCallback)
         {
 
             ByteDance.Union.AbsRedemptonService.Redemption_Confirm_OnSuc = (string result) =>
             {
                 Log("ConfirmRedeem isSuc = {0}, result = {1}", true, result);
-                if (confirmback != null)
+                if (confirmCallback != null)
                 {
-                    confirmback(true, result);
+                    confirmCallback(true, result);
                 }
             };
 
             ByteDance.Union.AbsRedemptonService.Redemption_Confirm_OnError = (int code, string message) =>
             {
                 Log("ConfirmRedeem isSuc = {0}, code = {1}, message = {2}", false, code, message);
-                if (confirmback != null)
+                if (confirmCallback != null)
                 {
-                    confirmback(false, code.ToString());
+                    confirmCallback(false, code.ToString());
                 }
             };
 

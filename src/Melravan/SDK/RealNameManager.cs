@@ -7,7 +7,7 @@ namespace Melravan.SDK
     public class RealNameManager : IMelravanSDKListener, ILGRealNameVerifiedCallback, ILGDeviceRealNameVerifiedInfoCallback
     {
         private Action<bool, object> callback;
-        private Action<bool, object, object> callback_check;
+        private Action<bool, object, object> checkCallback;
 
         private string moduleName = "RealName";
 
@@ -68,19 +68,19 @@ namespace Melravan.SDK
 
         void ILGDeviceRealNameVerifiedInfoCallback.OnSuc(bool isRealNameVerified, bool isAdult)
         {
-            if (callback_check != null)
+            if (checkCallback != null)
             {
-                callback_check(true, isRealNameVerified, isAdult);
-                callback_check = null;
+                checkCallback(true, isRealNameVerified, isAdult);
+                checkCallback = null;
             }
         }
 
         void ILGDeviceRealNameVerifiedInfoCallback.OnFail(LGSDKBaseResult result)
         {
-            if (callback_check != null)
+            if (checkCallback != null)
             {
-                callback_check(false, result, null);
-                callback_check = null;
+                checkCallback(false, result, null);
+                checkCallback = null;
             }
         }
 
@@ -93,7 +93,7 @@ namespace Melravan.SDK
 
         public void OnRealNameCheck(Action<bool, object, object> callback)
         {
-            this.callback_check = callback;
+            this.checkCallback = callback;
             LightGameSdkHelper.LightGameSDK.GetDeviceRealNameVerifiedInfo(this);
         }
     }

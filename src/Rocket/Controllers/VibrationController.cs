@@ -54,7 +54,7 @@ namespace Rocket.Controllers
         private static AndroidJavaObject _unityCurrentActivity;
         private static AndroidJavaObject _unityPlayer;
         private static int? _hapticFeedbackConstantsKey;
-        private static AndroidJavaObject _vibratorservice;
+        private static AndroidJavaObject _vibratorService;
         private static IVibrationData Data { get; set; }
         
         private static int SDKVersion
@@ -96,7 +96,7 @@ namespace Rocket.Controllers
         /// Fetched once from the activity by the "vibrator" service name and reused for every later
         /// call.
         /// </summary>
-        private static AndroidJavaObject VibratorService => _vibratorservice ?? (_vibratorservice = UnityCurrentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator"));
+        private static AndroidJavaObject VibratorService => _vibratorService ?? (_vibratorService = UnityCurrentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator"));
         #endregion
 
         #region Class Methods
