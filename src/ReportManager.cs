@@ -144,8 +144,8 @@ public static class ReportManager
     {
         // Per-guide PlayerPrefs flag, for example id 3 uses the key Guide3; once the flag holds 1,
         // later calls for that id send nothing.
-        string save = "Guide" + id;
-        if (PlayerPrefs.GetInt(save, 0) != 1)
+        string guideKey = "Guide" + id;
+        if (PlayerPrefs.GetInt(guideKey, 0) != 1)
         {
             Dictionary<string, object> parameters = new Dictionary<string, object>();
             parameters.Add("guideid", id);
@@ -153,7 +153,7 @@ public static class ReportManager
             LogEvent("melravan_game_guide", parameters);
             // The flag is set only after LogEvent returns, so if reporting throws, the step is
             // tried again on the next call.
-            PlayerPrefs.SetInt(save, 1);
+            PlayerPrefs.SetInt(guideKey, 1);
         }
     }
 

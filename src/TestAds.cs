@@ -63,13 +63,13 @@ public class TestAds : MonoBehaviour
 
     public void Login()
     {
-        MelravanSdkUtils.AccountLogin((isSuc, obj) =>
+        MelravanSdkUtils.AccountLogin((isSuc, result) =>
         {
             Debug.LogErrorFormat("Login isSuc = {0}", isSuc);
-            // obj is cast to LGUser only on success; on failure it is never read.
+            // result is cast to LGUser only on success; on failure it is never read.
             if (isSuc)
             {
-                var user = (LGUser) obj;
+                var user = (LGUser) result;
                 Debug.LogErrorFormat("OpenID = {0}, NickName = {1}", user.OpenID, user.NickName);
             }
         });
@@ -77,24 +77,24 @@ public class TestAds : MonoBehaviour
 
     public void AccountSwitch()
     {
-        MelravanSdkUtils.AccountSwitch((isSuc, obj) =>
+        MelravanSdkUtils.AccountSwitch((isSuc, result) =>
         {
             Debug.LogErrorFormat("Switch isSuc = {0}", isSuc);
             if (isSuc)
             {
-                var user = (LGUser) obj;
+                var user = (LGUser) result;
             }
         });
     }
 
     public void AccountBind()
     {
-        MelravanSdkUtils.AccountBind((isSuc, obj) =>
+        MelravanSdkUtils.AccountBind((isSuc, result) =>
         {
             Debug.LogErrorFormat("Bind isSuc = {0}", isSuc);
             if (isSuc)
             {
-                var user = (LGUser) obj;
+                var user = (LGUser) result;
             }
         });
     }
@@ -136,9 +136,9 @@ public class TestAds : MonoBehaviour
 
     public void IDFA()
     {
-        MelravanSdkUtils.RequireIDFA((suc) =>
+        MelravanSdkUtils.RequireIDFA((authorized) =>
         {
-            Debug.LogErrorFormat("RequireIDFA = {0}", suc);
+            Debug.LogErrorFormat("RequireIDFA = {0}", authorized);
         });
     }
 
