@@ -646,8 +646,8 @@ public class MelravanSdkUtils : MonoBehaviour
     /// </summary>
     private ByteDance.Union.PrivacyTime GetPrivacyTime(string time)
     {
-        string[] array = time.Split('-');
-        return new ByteDance.Union.PrivacyTime(int.Parse(array[0]), int.Parse(array[1]), int.Parse(array[2]));
+        string[] parts = time.Split('-');
+        return new ByteDance.Union.PrivacyTime(int.Parse(parts[0]), int.Parse(parts[1]), int.Parse(parts[2]));
     }
 
 
