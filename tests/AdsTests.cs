@@ -1,4 +1,4 @@
-// Issue 8, ads, the SDK and analytics, through the scene as Play builds it: one test a job, then the rules.
+// Ads, the SDK and analytics, through the scene as Play builds it: what the player does first, then the rules.
 using System;
 using System.IO;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Issue 6, bonuses, through the scene as Play builds it: one test a job, then the rules they rest on.
+// Bonuses, through the scene as Play builds it: what the player does first, then the rules it rests on.
 using System;
 using System.Globalization;
 using System.IO;

@@ -1,4 +1,4 @@
-// Issue 3, the core game, through the scene as Play builds it: one test a job, then the rules the jobs rest on.
+// The core game, through the scene as Play builds it: what the player does first, then the rules it rests on.
 using System.Collections.Generic;
 using System.Linq;
 using Assets.Game.Scripts.Models;

@@ -1,5 +1,5 @@
-// Issue 9, the leaderboard and league rewards, through the scene as Play builds it against the server stand-in on a free
-// loopback port: one test a job, then the rules (local ranking when the server fails, expiry, shares, de-duplication).
+// The leaderboard and league rewards, through the scene as Play builds it against the server stand-in on a free
+// loopback port: what the player does first, then the rules (local ranking when the server fails, expiry, shares, de-duplication).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -221,7 +221,7 @@ namespace Game.Tests
             Assert.NotEqual(reward.GetDescriptor(), new LeaderboardSystem.Variations.HR.Models.LeagueReward(1, 6, 1160).GetDescriptor());
         }
 
-        // Issue 24: a failed score sent to the league alone keeps the regional board tracked and saved.
+        // A failed score sent to the league alone keeps the regional board tracked and saved.
         [Fact]
         public void AFailedScoreForOneBoardKeepsTheOthers()
         {

@@ -1,4 +1,4 @@
-// Issue 11: the studio packages that the game does not use, one test a job, then the rules they rest on. The scenes
+// The studio packages that the game does not use, package by package, then more rules they rest on. The scenes
 // are built by examples/Packages.
 using System;
 using System.Collections.Generic;
@@ -52,7 +52,7 @@ namespace Game.Tests
             }
         }
 
-        #region 1 UI behaviours
+        #region UI behaviours
 
         [Fact]
         public void ButtonElementClicksUnlessThePressLeavesOrItIsNotInteractable()
@@ -96,7 +96,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 2 AI
+        #region AI
 
         // Behaviour types are named per test: the behaviour pools are static, keyed by type.
         private WalkModel Behaviour(string type, int priority, float lockSeconds, bool ignorePriorityAtEnd) =>
@@ -147,7 +147,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 3 Voxel
+        #region Voxel
 
         [Fact]
         public void VoxelVolumeBuildsItsCubesAndTheExploderScattersThem()
@@ -191,7 +191,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 4 Texture painting
+        #region Texture painting
 
         // A brush of one pixel on a 6x6 card.
         private static ScratchCard PixelCard(Func<int, Color32> cover) =>
@@ -212,7 +212,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 5 In-game profiles
+        #region In-game profiles
 
         [Fact]
         public void BotProfileGetsANationsNameItsFlagAndAColour()
@@ -243,7 +243,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 6 Pools
+        #region Pools
 
         [Fact]
         public void PoolReusesRecycledObjectsAndParticlesReturnWhenStopped()
@@ -263,7 +263,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 7 Text animator
+        #region Text animator
 
         [Fact]
         public void QueuedTotalShowsTheSumOnceAddsStop()
@@ -284,7 +284,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 8 Simple panels
+        #region Simple panels
 
         [Fact]
         public void PanelOpensAndClosesWithItsStaticEvents()
@@ -308,7 +308,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 9 Gizmos
+        #region Gizmos
 
         [Fact]
         public void GizmosKeepWhatIsDrawnByKeyUntilRemoved()
@@ -327,7 +327,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 10 DraneVel stats
+        #region DraneVel stats
 
         [Fact]
         public void PlayerStatsSurviveARestartAndTempStatsDoNot()
@@ -349,7 +349,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 11 Fentator
+        #region Fentator
 
         [Fact]
         public void AnimatorsCountTheShownNumberUpToItsNewValue()
@@ -386,7 +386,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 12 PanNavigation demo
+        #region PanNavigation demo
 
         [Fact]
         public void DemoViewsOpenAndCloseThroughNav()
@@ -410,7 +410,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 13 PublisherVariable
+        #region PublisherVariable
 
         [Fact]
         public void PublisherVariableTakesASetOnlyFromItsManipulator()
@@ -428,7 +428,7 @@ namespace Game.Tests
 
         #endregion
 
-        #region 14 Issue 27
+        #region More rules across the packages
 
         [Fact]
         public void ListAndTagHelpersKeepSourceIndicesSpansAndEachObjectOnce()

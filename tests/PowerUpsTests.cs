@@ -1,4 +1,4 @@
-// Issue 5, the power-ups (undo, bomb, rainbow ball) through the scene as Play builds it: one test a job, then the rules.
+// The power-ups (undo, bomb, rainbow ball) through the scene as Play builds it: what the player does first, then the rules.
 using System.Linq;
 using ByteDance.Union;
 using Game.Scripts.Behaviours;

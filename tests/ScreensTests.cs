@@ -1,5 +1,5 @@
-// Issue 4, the screens through the scene as Play builds it: popups, overlays, the back key, the carousel; then the queue
-// rules. Job 1 (main menu → defeat → main menu with a new ring) is CoreGameTests.FullRingWarnsThenBurstsAndANewRoundStarts.
+// The screens through the scene as Play builds it: popups, overlays, the back key, the carousel; then the queue
+// rules. Main menu, defeat and back with a new ring: CoreGameTests.FullRingWarnsThenBurstsAndANewRoundStarts.
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;

@@ -1,4 +1,4 @@
-// Issue 10, settings and profile through the scene as Play builds it: one test a job, then the rules.
+// Settings and profile through the scene as Play builds it: what the player does first, then the rules.
 using System;
 using System.IO;
 using Dranolio.Plugins.PanNavigation;

@@ -1,4 +1,4 @@
-// Issue 7, the shop, through the scene as Play builds it: items, store purchases, restore, the special offer.
+// The shop, through the scene as Play builds it: items, store purchases, restore, the special offer.
 using System;
 using AdMediation;
 using Billing;
