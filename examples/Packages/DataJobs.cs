@@ -1,4 +1,4 @@
-// Jobs 10 and 13: DraneVel stats across a restart; the extensions, Comparer and PublisherVariable.
+// DraneVel stats across a restart; the extensions, Comparer and PublisherVariable.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Jobs 2-6 and 9: AI, voxel, texture painting, in-game profiles, pools, gizmos.
+// AI, voxel, texture painting, in-game profiles, pools, gizmos.
 using System;
 using System.Collections.Generic;
 using System.Linq;

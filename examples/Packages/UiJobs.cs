@@ -1,4 +1,4 @@
-// Job 1: the RalriNex UI behaviours on a canvas, driven by the host's pointer.
+// The RalriNex UI behaviours on a canvas, driven by the host's pointer.
 using RalriNex.Behaviours;
 using RalriNex.Behaviours.UI;
 using RalriNex.Behaviours.UI.BuiltIns;

@@ -1,4 +1,4 @@
-// Jobs 7, 8, 11 and 12: text animators, simple panels, Fentator's number animators, the PanNavigation demo.
+// Text animators, simple panels, Fentator's number animators, the PanNavigation demo.
 using System.Collections.Generic;
 using Dranolio.Plugins.PanNavigation;
 using Dranolio.Plugins.PanNavigation.Demo;
