@@ -144,10 +144,10 @@ namespace Play
                     ((ScrollRect)SceneBuilder.Get(carousel, "_scroller")).horizontalNormalizedPosition.ToString("0.00", CultureInfo.InvariantCulture) +
                     " tab: " + string.Join(" ", tabs.Where(t => t.T > 0.5f).Select(t => t.name)));
             }
-            var gauge = UnityEngine.Object.FindObjectOfType<MultiplyPopup>();
-            if (gauge != null)
+            var multiplyPopup = UnityEngine.Object.FindObjectOfType<MultiplyPopup>();
+            if (multiplyPopup != null)
             {
-                screen.AppendLine("gauge: " + Mathf.RoundToInt(Mathf.DeltaAngle(0, ((RectTransform)SceneBuilder.Get(gauge, "_gauge")).eulerAngles.z)));
+                screen.AppendLine("gauge: " + Mathf.RoundToInt(Mathf.DeltaAngle(0, ((RectTransform)SceneBuilder.Get(multiplyPopup, "_gauge")).eulerAngles.z)));
             }
             var marks = _marks.Where(m => EngineHost.AllObjects.Any(go => go.name == m && go.activeInHierarchy)).ToList();
             if (UnityEngine.Object.FindObjectsOfType<ThornsBehaviour>().Any(t => (bool)SceneBuilder.Get(t, "_isInDanger")))
