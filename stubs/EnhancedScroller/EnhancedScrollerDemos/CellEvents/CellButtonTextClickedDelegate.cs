@@ -1,3 +1,4 @@
+// EnhancedScroller's cell-events demo (the vendor's own file, as the project holds it): a cell button's click with a text.
 namespace EnhancedScrollerDemos.CellEvents
 {
     /// <summary>

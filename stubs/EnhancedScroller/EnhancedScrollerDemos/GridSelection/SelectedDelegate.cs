@@ -1,3 +1,4 @@
+// EnhancedScroller's grid-selection demo (the vendor's own file, as the project holds it): the selection delegates.
 namespace EnhancedScrollerDemos.GridSelection
 {
     /// <summary>

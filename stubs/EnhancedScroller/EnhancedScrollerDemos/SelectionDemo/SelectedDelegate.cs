@@ -1,3 +1,4 @@
+// EnhancedScroller's selection demo (the vendor's own file, as the project holds it): the selection delegates.
 using EnhancedUI.EnhancedScroller;
 
 namespace EnhancedScrollerDemos.SelectionDemo

@@ -1,3 +1,4 @@
+// EnhancedScroller (EnhancedUI.EnhancedScroller; the vendor's own file, as the project holds it): the scroller's event delegates.
 using UnityEngine;
 
 namespace EnhancedUI.EnhancedScroller

@@ -1,3 +1,4 @@
+// EnhancedScroller (EnhancedUI.EnhancedScroller; the vendor's own file, as the project holds it): the interface that feeds a scroller its cells.
 namespace EnhancedUI.EnhancedScroller
 {
     /// <summary>
