@@ -62,11 +62,10 @@ namespace Play.Scene
         private static void Balloon(Transform board)
         {
             _balloonSpawner = Make<BaloonSpawnController>("BalloonSpawner", board);
-            var spawner = _balloonSpawner;
             var ground = Make<BoxCollider>("Ground", board);
             ground.size = new Vector3(20, 0.1f, 20);
             ground.gameObject.layer = 8;
-            Set(spawner, "_groundLayer", (LayerMask)(1 << 8));
+            Set(_balloonSpawner, "_groundLayer", (LayerMask)(1 << 8));
             var path = Make<CinemachinePath>("BalloonPath", board);
             path.m_Waypoints = new[]
             {
@@ -74,16 +73,16 @@ namespace Play.Scene
                 new CinemachinePath.Waypoint { position = new Vector3(0, 0, 4f) },
                 new CinemachinePath.Waypoint { position = new Vector3(1.5f, 0, 3.5f) }
             };
-            Set(spawner, "_baloonPath", path);
-            Set(spawner, "_spawnHeight", 2f);
-            Set(spawner, "_referenceScreenMoveDistance", 8f);
+            Set(_balloonSpawner, "_baloonPath", path);
+            Set(_balloonSpawner, "_spawnHeight", 2f);
+            Set(_balloonSpawner, "_referenceScreenMoveDistance", 8f);
             var balloon = Make<MultiplierBalloonBehaviour>("Balloon", _prefabs);
             Set(balloon, "_startScale", 0.5f);
             Set(balloon, "_defaultScale", 1f);
             Set(balloon, "_scaleDuration", 0.3f);
             Set(balloon, "_floatingSpeed", 0.2f);
             Set(balloon, "_floatingRange", 0.1f);
-            Set(spawner, "_baloonPrefab", balloon);
+            Set(_balloonSpawner, "_baloonPrefab", balloon);
         }
 
         // The level: the ring (BallSortingController), its thorns and the thrower with its aiming arrow; balls live under the level.
