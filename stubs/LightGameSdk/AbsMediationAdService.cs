@@ -14,7 +14,7 @@ namespace ByteDance.Union
         public void LoadRewardVideoAd(LGMediationRewardVideoAdDTO request)
         {
             var adId = request?.android_AdId;
-            var failed = LightGameStandIn.CheckLoad("rewarded", adId, out var code, out var message);
+            var failed = LightGameStandIn.LoadFails("rewarded", adId, out var code, out var message);
             StandInLoop.Post(() =>
             {
                 if (failed)
@@ -31,7 +31,7 @@ namespace ByteDance.Union
         public void LoadFullScreenVideoAd(LGMediationFullScreenVideoAdDTO request)
         {
             var adId = request?.android_AdId;
-            var failed = LightGameStandIn.CheckLoad("full-screen", adId, out var code, out var message);
+            var failed = LightGameStandIn.LoadFails("full-screen", adId, out var code, out var message);
             StandInLoop.Post(() =>
             {
                 if (failed)

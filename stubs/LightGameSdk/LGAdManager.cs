@@ -8,7 +8,7 @@ namespace ByteDance.Union
         public void loadStrategySplashAd(AdSlot slot, ILGStrategySplashAdListener listener)
         {
             var codeId = slot?.CodeId;
-            var failed = LightGameStandIn.CheckLoad("splash", codeId, out var code, out var message);
+            var failed = LightGameStandIn.LoadFails("splash", codeId, out var code, out var message);
             StandInLoop.Post(() =>
             {
                 if (failed)

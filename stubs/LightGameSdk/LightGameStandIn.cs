@@ -61,7 +61,8 @@ namespace ByteDance.Union
             }
         }
 
-        internal static bool CheckLoad(string kind, string adId, out int code, out string message)
+        // True (with the SDK's error code and message) when the ad load must fail.
+        internal static bool LoadFails(string kind, string adId, out int code, out string message)
         {
             code = 0;
             message = null;
