@@ -33,7 +33,7 @@ namespace Game.Scripts.Behaviours
         private Color _bombColor = new Color(1, 0.275f, 0.337f, 1);
 
         private const string OutlineShaderPropertyName = "_OutlineWidth";
-        private const string OutlineColorShaderProperyName = "_OutlineColor";
+        private const string OutlineColorShaderPropertyName = "_OutlineColor";
         private const int BaseNumber = 2;
 
         #endregion
@@ -78,11 +78,11 @@ namespace Game.Scripts.Behaviours
                     case 4: str += "t";
                         break;
                     default:
-                        var neo = 97;
-                        var alpha = level - 5;
-                        var fst = (char)(neo + (alpha % 26));
-                        var sec = (char)(neo + (alpha / 26));
-                        str += sec.ToString() + fst;
+                        var letterA = 97;
+                        var suffixIndex = level - 5;
+                        var secondLetter = (char)(letterA + (suffixIndex % 26));
+                        var firstLetter = (char)(letterA + (suffixIndex / 26));
+                        str += firstLetter.ToString() + secondLetter;
                         break;
                 }
                 return str;

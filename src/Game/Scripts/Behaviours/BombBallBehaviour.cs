@@ -26,8 +26,8 @@ namespace Game.Scripts.Behaviours
         public override void Explode()
         {
             transform.DOKill();
-            var number = _targetBall ? _targetBall.Number - 1 : 0;
-            var particle = Instantiate(_ballParticles[number % _ballParticles.Count]);
+            var index = _targetBall ? _targetBall.Number - 1 : 0;
+            var particle = Instantiate(_ballParticles[index % _ballParticles.Count]);
             particle.transform.position = transform.position + new Vector3(0, 1, 0);
             gameObject.SetActive(false);
         }

@@ -44,7 +44,7 @@ namespace Game.Scripts.Behaviours
             LevelBehaviour.Instantiated -= OnLevelStarted;
         }
 
-        private void OnLevelStarted(LevelBaseBehaviour obj)
+        private void OnLevelStarted(LevelBaseBehaviour level)
         {
             SingletonBehaviour<GameController>.Instance.DoAfterDataLoaded(() =>
             {

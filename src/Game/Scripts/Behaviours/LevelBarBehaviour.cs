@@ -56,15 +56,11 @@ namespace Game.Scripts.Behaviours
         private void OnUpdateLevelBar(int levelCount, float fill)
         {
             _fillQueue.Enqueue(() => {
-                int currentLevelLabel, fullLevelUpCount;
-                float fillAmount; 
-                fillAmount = fill;
-                currentLevelLabel = PlayerData.PlayerLevel - levelCount;
-                fullLevelUpCount = levelCount;
+                int currentLevelLabel = PlayerData.PlayerLevel - levelCount;
 
-                if (fullLevelUpCount > 0)
+                if (levelCount > 0)
                 {
-                    StartCoroutine(FillRoutine(fullLevelUpCount, 1, () =>
+                    StartCoroutine(FillRoutine(levelCount, 1, () =>
                     {
                         LevelBarFilled?.Invoke(++currentLevelLabel);
                         
@@ -76,7 +72,7 @@ namespace Game.Scripts.Behaviours
                                 CheckQueue();
                             }
                             else
-                                Fill(fillAmount, FillTime, () =>
+                                Fill(fill, FillTime, () =>
                                 {
                                     _queueing = false;
                                     CheckQueue();
@@ -91,7 +87,7 @@ namespace Game.Scripts.Behaviours
                         CheckQueue();
                     }
                     else
-                        Fill(fillAmount, FillTime, () =>
+                        Fill(fill, FillTime, () =>
                         {
                             _queueing = false;
                             CheckQueue();

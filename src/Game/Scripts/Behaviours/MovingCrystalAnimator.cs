@@ -15,7 +15,7 @@ namespace Game.Scripts.Behaviours
         private readonly Vector3 _targetPositionOffset = new Vector3(0,0,0);
 
 
-        private float duration = 0;
+        private float _duration = 0;
 
         private event Action _firstCrystalCollected;
         private event Action _lastCrystalCollected;
@@ -34,20 +34,20 @@ namespace Game.Scripts.Behaviours
                 crystal.gameObject.SetActive(true);
                 crystalDelay += 0.05f;
                 var randomPosition = new Vector3(UnityEngine.Random.Range(-150, 150), UnityEngine.Random.Range(-150, 150), 0);
-                var i1 = i;
+                var crystalIndex = i;
                 crystal.gameObject.SetActive(true);
                 crystal.transform.DOLocalMove(randomPosition, 0.5f).SetRelative().OnComplete(() =>
                 {
-                    crystal.transform.DOMove(_targetPosition.position + _targetPositionOffset, duration = 1).SetEase(Ease.InSine).SetDelay(0.2f).OnComplete(() =>
+                    crystal.transform.DOMove(_targetPosition.position + _targetPositionOffset, _duration = 1).SetEase(Ease.InSine).SetDelay(0.2f).OnComplete(() =>
                    {
                        crystal.gameObject.SetActive(false);
                        crystal.transform.DOKill();
                        VibrationController.Vibrate(VibrationIntensity.Normal);
-                       if (i1 == 0)
+                       if (crystalIndex == 0)
                        {
                            _firstCrystalCollected?.Invoke();
                        }
-                       if (i1 == _crystals.Count - 1)
+                       if (crystalIndex == _crystals.Count - 1)
                        {
                            _lastCrystalCollected?.Invoke();
                        }
@@ -74,7 +74,7 @@ namespace Game.Scripts.Behaviours
 
         public float GetDuration()
         {
-            return duration;
+            return _duration;
         }
 
         protected override void OnAwake()

@@ -50,7 +50,7 @@ namespace Game.Scripts.Behaviours
         {
             _button = button;
             
-            OnBaloonPositionUpdate();
+            OnBalloonPositionUpdate();
             
             Scripts.Views.Elements.MultiplierBalloonElement.BalloonMultiplierClaimed += OnMultiplierClaimed;
             _button.image.sprite = IsFirstTime ? _normalIcon : _rewardedIcon;
@@ -107,13 +107,13 @@ namespace Game.Scripts.Behaviours
             var floatingDistanceVector = Quaternion.Euler(Vector3.up * UnityEngine.Random.Range(0f, 360f)) * (Vector3) Vector2.right * _floatingRange;
             _floatingTween = _child.DOLocalMove(floatingDistanceVector, _floatingSpeed)
                 .SetUpdate(UpdateType.Fixed)
-                .OnUpdate(OnBaloonPositionUpdate)
+                .OnUpdate(OnBalloonPositionUpdate)
                 .SetSpeedBased(true)
                 .SetEase(Ease.Linear)
                 .OnComplete(FloatingAnimation);
         }
 
-        private void OnBaloonPositionUpdate()
+        private void OnBalloonPositionUpdate()
         {
             _button.transform.position = Camera.WorldToScreenPoint(_child.position);
         }

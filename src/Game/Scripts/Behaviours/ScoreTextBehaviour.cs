@@ -9,7 +9,7 @@ namespace Game.Scripts.Behaviours
     {
         [SerializeField] private Text _scoreText;
         [SerializeField] private Text _highScoreText;
-        private Text _temp;
+        private Text _previousScoreText;
 
         private void OnEnable()
         {
@@ -20,7 +20,7 @@ namespace Game.Scripts.Behaviours
             LevelBehaviour.Instantiated += OnLevelStarted;
             Controllers.BallSortingController.GameOver += Recycle;
             
-            _temp = _scoreText;
+            _previousScoreText = _scoreText;
             
             Controllers.GameController.Instance.DoAfterDataLoaded(Recycle);
         }
@@ -35,7 +35,7 @@ namespace Game.Scripts.Behaviours
             Controllers.BallSortingController.GameOver -= Recycle;
         }
 
-        private void OnLevelStarted(RalriNex.Packages.LevelSystem.LevelBaseBehaviour obj)
+        private void OnLevelStarted(RalriNex.Packages.LevelSystem.LevelBaseBehaviour level)
         {
             Controllers.GameController.Instance.DoAfterDataLoaded(() =>
             {
@@ -62,8 +62,8 @@ namespace Game.Scripts.Behaviours
 
         private void ToggleGameMode()
         {
-            _temp = _scoreText;
-            _temp.transform.parent.gameObject.SetActive(false);
+            _previousScoreText = _scoreText;
+            _previousScoreText.transform.parent.gameObject.SetActive(false);
             
             _scoreText = _highScoreText;
             _highScoreText.transform.parent.gameObject.SetActive(true);

@@ -87,8 +87,8 @@ namespace Game.Scripts.Behaviours
                     }
                     else
                     {
-                        var minmax = GameController.Instance.GetCurrentPowerBounds();
-                        _ball.Number = Random.Range(minmax.minValue, minmax.maxValue);
+                        var powerBounds = GameController.Instance.GetCurrentPowerBounds();
+                        _ball.Number = Random.Range(powerBounds.minValue, powerBounds.maxValue);
                     }
                     break;
                 default:

@@ -27,9 +27,9 @@ namespace Assets.Game.Scripts.Behaviours
              carouselSlider.ToggleButtons -= ToggleInteractable;
         }
 
-        private void ToggleInteractable(bool decision)
+        private void ToggleInteractable(bool interactable)
         {
-             selfButton.interactable = decision;
+             selfButton.interactable = interactable;
         }
     }
 }

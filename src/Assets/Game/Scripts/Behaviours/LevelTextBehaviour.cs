@@ -22,7 +22,7 @@ namespace Assets.Game.Scripts.Behaviours
         {
             LevelBarBehaviour.LevelBarFilled += ChangeLevelText;
             MultiplierController.OnMultiplierStarted += OnMultiplierStarted;
-            MultiplierController.OnMultiplierEnded += OnMultiplayerEnded;
+            MultiplierController.OnMultiplierEnded += OnMultiplierEnded;
         }
 
         void Start()
@@ -45,7 +45,7 @@ namespace Assets.Game.Scripts.Behaviours
         {
             LevelBarBehaviour.LevelBarFilled -= ChangeLevelText;
             MultiplierController.OnMultiplierStarted -= OnMultiplierStarted;
-            MultiplierController.OnMultiplierEnded -= OnMultiplayerEnded;
+            MultiplierController.OnMultiplierEnded -= OnMultiplierEnded;
         }
 
         private void ToggleCenterText(bool active)
@@ -64,7 +64,7 @@ namespace Assets.Game.Scripts.Behaviours
             _centerText.text = $"等级 {currentLevelLabel}";
         }
 
-        private void OnMultiplayerEnded()
+        private void OnMultiplierEnded()
         {
             ToggleCenterText(true);
         }
