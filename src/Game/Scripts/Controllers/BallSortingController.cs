@@ -64,8 +64,7 @@ namespace Game.Scripts.Controllers
             {
                 try
                 {
-                    int search = _balls.Max(behaviour => behaviour.Number);
-                    return search;
+                    return _balls.Max(behaviour => behaviour.Number);
                 }
                 catch (Exception e)
                 {
@@ -193,10 +192,10 @@ namespace Game.Scripts.Controllers
             int index = 1 + (angleInt + ballAngle / 2) / ballAngle;
             index = index > _balls.Count ? 1 : index;
 
-            BallBehaviour result = _balls[index - 1];
+            BallBehaviour target = _balls[index - 1];
             CloseOutlines();
-            result.Outline(true, type);
-            return result;
+            target.Outline(true, type);
+            return target;
         }
 
         private void SaveBallList()
@@ -256,7 +255,7 @@ namespace Game.Scripts.Controllers
                 return;
             }
 
-            IEnumerator waitInstant()
+            IEnumerator showInterstitialAfterMerging()
             {
                 yield return new WaitUntil(() => !Merging);
                 CoroutineController.DoAfterFixedUpdate(
@@ -267,7 +266,7 @@ namespace Game.Scripts.Controllers
                     , waitOneFrame: true);
             }
 
-            StartCoroutine(waitInstant());
+            StartCoroutine(showInterstitialAfterMerging());
         }
 
         private void TryMerge()
@@ -279,17 +278,17 @@ namespace Game.Scripts.Controllers
                 return;
             }
 
-            bool getResult = GetMergableBalls(out BallBehaviour first, out BallBehaviour second);
-            Merging = getResult;
-            if (getResult)
+            bool found = GetMergeableBalls(out BallBehaviour first, out BallBehaviour second);
+            Merging = found;
+            if (found)
             {
-                IEnumerator glorify()
+                IEnumerator mergeAfterDelay()
                 {
                     yield return new WaitForSeconds(_mergeDelay);
                     first.MergeTo(second, OnMerge);
                 }
 
-                StartCoroutine(glorify());
+                StartCoroutine(mergeAfterDelay());
             }
             else
             {
@@ -299,9 +298,9 @@ namespace Game.Scripts.Controllers
 
         private void CloseOutlines()
         {
-            foreach (BallBehaviour _ball in _balls)
+            foreach (BallBehaviour ball in _balls)
             {
-                _ball.Outline(false, EBallType.Rainbow);
+                ball.Outline(false, EBallType.Rainbow);
             }
         }
 
@@ -310,9 +309,9 @@ namespace Game.Scripts.Controllers
             SaveBallList();
             if (ball.ballType != EBallType.Normal)
             {
-                BallBehaviour result = PossibleMerge(angle, ball.ballType);
-                result.Outline(false, EBallType.Rainbow);
-                ball.MergeTo(result, OnMerge);
+                BallBehaviour target = PossibleMerge(angle, ball.ballType);
+                target.Outline(false, EBallType.Rainbow);
+                ball.MergeTo(target, OnMerge);
                 return;
             }
 
@@ -396,17 +395,17 @@ namespace Game.Scripts.Controllers
 
         private Vector3 CalculatePosition(float angle)
         {
-            float result = Mathf.Clamp(
+            float fillRatio = Mathf.Clamp(
                _balls.Count / (float)BallPosCalcDenominator
                , 0f
                , 1f);
 
-            float radius = _radiusMin + (_radiusMax - _radiusMin) * result;
+            float radius = _radiusMin + (_radiusMax - _radiusMin) * fillRatio;
 
             return _center.position + Quaternion.Euler(Vector3.up * angle) * Vector3.forward * radius;
         }
 
-        private bool GetMergableBalls(out BallBehaviour first, out BallBehaviour second)
+        private bool GetMergeableBalls(out BallBehaviour first, out BallBehaviour second)
         {
             //loop until foreach because of instantiated rainbow, or an exception would occur
             for (int i = 0; i < _balls.Count; i++)

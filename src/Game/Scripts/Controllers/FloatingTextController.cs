@@ -43,10 +43,10 @@ namespace Game.Scripts.Controllers
             ShuffleController.OnShuffleStarted -= ShowShufflingText;
         }
 
-        private void ShowShufflingText(int obj = 0)
+        private void ShowShufflingText(int shuffleAmount = 0)
         {
-            GameObject comboText = Instantiate(_shufflingTextPrefab, _comboTextParent);
-            comboText.GetComponent<ShufflingFloatingText>().Setup("打乱");
+            GameObject shufflingText = Instantiate(_shufflingTextPrefab, _comboTextParent);
+            shufflingText.GetComponent<ShufflingFloatingText>().Setup("打乱");
         }
 
         private void ShowMultiplyText()
@@ -68,14 +68,14 @@ namespace Game.Scripts.Controllers
 
             Vector3 pointVector = mainCamera.WorldToScreenPoint(mergeData.MergePoint);
 
-            int perStarPoints = (int) (double) mergeData.PointsGained + 1 - minMaxPowerPair.minValue;
-            perStarPoints = perStarPoints <= starCount ? perStarPoints : starCount;
-            for (int i = 0; i < perStarPoints; i++)
+            int starAmount = (int) (double) mergeData.PointsGained + 1 - minMaxPowerPair.minValue;
+            starAmount = starAmount <= starCount ? starAmount : starCount;
+            for (int i = 0; i < starAmount; i++)
             {
                 GameObject star = _floatingStarPrefab.Spawn(_floatingStarParent);
-                FloatingStar fs = star.GetComponent<FloatingStar>();
-                fs.transform.position = pointVector;
-                fs.Setup(_starTarget.transform, mainCamera);
+                FloatingStar floatingStar = star.GetComponent<FloatingStar>();
+                floatingStar.transform.position = pointVector;
+                floatingStar.Setup(_starTarget.transform, mainCamera);
             }
         }
     }

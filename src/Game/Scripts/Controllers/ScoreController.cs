@@ -82,8 +82,8 @@ namespace Game.Scripts.Controllers
         private void CheckCanLevelUp()
         {
             var currentPercentage = GetCurrentPercentage();
-            var currentPercentageFloat = GetSessionPercentage();
-            var sessionLevelUpCount = (int)Mathf.Floor(currentPercentageFloat);
+            var sessionPercentage = GetSessionPercentage();
+            var sessionLevelUpCount = (int)Mathf.Floor(sessionPercentage);
 
             var currentLevelUpCount = (int)Mathf.Floor(currentPercentage);
             var fillAmount = currentPercentage - currentLevelUpCount;
@@ -102,7 +102,7 @@ namespace Game.Scripts.Controllers
                 SetSessionThresholds();
             }
             
-            UpdateLevelBar?.Invoke(currentLevelUpCount, (float) fillAmount);
+            UpdateLevelBar?.Invoke(currentLevelUpCount, fillAmount);
         }
         
         public float GetSessionPercentage()

@@ -35,7 +35,7 @@ namespace Game.Scripts.Controllers
             PlayerData.NextAutoShuffleCheck = PlayerData.PlayerLevel + Singleton<GameConfig>.Instance.AutoShuffleLevelAmount;
         }
 
-        bool ShufflePopup()
+        bool TryOpenShufflePopup()
         {
             Log.Debug("Shuffle Check => Entering Ball Check");
 
@@ -72,8 +72,8 @@ namespace Game.Scripts.Controllers
                 return;
 
             Log.Debug("Shuffle accepted");
-            if (PlayerData.CurrentMultiplier != 2)
-                PlayerData.CurrentMultiplier = 2;
+            if (PlayerData.CurrentMultiplier != MultiplierController.Multiplier)
+                PlayerData.CurrentMultiplier = MultiplierController.Multiplier;
 
             OnShuffleStarted?.Invoke(Singleton<GameConfig>.Instance .BallPairsCountToShuffle);
             CoroutineController.DoAfterGivenTime(0.75f,
@@ -88,7 +88,7 @@ namespace Game.Scripts.Controllers
                 {
                     if (level >= PlayerData.NextShuffleCheckLevel)
                     {
-                        if (ShufflePopup())
+                        if (TryOpenShufflePopup())
                             return;
                     }
 

@@ -57,7 +57,7 @@ namespace Game.Scripts.Controllers
 
         private bool _takeInput = true;
 
-        void PressPerformed(UnityEngine.InputSystem.InputAction.CallbackContext obj)
+        void PressPerformed(UnityEngine.InputSystem.InputAction.CallbackContext context)
         {
             if (!_takeInput)
                 return;
@@ -65,7 +65,7 @@ namespace Game.Scripts.Controllers
             _arrowContainer.SetActive(true);
         }
 
-        void PressCanceled(UnityEngine.InputSystem.InputAction.CallbackContext obj)
+        void PressCanceled(UnityEngine.InputSystem.InputAction.CallbackContext context)
         {
             if (!_takeInput)
                 return;

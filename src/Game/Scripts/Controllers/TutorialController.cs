@@ -18,7 +18,7 @@ namespace Game.Scripts.Controllers
             }
         }
 
-        private void OnBallThrown(BallBehaviour arg1, float arg2)
+        private void OnBallThrown(BallBehaviour ball, float angle)
         {
             _hand.OnTutorialFinish();
             PlayerData.IsTutorial = false;
