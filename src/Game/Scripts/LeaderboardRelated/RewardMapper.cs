@@ -13,8 +13,7 @@ namespace Game.Scripts.LeaderboardRelated
             {
                 //burada source type var ise ona göre custom reward atıyoruz
                 case((int)RewardType.League):
-                    var reward = JsonUtility.FromJson<LeagueReward>(source.Reward);
-                    return reward;
+                    return JsonUtility.FromJson<LeagueReward>(source.Reward);
                 default:
                     return null;
             }

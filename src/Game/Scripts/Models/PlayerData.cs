@@ -286,7 +286,7 @@ namespace Game.Scripts.Models
             set
             {
                 _nextShuffleCheckLevel = value;
-                PlayerPrefs.SetInt("NextShuffleCheckLevel",(int)_nextShuffleCheckLevel);
+                PlayerPrefs.SetInt("NextShuffleCheckLevel",_nextShuffleCheckLevel);
             }
         }
 

@@ -36,10 +36,10 @@ namespace Assets.Game.Scripts.Models
 
         public void Load()
         {
-            var tmp =
+            var data =
                 JsonUtility.FromJson<gameData>(Resources.Load<TextAsset>("gameData").ToString());
 
-            Scores = tmp.Scores;
+            Scores = data.Scores;
             if (ScientificScores == null)
             {
                 ScientificScores = new List<ScientificFloat>();

@@ -29,11 +29,11 @@ namespace Game.Scripts.UI.Elements
             var yViewPortValue = Random.Range(_viewPortMinY, _viewPortMaxY);
             var yToExpo = (Random.Range(_viewPortMinY, yViewPortValue) - _viewPortMinY) / _viewPortMaxY;
             var frontEasedValue = DOVirtual.EasedValue(0, _xMax, yToExpo, _xEase);
-            var n = sign * (_xMin - frontEasedValue);
+            var viewPortX = sign * (_xMin - frontEasedValue);
 
-            var viewPortPos = new Vector2(n, yViewPortValue);
-            var p = _camera.ViewportToScreenPoint(Vector2.one * 0.5f + viewPortPos);
-            gameObject.transform.DOMove(p, 0.5f).OnComplete(() =>
+            var viewPortPos = new Vector2(viewPortX, yViewPortValue);
+            var screenPoint = _camera.ViewportToScreenPoint(Vector2.one * 0.5f + viewPortPos);
+            gameObject.transform.DOMove(screenPoint, 0.5f).OnComplete(() =>
             {
                 transform.DOMove(_target.position, Random.Range(1f, moveTime)).SetEase(_easing).OnComplete(() => { gameObject.Recycle(); });
             });

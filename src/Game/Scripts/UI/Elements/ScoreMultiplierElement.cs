@@ -54,10 +54,10 @@ namespace Game.Scripts.UI.Elements
             _timerText.gameObject.transform.parent.gameObject.SetActive(activate);
         }
 
-        private void OnCurrentMultiplierChanged(int obj)
+        private void OnCurrentMultiplierChanged(int multiplier)
         {
-            _multiplierText.text = $"X{obj}";
-            if (obj > 1)
+            _multiplierText.text = $"X{multiplier}";
+            if (multiplier > 1)
             {
                 _multiplierText.transform.parent.gameObject.SetActive(true);
             }

@@ -37,9 +37,9 @@ namespace Game.Scripts.UI.Popups
 
         protected override void Open(PopupParams popupParams)
         {
-            if (popupParams is MultiplyPopupParams mpp)
+            if (popupParams is MultiplyPopupParams multiplyParams)
             {
-                _points = mpp.Points;
+                _points = multiplyParams.Points;
                 _pointsText.text = _points.Beautify(2);
                 _gauge.rotation = Quaternion.Euler(new Vector3(0, 0, _startingRotation));
                 DefineAreaValues();

@@ -266,9 +266,9 @@ namespace Game.Scripts.UI.Slider
             return 0;
         }
 
-        private void DecideToDisablePage(bool remoteBool, RectTransform page, Button button)
+        private void DecideToDisablePage(bool pageEnabled, RectTransform page, Button button)
         {
-            if (remoteBool)
+            if (pageEnabled)
             {
                 return;
             }

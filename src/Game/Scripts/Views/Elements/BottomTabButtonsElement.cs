@@ -161,7 +161,7 @@ namespace Game.Scripts.Views.Elements
         {
             button.gameObject.SetActive(false);
 
-            _buttons = _buttons.Where(val => val != button.GetComponent<InterpolationAnimator>()).ToArray();
+            _buttons = _buttons.Where(animator => animator != button.GetComponent<InterpolationAnimator>()).ToArray();
 
         }
     }

@@ -27,8 +27,8 @@ namespace Game.Scripts.Views.Elements
         {
             base.HandleView(index, isPlayer);
             
-            var calculatedRank = Mathf.RoundToInt((float)Data.RankReward);
-            if (calculatedRank == 0)
+            var rewardAmount = Mathf.RoundToInt((float)Data.RankReward);
+            if (rewardAmount == 0)
             {
                 _rewardIndicator.SetActive(false);
                 _notRewarded.gameObject.SetActive(true);
@@ -39,7 +39,7 @@ namespace Game.Scripts.Views.Elements
             _rewardIndicator.SetActive(true);
             _notRewarded.gameObject.SetActive(false);
             
-            _rewardText.text = Fentator.FloatingPoint.Extensions.Beautify((Fentator.FloatingPoint.ScientificFloat)calculatedRank, 2);
+            _rewardText.text = Fentator.FloatingPoint.Extensions.Beautify((Fentator.FloatingPoint.ScientificFloat)rewardAmount, 2);
         }
     }
 }

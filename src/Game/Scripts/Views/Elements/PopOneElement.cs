@@ -67,10 +67,10 @@ namespace Game.Scripts.Views.Elements
 
         protected override void UpdateRemainingText()
         {
-            var item = PlayerData.PopOneFreeUsages;
-            remainingCount.text = item.ToString();
+            var freeUsages = PlayerData.PopOneFreeUsages;
+            remainingCount.text = freeUsages.ToString();
 
-            if (item < 1 || !isShopActive)
+            if (freeUsages < 1 || !isShopActive)
                 ToggleAdImage();
         }
     }

@@ -31,7 +31,7 @@ namespace Game.Scripts.Views.Elements
             PlayerData.UndoUsageCountChanged -= OnFreeCountChanged;
         }
 
-        private void OnBallThrown(BallBehaviour arg1, float arg2)
+        private void OnBallThrown(BallBehaviour ball, float angle)
         {
             CoroutineController.DoAfterGivenTime(0.5f, () => { ToggleRewardedButton(true); });
         }
@@ -65,10 +65,10 @@ namespace Game.Scripts.Views.Elements
 
         protected override void UpdateRemainingText()
         {
-            var item = PlayerData.UndoFreeUsages;
-            remainingCount.text = item.ToString();
+            var freeUsages = PlayerData.UndoFreeUsages;
+            remainingCount.text = freeUsages.ToString();
 
-            if (item < 1 || !isShopActive)
+            if (freeUsages < 1 || !isShopActive)
                 ToggleAdImage();
         }
     }

@@ -63,10 +63,10 @@ namespace Assets.Game.Scripts.Views.Elements
 
         protected override void UpdateRemainingText()
         {
-            var item = PlayerData.RainbowBallFreeUsages;
-            remainingCount.text = item.ToString();
+            var freeUsages = PlayerData.RainbowBallFreeUsages;
+            remainingCount.text = freeUsages.ToString();
 
-            if (item < 1 || !isShopActive)
+            if (freeUsages < 1 || !isShopActive)
                 ToggleAdImage();
         }
     }

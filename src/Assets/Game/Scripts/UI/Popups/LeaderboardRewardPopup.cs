@@ -133,8 +133,6 @@ namespace Assets.Game.Scripts.UI.Popups
             switch (parameters.Reward.SourceType)
             {
                 case (int)GameRewardType.LeagueEnding:
-                    LeagueReward reward = parameters.Reward.CustomReward as LeagueReward;
-
                     return "League Completed!";
             }
 
