@@ -6,7 +6,7 @@ namespace Game.Scripts.Utility
     [ExecuteAlways]
     public class WarpText : MonoBehaviour
     {
-        private TMP_Text Text;
+        private TMP_Text _text;
         private Vector3 PreviousOffset;
 
         public float Radius = 200f;
@@ -19,34 +19,34 @@ namespace Game.Scripts.Utility
 
         private void Start()
         {
-            Text = GetComponent<TMP_Text>();
-            Text.havePropertiesChanged = true;
+            _text = GetComponent<TMP_Text>();
+            _text.havePropertiesChanged = true;
         }
 
         private void LateUpdate()
         {
-            Text.ForceMeshUpdate();
+            _text.ForceMeshUpdate();
 
-            var TextInfo = Text.textInfo;
-            int CharacterCount = TextInfo.characterCount;
-            if (CharacterCount == 0) return;
+            var textInfo = _text.textInfo;
+            int characterCount = textInfo.characterCount;
+            if (characterCount == 0) return;
 
-            float RotateY = this.RotateY * Mathf.Deg2Rad;
-            for (int i = 0; i < CharacterCount; i++)
+            float rotateYRadians = RotateY * Mathf.Deg2Rad;
+            for (int i = 0; i < characterCount; i++)
             {
-                if (!TextInfo.characterInfo[i].isVisible) continue;
-                var VertexIndex = TextInfo.characterInfo[i].vertexIndex;
-                var MaterialIndex = TextInfo.characterInfo[i].materialReferenceIndex;
-                var Vertices = TextInfo.meshInfo[MaterialIndex].vertices;
+                if (!textInfo.characterInfo[i].isVisible) continue;
+                var vertexIndex = textInfo.characterInfo[i].vertexIndex;
+                var materialIndex = textInfo.characterInfo[i].materialReferenceIndex;
+                var vertices = textInfo.meshInfo[materialIndex].vertices;
 
-                var boldness = this.boldness / (2f * this.Radius);
+                var curvature = boldness / (2f * Radius);
 
-                Vertices[VertexIndex] = new Vector3(-Mathf.Sin(Vertices[VertexIndex].x * boldness + RotateY) * Radius, Vertices[VertexIndex].y, Mathf.Cos(Vertices[VertexIndex].x * boldness + RotateY) * Radius) + Offset;
-                Vertices[VertexIndex + 1] = new Vector3(-Mathf.Sin(Vertices[VertexIndex + 1].x * boldness + RotateY) * Radius, Vertices[VertexIndex + 1].y, Mathf.Cos(Vertices[VertexIndex + 1].x * boldness + RotateY) * Radius) + Offset;
-                Vertices[VertexIndex + 2] = new Vector3(-Mathf.Sin(Vertices[VertexIndex + 2].x * boldness + RotateY) * Radius, Vertices[VertexIndex + 2].y, Mathf.Cos(Vertices[VertexIndex + 2].x * boldness + RotateY) * Radius) + Offset;
-                Vertices[VertexIndex + 3] = new Vector3(-Mathf.Sin(Vertices[VertexIndex + 3].x * boldness + RotateY) * Radius, Vertices[VertexIndex + 3].y, Mathf.Cos(Vertices[VertexIndex + 3].x * boldness + RotateY) * Radius) + Offset;
+                vertices[vertexIndex] = new Vector3(-Mathf.Sin(vertices[vertexIndex].x * curvature + rotateYRadians) * Radius, vertices[vertexIndex].y, Mathf.Cos(vertices[vertexIndex].x * curvature + rotateYRadians) * Radius) + Offset;
+                vertices[vertexIndex + 1] = new Vector3(-Mathf.Sin(vertices[vertexIndex + 1].x * curvature + rotateYRadians) * Radius, vertices[vertexIndex + 1].y, Mathf.Cos(vertices[vertexIndex + 1].x * curvature + rotateYRadians) * Radius) + Offset;
+                vertices[vertexIndex + 2] = new Vector3(-Mathf.Sin(vertices[vertexIndex + 2].x * curvature + rotateYRadians) * Radius, vertices[vertexIndex + 2].y, Mathf.Cos(vertices[vertexIndex + 2].x * curvature + rotateYRadians) * Radius) + Offset;
+                vertices[vertexIndex + 3] = new Vector3(-Mathf.Sin(vertices[vertexIndex + 3].x * curvature + rotateYRadians) * Radius, vertices[vertexIndex + 3].y, Mathf.Cos(vertices[vertexIndex + 3].x * curvature + rotateYRadians) * Radius) + Offset;
             }
-            Text.UpdateVertexData();
+            _text.UpdateVertexData();
         }
     }
 }

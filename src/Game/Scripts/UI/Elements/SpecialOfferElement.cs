@@ -13,23 +13,23 @@ namespace Game.Scripts.UI.Elements
         {
             SingletonBehaviour<GameController>.Instance.DoAfterDataLoaded(() =>
             {
-                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged += TimerActive;
+                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged += OnTimerStateChanged;
             });
         }
 
         private void OnDisable()
         {
             if(SingletonBehaviour<ShopController>.Instance)
-                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged -= TimerActive;
+                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged -= OnTimerStateChanged;
         }
 
         private void OnDestroy()
         {
             if(SingletonBehaviour<ShopController>.Instance)
-                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged -= TimerActive;
+                SingletonBehaviour<ShopController>.Instance.OnSpecialOfferTimerStateChanged -= OnTimerStateChanged;
         }
 
-        private void TimerActive(Enums.TimerState state)
+        private void OnTimerStateChanged(Enums.TimerState state)
         {
             var isActive = state == Enums.TimerState.Running; 
             timerActive = isActive;

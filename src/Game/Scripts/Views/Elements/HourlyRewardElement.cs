@@ -37,7 +37,7 @@ namespace Game.Scripts.Views.Elements
         public static bool IsShowingAd() => showingAd;
         private static bool showingAd;
 
-        private float _dif;
+        private float _remainingSeconds;
         private bool _canClaim;
 
         private DateTime ClaimDateTime
@@ -73,24 +73,24 @@ namespace Game.Scripts.Views.Elements
         {
             if (!_canClaim)
             {
-                _dif -= Time.unscaledDeltaTime;
+                _remainingSeconds -= Time.unscaledDeltaTime;
 
-                if (_dif <= 0f)
+                if (_remainingSeconds <= 0f)
                 {
                     SetState();
                     showingAd = false;
                     return;
                 }
 
-                var min = (int) _dif / 60;
+                var minutes = (int) _remainingSeconds / 60;
 
-                if (min > 0)
+                if (minutes > 0)
                 {
-                    _remainingTimeText.text = $"倒计时: {min}分 {(int) _dif % 60}秒";
+                    _remainingTimeText.text = $"倒计时: {minutes}分 {(int) _remainingSeconds % 60}秒";
                 }
                 else
                 {
-                    _remainingTimeText.text = $"倒计时: {(int) _dif}秒";
+                    _remainingTimeText.text = $"倒计时: {(int) _remainingSeconds}秒";
                 }
 
                 showingAd = true;
@@ -142,8 +142,8 @@ namespace Game.Scripts.Views.Elements
 
         private void SetState()
         {
-            _dif = (float) (ClaimDateTime - DateTime.Now).TotalSeconds;
-            _canClaim = _dif <= 0f;
+            _remainingSeconds = (float) (ClaimDateTime - DateTime.Now).TotalSeconds;
+            _canClaim = _remainingSeconds <= 0f;
             HourlyRewardStateChanged?.Invoke(_canClaim);
 
             _remainingTimeText.gameObject.SetActive(!_canClaim);

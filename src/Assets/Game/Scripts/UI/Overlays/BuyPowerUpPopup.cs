@@ -19,7 +19,7 @@ namespace Assets.Game.Scripts.UI.Overlays
         [SerializeField] private TextMeshProUGUI itemDescriptionText;
         [SerializeField] private TextMeshProUGUI itemPriceText;
 
-        private MainMenuPanel _panelController;
+        private MainMenuPanel _mainMenuPanel;
         private BuyPowerUpPopupParams _buyPowerUpPopupParams;
 
         protected override void Open(PopupParams popupParams)
@@ -54,19 +54,19 @@ namespace Assets.Game.Scripts.UI.Overlays
                 return;
             }
 
-            if (!_panelController)
+            if (!_mainMenuPanel)
             {
-                _panelController = FindObjectOfType<MainMenuPanel>();
+                _mainMenuPanel = FindObjectOfType<MainMenuPanel>();
             }
 
-            if (!_panelController)
+            if (!_mainMenuPanel)
             {
                 return;
             }
 
             RocketCoroutine.CoroutineController.DoAfterCondition(() => !gameObject.activeSelf, ()=>
             {
-                _panelController.ShopButton.onClick.Invoke();
+                _mainMenuPanel.ShopButton.onClick.Invoke();
             },null);
 
             Close();
