@@ -273,24 +273,24 @@ namespace Game.Scripts.Controllers
             var hardLevelModifier = Convert.ToInt32(currentLevelIsHardLevel) *
                                     Singleton<GameConfig>.Instance.HardLevelsBpIncreaseAmount;
             
-            int BPUpperLimit = Mathf.Min(gameData.MinLevelRange.Length, gameData.MaxLevelRange.Length);
+            int ballPowerUpperLimit = Mathf.Min(gameData.MinLevelRange.Length, gameData.MaxLevelRange.Length);
             
             // Get number of increases out of current level
-            int numberOfIncreases = Mathf.FloorToInt((lastUnlockedLevel - BPUpperLimit) /
+            int numberOfIncreases = Mathf.FloorToInt((lastUnlockedLevel - ballPowerUpperLimit) /
                                                     Singleton<GameConfig>.Instance.BallPowerIncreaseInterval);
             
-            if (lastUnlockedLevel <= BPUpperLimit)
+            if (lastUnlockedLevel <= ballPowerUpperLimit)
             {
                 minMaxPower.minValue = gameData.MinLevelRange[lastUnlockedLevel - 1];
                 minMaxPower.maxValue = gameData.MaxLevelRange[lastUnlockedLevel - 1] + hardLevelModifier + 1;
             }
             else
             {
-                minMaxPower.minValue = gameData.MinLevelRange[BPUpperLimit - 1] + Mathf.Max(0, numberOfIncreases) 
+                minMaxPower.minValue = gameData.MinLevelRange[ballPowerUpperLimit - 1] + Mathf.Max(0, numberOfIncreases) 
                     * Singleton<GameConfig>.Instance.BallPowerIncreaseAmount;
                 
                 minMaxPower.maxValue =
-                    gameData.MaxLevelRange[BPUpperLimit - 1] + Mathf.Max(0, numberOfIncreases) 
+                    gameData.MaxLevelRange[ballPowerUpperLimit - 1] + Mathf.Max(0, numberOfIncreases) 
                                                                    * Singleton<GameConfig>.Instance.BallPowerIncreaseAmount 
                                                                    + hardLevelModifier + 1;
             }

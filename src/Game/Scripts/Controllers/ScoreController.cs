@@ -173,11 +173,11 @@ namespace Game.Scripts.Controllers
         {
             const float powerUpMultiplier = 0.5f;
             ScientificFloat newPoints = powerUp ? ball.Number * powerUpMultiplier : ball.Number;
-            ScientificFloat resultpoints = (newPoints + CheckForCombo(newPoints)) * Singleton<GameConfig>.Instance.ScoreMultiplier * PlayerData.CurrentMultiplier;
-            _pointsGainedFromLastMerge += resultpoints;
+            ScientificFloat resultPoints = (newPoints + CheckForCombo(newPoints)) * Singleton<GameConfig>.Instance.ScoreMultiplier * PlayerData.CurrentMultiplier;
+            _pointsGainedFromLastMerge += resultPoints;
             
-            OnPointsGained?.Invoke(new MergeData(resultpoints, ball.transform.position));
-            PlayerData.Score += resultpoints;
+            OnPointsGained?.Invoke(new MergeData(resultPoints, ball.transform.position));
+            PlayerData.Score += resultPoints;
             
             CheckCanLevelUp();
             CheckForHighScore();

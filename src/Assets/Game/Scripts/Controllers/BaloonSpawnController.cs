@@ -78,10 +78,10 @@ namespace Assets.Game.Scripts.Controllers
             _spawnPoint = new Vector3(groundHit.point.x, _spawnHeight, groundHit.point.z);
             SingletonBehaviour<GizmosController>.Instance.DrawSphere(new SphereDebugPack(Color.green, .2f, "SpawnPoint", _spawnPoint));
 
-            var endScr = Camera.WorldToScreenPoint(new Vector3(0, _spawnRectPoint.position.y, _spawnPoint.z));
-            var endScrPos = new Vector3(Screen.width + _baloonButton.image.rectTransform.sizeDelta.x / 2, endScr.y, endScr.z);
+            var endScreenPoint = Camera.WorldToScreenPoint(new Vector3(0, _spawnRectPoint.position.y, _spawnPoint.z));
+            var endScreenPosition = new Vector3(Screen.width + _baloonButton.image.rectTransform.sizeDelta.x / 2, endScreenPoint.y, endScreenPoint.z);
 
-            var endRay = Camera.ScreenPointToRay(endScrPos);
+            var endRay = Camera.ScreenPointToRay(endScreenPosition);
             SingletonBehaviour<GizmosController>.Instance.DrawLine(new LineDebugPack(Color.red, "EndRay", endRay.origin, endRay.origin + endRay.direction * 20));
             
             if (!Physics.Raycast(endRay, out RaycastHit endGroundHit, 20, _groundLayer, QueryTriggerInteraction.Collide))

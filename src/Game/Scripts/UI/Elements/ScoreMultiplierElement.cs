@@ -13,7 +13,7 @@ namespace Game.Scripts.UI.Elements
     {
         [SerializeField] private Text _timerText;
         [SerializeField] private Text _multiplierText;
-        private bool isTimerActive = false;
+        private bool _isTimerActive = false;
         private void Start()
         {
             SingletonBehaviour<GameController>.Instance.DoAfterDataLoaded(
@@ -39,7 +39,7 @@ namespace Game.Scripts.UI.Elements
 
         private void Update()
         {
-            if (!isTimerActive) return;
+            if (!_isTimerActive) return;
 
             UpdateTimerText(SingletonBehaviour<MultiplierController>.Instance.timer);
         }
@@ -69,8 +69,8 @@ namespace Game.Scripts.UI.Elements
 
         private void TimerChanged()
         {
-            isTimerActive = SingletonBehaviour<MultiplierController>.Instance.IsTimerActive;
-            ToggleTimerDisplay(isTimerActive);
+            _isTimerActive = SingletonBehaviour<MultiplierController>.Instance.IsTimerActive;
+            ToggleTimerDisplay(_isTimerActive);
         }
     }
 }

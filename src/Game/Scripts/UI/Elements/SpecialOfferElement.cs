@@ -8,7 +8,7 @@ namespace Game.Scripts.UI.Elements
     public class SpecialOfferElement : MonoBehaviour
     {
         [SerializeField] private TMP_Text _timerText;
-        private bool timerActive = true;
+        private bool _timerActive = true;
         private void OnEnable()
         {
             SingletonBehaviour<GameController>.Instance.DoAfterDataLoaded(() =>
@@ -32,13 +32,13 @@ namespace Game.Scripts.UI.Elements
         private void OnTimerStateChanged(Enums.TimerState state)
         {
             var isActive = state == Enums.TimerState.Running; 
-            timerActive = isActive;
+            _timerActive = isActive;
             _timerText.transform.parent.gameObject.SetActive(isActive);
         }
 
         private void LateUpdate()
         {
-            if (!timerActive) return;
+            if (!_timerActive) return;
             _timerText.text = "<mspace=11>"+ SingletonBehaviour<ShopController>.Instance.specialOfferTimeDiffAsString;
         }
     }

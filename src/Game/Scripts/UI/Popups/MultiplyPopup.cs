@@ -30,7 +30,7 @@ namespace Game.Scripts.UI.Popups
 
         private bool _waitingForAd;
         private ScientificFloat _points;
-        private List<BonusArea> bonusAreas = new List<BonusArea>();
+        private List<BonusArea> _bonusAreas = new List<BonusArea>();
         private RocLog Log = new RocLog("MultiplyPopup", DebugLevels.Debug);
 
         public MergeData? MergeData;
@@ -67,16 +67,16 @@ namespace Game.Scripts.UI.Popups
         private void DefineAreaValues()
         {
             BonusArea bonusArea1 = new BonusArea(105, 56, BonusType.PointsBonus, 3);
-            bonusAreas.Add(bonusArea1);
+            _bonusAreas.Add(bonusArea1);
 
             BonusArea bonusArea2 = new BonusArea(56, -38, BonusType.PointsBonus, 5);
-            bonusAreas.Add(bonusArea2);
+            _bonusAreas.Add(bonusArea2);
 
             BonusArea bonusArea3 = new BonusArea(-38, -81, BonusType.PointsBonus, 10);
-            bonusAreas.Add(bonusArea3);
+            _bonusAreas.Add(bonusArea3);
 
             BonusArea bonusArea4 = new BonusArea(-81, -105, BonusType.BallReward, Singleton<GameConfig>.Instance.BonusRainbowBallRewardAmount);
-            bonusAreas.Add(bonusArea4);
+            _bonusAreas.Add(bonusArea4);
         }
 
         public void MultiplyButtonPressed()
@@ -126,7 +126,7 @@ namespace Game.Scripts.UI.Popups
 
         private BonusArea GetCurrentAreaFromList(float angle)
         {
-            return bonusAreas.FirstOrDefault(x => x.IsArrowInArea(angle));
+            return _bonusAreas.FirstOrDefault(x => x.IsArrowInArea(angle));
         }
 
         private void OnAdFinished()

@@ -20,7 +20,7 @@ namespace Game.Scripts.UI.Popups
         [SerializeField] private TMP_Text _priceText;
         [SerializeField] private Transform _coinPos;
 
-        private bool timerActive;
+        private bool _timerActive;
         
         private SpecialOfferPopupParams _params;
         
@@ -39,14 +39,14 @@ namespace Game.Scripts.UI.Popups
 
         protected override void Close()
         {
-            timerActive = false;
+            _timerActive = false;
             _purchaseButton.onClick.RemoveAllListeners();
             base.Close();
         }
 
         private void Update()
         {
-            if (!timerActive)
+            if (!_timerActive)
             {
                 return;
             }
@@ -64,7 +64,7 @@ namespace Game.Scripts.UI.Popups
             
             _coinsText.text = _params.CoinAmount.Scientify().Beautify(2);
             _priceText.text = _params.PriceText;
-            timerActive = true;
+            _timerActive = true;
             
             _purchaseButton.onClick.AddListener(Purchase);
         }

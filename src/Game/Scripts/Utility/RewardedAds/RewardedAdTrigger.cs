@@ -17,7 +17,7 @@ namespace Game.Scripts.Utility.RewardedAds
         [SerializeField] private float _requestAwaiterTimeout;
         [SerializeField] private RewardedTriggerPipe _triggerPipe;
 
-        private Coroutine routine;
+        private Coroutine _routine;
         private Action _successCallback;
         private Action _failureCallback;
         private string _rewardType;
@@ -138,7 +138,7 @@ namespace Game.Scripts.Utility.RewardedAds
             RocAdController.AdRequestResult -= OnAdRequestResult;
             RocAdController.AdFinished -= OnAdFinished;
             RocAdController.AdStarted -= OnAdStarted;
-            routine = null;
+            _routine = null;
             _triggerPipe.OnAdNotReady();
             _failureCallback?.Invoke();
             _successCallback = null;

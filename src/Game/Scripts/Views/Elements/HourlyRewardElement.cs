@@ -22,7 +22,7 @@ namespace Game.Scripts.Views.Elements
     {
         static HourlyRewardElement()
         {
-            showingAd = false;
+            _showingAd = false;
         }
 
         [SerializeField] private Button _claimButton;
@@ -33,9 +33,9 @@ namespace Game.Scripts.Views.Elements
         [SerializeField] private GameObject _container;
         [SerializeField] private Transform _coinIcon;
         public static event Action<bool> HourlyRewardStateChanged;
-        private bool waitingForAd;
-        public static bool IsShowingAd() => showingAd;
-        private static bool showingAd;
+        private bool _waitingForAd;
+        public static bool IsShowingAd() => _showingAd;
+        private static bool _showingAd;
 
         private float _remainingSeconds;
         private bool _canClaim;
@@ -78,7 +78,7 @@ namespace Game.Scripts.Views.Elements
                 if (_remainingSeconds <= 0f)
                 {
                     SetState();
-                    showingAd = false;
+                    _showingAd = false;
                     return;
                 }
 
@@ -93,27 +93,27 @@ namespace Game.Scripts.Views.Elements
                     _remainingTimeText.text = $"倒计时: {(int) _remainingSeconds}秒";
                 }
 
-                showingAd = true;
+                _showingAd = true;
             }
         }
 
         private void OnRewardedClicked()
         {
-            if (waitingForAd) return;
-            waitingForAd = true;
+            if (_waitingForAd) return;
+            _waitingForAd = true;
 
             _rewardedTrigger
                 .RewardType("金币奖励")
                 .OnSuccess(() =>
                 {
                     _rewardedTrigger.Dispose();
-                    waitingForAd = false;
+                    _waitingForAd = false;
                     Claim(true);
                 })
                 .OnFail(() =>
                 {
                     _rewardedTrigger.Dispose();
-                    waitingForAd = false;
+                    _waitingForAd = false;
                 })
                 .Trigger();
         }
