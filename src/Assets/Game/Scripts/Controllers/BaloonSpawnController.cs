@@ -30,7 +30,7 @@ namespace Assets.Game.Scripts.Controllers
 
         private Vector3 _spawnPoint, _destinationPoint;
         private Coroutine _spawnRoutine;
-        private MultiplierBalloonBehaviour _activeBaloon;
+        private MultiplierBalloonBehaviour _activeBalloon;
         private float _moveSpeed;
         private Camera Camera => _camera ?? (_camera = Camera.main);
 
@@ -49,14 +49,14 @@ namespace Assets.Game.Scripts.Controllers
                     return;
                 }
 
-                MultiplierBalloonBehaviour.Burst += OnBaloonBurst;
+                MultiplierBalloonBehaviour.Burst += OnBalloonBurst;
                 BallSortingController.BallsSorted += OnFirstSort;
             });
         }
 
         private void OnDestroy()
         {
-            MultiplierBalloonBehaviour.Burst -= OnBaloonBurst;
+            MultiplierBalloonBehaviour.Burst -= OnBalloonBurst;
             LevelBehaviour.Destroyed -= OnGameOver;
             BallSortingController.BallsSorted -= OnFirstSort;
         }
@@ -105,13 +105,13 @@ namespace Assets.Game.Scripts.Controllers
             Log.Debug($"<color=yellow>currentDistance: {currentDistance} currentSpeed: {_moveSpeed}</color>");
         }
 
-        private void SpawnBaloon()
+        private void SpawnBalloon()
         {
-            _activeBaloon = Instantiate(_baloonPrefab, _spawnPoint, Quaternion.identity);
-            _activeBaloon.Initialize(_moveSpeed, _baloonPath, _destinationPoint, _baloonButton);
+            _activeBalloon = Instantiate(_baloonPrefab, _spawnPoint, Quaternion.identity);
+            _activeBalloon.Initialize(_moveSpeed, _baloonPath, _destinationPoint, _baloonButton);
         }
         
-        private void OnBaloonBurst(bool claimed)
+        private void OnBalloonBurst(bool claimed)
         {
             if (claimed)
             {
@@ -152,9 +152,9 @@ namespace Assets.Game.Scripts.Controllers
 
         private void OnGameOver()
         {
-            if (_activeBaloon != null)
+            if (_activeBalloon != null)
             {
-                _activeBaloon.Dispose();
+                _activeBalloon.Dispose();
             }
             LevelBehaviour.Destroyed -= OnGameOver;
             BallSortingController.BallsSorted += OnFirstSort;
@@ -173,7 +173,7 @@ namespace Assets.Game.Scripts.Controllers
             {
                 yield return new WaitForSecondsRealtime(1);
             }
-            SpawnBaloon();
+            SpawnBalloon();
             _spawnRoutine = null;
         }
         
