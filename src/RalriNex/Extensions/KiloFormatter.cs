@@ -32,8 +32,7 @@ namespace RalriNex.Extensions
             }
             if (num <= -10000)
             {
-                string str = KiloFormat(Mathf.Abs(num));
-                return "-" + str;
+                return "-" + KiloFormat(Mathf.Abs(num));
             }
             else return num.ToString("N0").Replace(',', '.');
         }
@@ -41,9 +40,9 @@ namespace RalriNex.Extensions
         {
             if (num >= 10000)
             {
-                if ((long)num >= 1000000L)
-                    if ((long)num >= 1000000000L)
-                        if ((long)num >= 1000000000000L)
+                if (num >= 1000000L)
+                    if (num >= 1000000000L)
+                        if (num >= 1000000000000L)
                         {   
                             decimal dec = (decimal)num / 1000000000000;
                             dec = decimal.Floor(dec * 10) / 10;
@@ -70,10 +69,9 @@ namespace RalriNex.Extensions
                     return $"{dec:0.#}K".Replace(',', '.');
                 }
             }
-            if ((double)num <= -10000.0)
+            if (num <= -10000)
             {
-                string str = (num * -1L).KiloFormat();
-                return "-" + str;
+                return "-" + (num * -1L).KiloFormat();
             }
             else
                 return num.ToString("N0").Replace(',', '.');
