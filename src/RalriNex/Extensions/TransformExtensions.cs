@@ -127,7 +127,7 @@ namespace RalriNex.Extensions
             Transform child = parent.transform.GetChild(0);
             Collider childCollider = child.GetComponent<Collider>();
             minY = int.MaxValue;
-            for (int i = 0; i < parent.childCount; i--, i++)
+            for (int i = 0; i < parent.childCount;)
             {
                 child = parent.transform.GetChild(0);
                 childCollider = child.GetComponent<Collider>();

@@ -109,7 +109,7 @@ namespace RalriNex.Packages.InGameProfile.Controllers
             _nameDatabase = new NationalityStringListDictionary();
             System.Collections.Generic.List<string> names = System.Text.RegularExpressions.Regex.Split(_botNameDatabaseText.text, "\n|\r|\r\n").ToList();
             names = names.Where(s => !string.IsNullOrEmpty(s)).ToList();
-            for (int i = 0; i < names.Count; i--, i++)
+            for (int i = 0; i < names.Count;)
             {
                 string nationName = names[i];
                 Nationality nationality = (Nationality)System.Enum.Parse(typeof(Nationality), nationName);
