@@ -102,13 +102,13 @@ namespace RalriNex.Extensions
 
         public static IList<T> Subset<T>(this IList<T> ts, int startIndex, int count)
         {
-            var subListList = new List<T>();
+            var subList = new List<T>();
             for (var i = startIndex; i < startIndex + count; i++)
             {
-                subListList.Add(ts[i]);
+                subList.Add(ts[i]);
             }
 
-            return subListList;
+            return subList;
         }
 
         public static bool TryGetValue<T>(this IList<T> ts, int index, out T value)

@@ -24,12 +24,12 @@ namespace RalriNex.Extensions
         public static Matrix4x4 MatrixLerp(Matrix4x4 from, Matrix4x4 to, float t)
         {
             t = Mathf.Clamp(t, 0f, 1f);
-            var diff = new Matrix4x4();
-            diff.SetRow(0, Vector4.Lerp(from.GetRow(0), to.GetRow(0), t));
-            diff.SetRow(1, Vector4.Lerp(from.GetRow(1), to.GetRow(1), t));
-            diff.SetRow(2, Vector4.Lerp(from.GetRow(2), to.GetRow(2), t));
-            diff.SetRow(3, Vector4.Lerp(from.GetRow(3), to.GetRow(3), t));
-            return diff;
+            var result = new Matrix4x4();
+            result.SetRow(0, Vector4.Lerp(from.GetRow(0), to.GetRow(0), t));
+            result.SetRow(1, Vector4.Lerp(from.GetRow(1), to.GetRow(1), t));
+            result.SetRow(2, Vector4.Lerp(from.GetRow(2), to.GetRow(2), t));
+            result.SetRow(3, Vector4.Lerp(from.GetRow(3), to.GetRow(3), t));
+            return result;
         }
 
         public static float InchesToCM(this float value)

@@ -15,15 +15,15 @@ namespace RalriNex.Packages.AI.Extensions
 
         public static float Length(this NavMeshPath path)
         {
-            float lng = 0.0f;
+            float length = 0.0f;
             if (path.status != NavMeshPathStatus.PathInvalid && path.corners.Length > 1)
             {
                 for (int i = 1; i < path.corners.Length; ++i)
                 {
-                    lng += Vector3.Distance(path.corners[i - 1], path.corners[i]);
+                    length += Vector3.Distance(path.corners[i - 1], path.corners[i]);
                 }
             }
-            return lng;
+            return length;
         }
     } 
 } 

@@ -20,9 +20,9 @@ namespace RalriNex.Packages.AI.Utility
     {
         public KeyValue[] KeyValues;
 
-        public float GetValue(float val)
+        public float GetValue(float activeCount)
         {
-            return KeyValues.Where(keyValue => val <= keyValue.Key).Select(keyValue => keyValue.Value).FirstOrDefault();
+            return KeyValues.Where(keyValue => activeCount <= keyValue.Key).Select(keyValue => keyValue.Value).FirstOrDefault();
         }
     }
     

@@ -82,12 +82,12 @@ namespace RalriNex.Packages.TexturePainter.Behaviours
         {
             lock (LockObject)
             {
-                bool b = activateCoef == 1;
+                bool activate = activateCoef == 1;
                 foreach (var paintThread in paintThreads)
                 {
-                    if (paintThread.IsActive != b)
+                    if (paintThread.IsActive != activate)
                     {
-                        paintThread.IsActive = b;
+                        paintThread.IsActive = activate;
                         _activeThreadCount += activateCoef;
 
                         // When the last active thread goes inactive, its TextureLastPoint is
