@@ -21,15 +21,15 @@ namespace RalriNex.Packages.AI
         [Serializable]
         public struct StateKey
         {
-            public static implicit operator string(StateKey s1)
+            public static implicit operator string(StateKey stateKey)
             {
-                return s1.Key;
+                return stateKey.Key;
             }
 
             // Must implement so implicit conversion will work
-            public static implicit operator StateKey(string s1)
+            public static implicit operator StateKey(string key)
             {
-                return new StateKey {Key = s1};
+                return new StateKey {Key = key};
             }
 
             public string Key;

@@ -105,9 +105,9 @@ namespace RalriNex.Packages.AI
             {
                 if (!ignoreCurrentPriority)
                 {
-                    if (Behaviour.Data.Lock.LockExceptionLogics != null && Behaviour.Data.Lock.LockExceptionLogics.TryGetValue(logic.AIStateType, out float check))
+                    if (Behaviour.Data.Lock.LockExceptionLogics != null && Behaviour.Data.Lock.LockExceptionLogics.TryGetValue(logic.AIStateType, out float exceptionDelay))
                     {
-                        if (PassedTime >= check && logic.CheckBehaviour(Brain, ref selectedBehaviour))
+                        if (PassedTime >= exceptionDelay && logic.CheckBehaviour(Brain, ref selectedBehaviour))
                             return selectedBehaviour;
                     } else if (!_behaviourLocked && logic.Priority >= Behaviour.Data.Priority && logic.CheckBehaviour(Brain, ref selectedBehaviour))
                         return selectedBehaviour;

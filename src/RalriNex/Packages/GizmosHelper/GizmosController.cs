@@ -15,10 +15,10 @@ namespace RalriNex.Packages.GizmosHelper
 
         private void OnDrawGizmos()
         {
-            foreach (var sph in _spheres)
+            foreach (var sphere in _spheres)
             {
-                Gizmos.color = sph.Color;
-                Gizmos.DrawSphere(sph.Position, sph.Radius);
+                Gizmos.color = sphere.Color;
+                Gizmos.DrawSphere(sphere.Position, sphere.Radius);
             }
             foreach (var line in _lines)
             {

@@ -63,7 +63,7 @@ namespace RalriNex.Behaviours.UI.Users
             AnimateUp(e);
         }
 
-        protected abstract void AnimateDown(PointerEventData v);
-        protected abstract void AnimateUp(PointerEventData v);
+        protected abstract void AnimateDown(PointerEventData eventData);
+        protected abstract void AnimateUp(PointerEventData eventData);
     }
 }

@@ -18,13 +18,13 @@ namespace RalriNex.Behaviours.UI.Users
         [SerializeField]
         private Vector3 _clickDownScale = new Vector3(0.8f, 0.8f, 0.8f);
 
-        protected override void AnimateDown(PointerEventData v)
+        protected override void AnimateDown(PointerEventData eventData)
         {
             Button.transform.DOKill();
             Button.transform.DOScale(_clickDownScale, _animationStepDuration);
         }
 
-        protected override void AnimateUp(PointerEventData v)
+        protected override void AnimateUp(PointerEventData eventData)
         {
             Button.transform.DOKill();
             Button.transform.DOScale(_scaleDefault, _animationStepDuration);
