@@ -49,7 +49,7 @@ namespace RalriNex.Extensions
             }
         }
 
-        public static void PutParentToChildrenVolumePoint(this Transform parent, Vector3 allignmentPoint)
+        public static void PutParentToChildrenVolumePoint(this Transform parent, Vector3 alignmentPoint)
         {
             List<Transform> temp = new List<Transform>();
 
@@ -99,12 +99,12 @@ namespace RalriNex.Extensions
             }
 
             wallCenter /= temp.Count;
-            float xAlign = allignmentPoint.x > 0 ? maxX - wallCenter.x : wallCenter.x - minX;
-            xAlign *= allignmentPoint.x;
-            float yAlign = allignmentPoint.y > 0 ? maxY - wallCenter.y : wallCenter.y - minY;
-            yAlign *= allignmentPoint.y;
-            float zAlign = allignmentPoint.z > 0 ? maxZ - wallCenter.z : wallCenter.z - minZ;
-            zAlign *= allignmentPoint.z;
+            float xAlign = alignmentPoint.x > 0 ? maxX - wallCenter.x : wallCenter.x - minX;
+            xAlign *= alignmentPoint.x;
+            float yAlign = alignmentPoint.y > 0 ? maxY - wallCenter.y : wallCenter.y - minY;
+            yAlign *= alignmentPoint.y;
+            float zAlign = alignmentPoint.z > 0 ? maxZ - wallCenter.z : wallCenter.z - minZ;
+            zAlign *= alignmentPoint.z;
             parent.position = wallCenter + new Vector3(xAlign, yAlign, zAlign);
             for (int i = 0; i < temp.Count; i++)
             {

@@ -12,7 +12,7 @@ namespace RalriNex.Utility
     public class PublisherVariable<T>
     {
         private T _value;
-        private int _manupulatorHashCode;
+        private int _manipulatorHashCode;
         /// <summary>
         /// Kept private behind explicit add and remove accessors, so outside code can subscribe but
         /// never raise it.
@@ -38,29 +38,29 @@ namespace RalriNex.Utility
 
         public PublisherVariable() { }
 
-        public PublisherVariable(T val)
+        public PublisherVariable(T value)
         {
-            Value = val;
+            Value = value;
         }
         
-        public PublisherVariable(int manupulatorHashCode)
+        public PublisherVariable(int manipulatorHashCode)
         {
-            _manupulatorHashCode = manupulatorHashCode;
+            _manipulatorHashCode = manipulatorHashCode;
         }
-        public PublisherVariable(int manupulatorHashCode, T val)
+        public PublisherVariable(int manipulatorHashCode, T value)
         {
-            _manupulatorHashCode = manupulatorHashCode;
-            Value = val;
+            _manipulatorHashCode = manipulatorHashCode;
+            Value = value;
         }
 
         /// <summary>
         /// Sets Value only for the manipulator whose hash code this variable was created with.
         /// </summary>
-        public void Set(T val, int hashCode)
+        public void Set(T value, int hashCode)
         {
-            if (hashCode == _manupulatorHashCode)
+            if (hashCode == _manipulatorHashCode)
             {
-                Value = val;
+                Value = value;
             }
         }
     }
@@ -77,14 +77,14 @@ namespace RalriNex.Utility
 
         public PublisherBool() { }
 
-        public PublisherBool(bool val) : base(val)
+        public PublisherBool(bool value) : base(value)
         {
         }
         
-        public PublisherBool(int manupulatorHasCode) : base(manupulatorHasCode)
+        public PublisherBool(int manipulatorHashCode) : base(manipulatorHashCode)
         {
         }
-        public PublisherBool(int manupulatorHashCode, bool val) : base(manupulatorHashCode, val)
+        public PublisherBool(int manipulatorHashCode, bool value) : base(manipulatorHashCode, value)
         {
         }
     }
@@ -98,14 +98,14 @@ namespace RalriNex.Utility
         
         public PublisherFloat() { }
             
-        public PublisherFloat(float val) : base(val)
+        public PublisherFloat(float value) : base(value)
         {
         }
         
-        public PublisherFloat(int manupulatorHasCode) : base(manupulatorHasCode)
+        public PublisherFloat(int manipulatorHashCode) : base(manipulatorHashCode)
         {
         }
-        public PublisherFloat(int manupulatorHashCode, float val) : base(manupulatorHashCode, val)
+        public PublisherFloat(int manipulatorHashCode, float value) : base(manipulatorHashCode, value)
         {
         }
     }
@@ -119,15 +119,15 @@ namespace RalriNex.Utility
         
         public PublisherVector2() { }
 
-        public PublisherVector2(UnityEngine.Vector2 val) : base(val)
+        public PublisherVector2(UnityEngine.Vector2 value) : base(value)
         {
         }
 
-        public PublisherVector2(int manupulatorHasCode) : base(manupulatorHasCode)
+        public PublisherVector2(int manipulatorHashCode) : base(manipulatorHashCode)
         {
         }
 
-        public PublisherVector2(int manupulatorHashCode, UnityEngine.Vector2 val) : base(manupulatorHashCode, val)
+        public PublisherVector2(int manipulatorHashCode, UnityEngine.Vector2 value) : base(manipulatorHashCode, value)
         {
         }
     }

@@ -26,30 +26,30 @@ namespace RalriNex.Packages.AI
         public AIBehaviourOverrideType OverrideType => _overrideType;
 
         private static bool _initialized = false;
-        private static Dictionary<string, List<IAIBehaviour>> _pasiveBehaviours = null;
+        private static Dictionary<string, List<IAIBehaviour>> _passiveBehaviours = null;
         private static Dictionary<string, List<IAIBehaviour>> _activeBehaviours = null;
         void OnEnable()
         {
             if(!_initialized)
             {
                 _initialized = true;
-                _pasiveBehaviours = new Dictionary<string, List<IAIBehaviour>>();
+                _passiveBehaviours = new Dictionary<string, List<IAIBehaviour>>();
                 _activeBehaviours = new Dictionary<string, List<IAIBehaviour>>();
-                if (!_pasiveBehaviours.ContainsKey(BehaviourType))
+                if (!_passiveBehaviours.ContainsKey(BehaviourType))
                 {
-                    _pasiveBehaviours.Add(BehaviourType, new List<IAIBehaviour>());
+                    _passiveBehaviours.Add(BehaviourType, new List<IAIBehaviour>());
                     _activeBehaviours.Add(BehaviourType, new List<IAIBehaviour>());
                 }
                 for (int i = 0; i < _initialPoolObjectCount; i++)
                 {
-                    _pasiveBehaviours[BehaviourType].Add(GetInstance());
+                    _passiveBehaviours[BehaviourType].Add(GetInstance());
                 }
             }
             else
             {
-                    if (!_pasiveBehaviours.ContainsKey(BehaviourType))
+                    if (!_passiveBehaviours.ContainsKey(BehaviourType))
                     {
-                        _pasiveBehaviours.Add(BehaviourType, new List<IAIBehaviour>());
+                        _passiveBehaviours.Add(BehaviourType, new List<IAIBehaviour>());
                         _activeBehaviours.Add(BehaviourType, new List<IAIBehaviour>());
                     }
             }
@@ -65,7 +65,7 @@ namespace RalriNex.Packages.AI
                 OnEnable();
             }
             IAIBehaviour behaviour = null;
-            if (_pasiveBehaviours.TryGetValue(BehaviourType, out var behaviours))
+            if (_passiveBehaviours.TryGetValue(BehaviourType, out var behaviours))
             {
                 if (behaviours.Count > 0)
                 {
@@ -87,7 +87,7 @@ namespace RalriNex.Packages.AI
         {
             behaviour.Recycled -= OnBehaviourRecycled;                
             _activeBehaviours[BehaviourType].Remove(behaviour);
-            _pasiveBehaviours[BehaviourType].Add(behaviour);
+            _passiveBehaviours[BehaviourType].Add(behaviour);
         }
     }
 }

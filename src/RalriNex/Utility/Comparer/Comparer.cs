@@ -14,9 +14,9 @@ namespace RalriNex.Utility.Comparer
         
         public TType _comparable;
 
-        public bool Compare(TType comperable)
+        public bool Compare(TType value)
         {
-            return CompareCondition.CheckCondition(comperable, _comparable);
+            return CompareCondition.CheckCondition(value, _comparable);
         }
     }
 
