@@ -120,9 +120,7 @@ namespace RalriNex.Extensions
         public static Vector3 PointTo(this Vector3 targetPosition, Vector3 position, float distance)
         {
             var normal = (targetPosition - position).normalized;
-            var point = targetPosition - normal * distance;
-
-            return point;
+            return targetPosition - normal * distance;
         }
 
         /// <summary>
@@ -254,8 +252,7 @@ namespace RalriNex.Extensions
         /// </summary>
         public static Vector3 GetRandomPoint(this Bounds bounds, float y)
         {
-            var point = new Vector3(UnityEngine.Random.Range(bounds.min.x, bounds.max.x), y, UnityEngine.Random.Range(bounds.min.z, bounds.max.z));
-            return point;
+            return new Vector3(UnityEngine.Random.Range(bounds.min.x, bounds.max.x), y, UnityEngine.Random.Range(bounds.min.z, bounds.max.z));
         }
 
         /// <summary>
@@ -264,8 +261,7 @@ namespace RalriNex.Extensions
         /// <param name="bounds">Area of random position</param>
         public static Vector3 GetRandomPoint(this Bounds bounds)
         {
-            var point = new Vector3(UnityEngine.Random.Range(bounds.min.x, bounds.max.x), UnityEngine.Random.Range(bounds.min.y, bounds.max.y), UnityEngine.Random.Range(bounds.min.z, bounds.max.z));
-            return point;
+            return new Vector3(UnityEngine.Random.Range(bounds.min.x, bounds.max.x), UnityEngine.Random.Range(bounds.min.y, bounds.max.y), UnityEngine.Random.Range(bounds.min.z, bounds.max.z));
         }
 
         /// <summary>

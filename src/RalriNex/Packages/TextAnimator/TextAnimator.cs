@@ -48,17 +48,17 @@ namespace RalriNex.Packages.TextAnimator
             _defaultScale = _text.transform.localScale;
         }
 
-        public void AnimateText(string context) => AnimateText(context, _defaultColor, _lastScale);
+        public void AnimateText(string text) => AnimateText(text, _defaultColor, _lastScale);
 
-        public void AnimateText(string context, Color color) => AnimateText(context, color, _lastScale);
+        public void AnimateText(string text, Color color) => AnimateText(text, color, _lastScale);
 
-        public void AnimateText(string context, Color color, Vector3 endScale)
+        public void AnimateText(string text, Color color, Vector3 endScale)
         {
             // Without a spawn area the text goes back to its original local position; otherwise it
             // gets a random point inside the area's rect, in that rect's local coordinates.
             var spawnPoint = _spawnArea == null ? _defaultPosition : RandomPosition();
 
-            _text.text = context;
+            _text.text = text;
             _text.color = color;
 
             // Effect colours go back to their defaults whatever colour the text is given.
