@@ -29,7 +29,7 @@ namespace RalriNex.Extensions
         {
             List<Transform> temp = new List<Transform>();
 
-            Vector3 wallCenter = Vector3.zero;
+            Vector3 childrenCenter = Vector3.zero;
 
             while (parent.childCount > 0)
             {
@@ -37,12 +37,12 @@ namespace RalriNex.Extensions
                 temp.Add(child);
                 child.parent = null;
 
-                wallCenter += child.position;
+                childrenCenter += child.position;
             }
 
-            wallCenter /= temp.Count;
+            childrenCenter /= temp.Count;
 
-            parent.position = wallCenter;
+            parent.position = childrenCenter;
             for (int i = 0; i < temp.Count; i++)
             {
                 temp[i].SetParent(parent);
@@ -54,7 +54,7 @@ namespace RalriNex.Extensions
             List<Transform> temp = new List<Transform>();
 
             Vector3 origin = Vector3.zero;
-            Vector3 wallCenter = Vector3.zero;
+            Vector3 childrenCenter = Vector3.zero;
             float minY, maxY, minX, maxX, minZ, maxZ;
             minY = minX = minZ = int.MaxValue;
             maxY = maxX = maxZ = int.MinValue;
@@ -93,19 +93,19 @@ namespace RalriNex.Extensions
                 }
 
 
-                wallCenter += child.position;
+                childrenCenter += child.position;
                 temp.Add(child);
                 child.parent = null;
             }
 
-            wallCenter /= temp.Count;
-            float xAlign = alignmentPoint.x > 0 ? maxX - wallCenter.x : wallCenter.x - minX;
+            childrenCenter /= temp.Count;
+            float xAlign = alignmentPoint.x > 0 ? maxX - childrenCenter.x : childrenCenter.x - minX;
             xAlign *= alignmentPoint.x;
-            float yAlign = alignmentPoint.y > 0 ? maxY - wallCenter.y : wallCenter.y - minY;
+            float yAlign = alignmentPoint.y > 0 ? maxY - childrenCenter.y : childrenCenter.y - minY;
             yAlign *= alignmentPoint.y;
-            float zAlign = alignmentPoint.z > 0 ? maxZ - wallCenter.z : wallCenter.z - minZ;
+            float zAlign = alignmentPoint.z > 0 ? maxZ - childrenCenter.z : childrenCenter.z - minZ;
             zAlign *= alignmentPoint.z;
-            parent.position = wallCenter + new Vector3(xAlign, yAlign, zAlign);
+            parent.position = childrenCenter + new Vector3(xAlign, yAlign, zAlign);
             for (int i = 0; i < temp.Count; i++)
             {
                 temp[i].SetParent(parent);
@@ -122,7 +122,7 @@ namespace RalriNex.Extensions
             List<Transform> temp = new List<Transform>();
 
             Vector3 origin = Vector3.zero;
-            Vector3 wallCenter = Vector3.zero;
+            Vector3 childrenCenter = Vector3.zero;
             float minY = 0;
             Transform child = parent.transform.GetChild(0);
             Collider childCollider = child.GetComponent<Collider>();
@@ -136,13 +136,13 @@ namespace RalriNex.Extensions
                     minY = childCollider.bounds.min.y;
                 }
 
-                wallCenter += child.position;
+                childrenCenter += child.position;
                 temp.Add(child);
                 child.parent = null;
             }
 
-            wallCenter /= temp.Count;
-            origin = new Vector3(wallCenter.x, minY, wallCenter.z);
+            childrenCenter /= temp.Count;
+            origin = new Vector3(childrenCenter.x, minY, childrenCenter.z);
             parent.position = origin;
             for (int i = 0; i < temp.Count; i++)
             {

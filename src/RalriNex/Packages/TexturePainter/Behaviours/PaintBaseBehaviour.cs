@@ -59,7 +59,7 @@ namespace RalriNex.Packages.TexturePainter.Behaviours
         /// releases one waiting thread.
         /// </summary>
         protected EventWaitHandle ThreadActivationHandle = new(true, EventResetMode.AutoReset);
-        private object LockObject = new();
+        private object _lockObject = new();
 
         public bool IsTarget;
         protected bool Filled;
@@ -80,7 +80,7 @@ namespace RalriNex.Packages.TexturePainter.Behaviours
         /// </summary>
         protected void SetActiveThreadCount(int activateCoef, params PaintThreadData[] paintThreads)
         {
-            lock (LockObject)
+            lock (_lockObject)
             {
                 bool activate = activateCoef == 1;
                 foreach (var paintThread in paintThreads)

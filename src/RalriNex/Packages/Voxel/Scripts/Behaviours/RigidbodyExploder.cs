@@ -15,13 +15,13 @@ namespace RalriNex.Packages.Voxel.Scripts.Behaviours
         [SerializeField] private float explosionForce;
         [Range(0f, 1f)][SerializeField] private float explosionDamping;
         
-        IEnumerable<Rigidbody> rigidbodies;
+        IEnumerable<Rigidbody> _rigidbodies;
 
         public void Initialize(IEnumerable<Rigidbody> rigidBodies)
         {
             // Stored as given and enumerated again by each Explode, so it must keep yielding the
             // same bodies.
-            rigidbodies = rigidBodies;
+            _rigidbodies = rigidBodies;
             foreach (var rigidbody in rigidBodies)
             {
                 rigidbody.maxAngularVelocity = 5f;
@@ -39,7 +39,7 @@ namespace RalriNex.Packages.Voxel.Scripts.Behaviours
         public void Explode(Vector3 explosionPosition)
         {
             // Adds the impulse without touching constraints, kinematic or gravity settings.
-            foreach (var rigidbody in rigidbodies)
+            foreach (var rigidbody in _rigidbodies)
             {
                 rigidbody.AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier,
                     ForceMode.Impulse);
@@ -48,7 +48,7 @@ namespace RalriNex.Packages.Voxel.Scripts.Behaviours
         
         public void Explode(Vector3 explosionPosition, Rigidbody explosionSource)
         {
-            foreach (var rigidbody in rigidbodies)
+            foreach (var rigidbody in _rigidbodies)
             {
                 rigidbody.constraints = RigidbodyConstraints.None;
                 rigidbody.isKinematic = false;
@@ -69,13 +69,13 @@ namespace RalriNex.Packages.Voxel.Scripts.Behaviours
         [ContextMenu("Set Rigidbodies")]
         private void SetRigidbodies()
         {
-            rigidbodies = GetComponentsInChildren<Rigidbody>();
+            _rigidbodies = GetComponentsInChildren<Rigidbody>();
         }
 
         private void DistributeVoxelsToLayers()
         {
             int counter = 0;
-            foreach (var rigidbody in rigidbodies)
+            foreach (var rigidbody in _rigidbodies)
             {
                 // Round-robin over three layers: bodies 0, 3 and 6 go to Voxel, bodies 1, 4 and 7
                 // to Voxel2, and the rest to Voxel3.
