@@ -25,7 +25,7 @@ namespace RalriNex.Behaviours
 
         private void Awake()
         {
-            // Captures the authored scale before any change, so Set always scales from it.
+            // Captures the authored scale before any change, so ApplyScale always scales from it.
             _defaultScale = new Vector3(_transform.localScale.x, _transform.localScale.y, _transform.localScale.z);
 
             if (_camera == null)
@@ -33,13 +33,13 @@ namespace RalriNex.Behaviours
                 _camera = Camera.main;
             }
 
-            Set();
+            ApplyScale();
 
             _configured = true;
             Configured?.Invoke();
         }
 
-        private void Set()
+        private void ApplyScale()
         {
             // Example: a 9:16 reference (0.5625) on a camera with aspect 0.75 gives a ratio of
             // about 1.333. With Match 0, x grows by a third and y is unchanged; with Match 1, only

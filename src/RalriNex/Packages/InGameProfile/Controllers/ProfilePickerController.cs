@@ -48,9 +48,9 @@ namespace RalriNex.Packages.InGameProfile.Controllers
         
         public Sprite GetFlag(Nationality nation)
         {
-            if (Flags.Flags.TryGetValue(nation, out Sprite s))
+            if (Flags.Flags.TryGetValue(nation, out Sprite flag))
             {
-                return s;
+                return flag;
             }
             return Flags.Global;
         }
