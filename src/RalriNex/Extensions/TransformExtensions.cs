@@ -27,31 +27,31 @@ namespace RalriNex.Extensions
 
         public static void PutParentToChildrenOrigin(this Transform parent)
         {
-            List<Transform> temp = new List<Transform>();
+            List<Transform> children = new List<Transform>();
 
             Vector3 childrenCenter = Vector3.zero;
 
             while (parent.childCount > 0)
             {
                 var child = parent.GetChild(0);
-                temp.Add(child);
+                children.Add(child);
                 child.parent = null;
 
                 childrenCenter += child.position;
             }
 
-            childrenCenter /= temp.Count;
+            childrenCenter /= children.Count;
 
             parent.position = childrenCenter;
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < children.Count; i++)
             {
-                temp[i].SetParent(parent);
+                children[i].SetParent(parent);
             }
         }
 
         public static void PutParentToChildrenVolumePoint(this Transform parent, Vector3 alignmentPoint)
         {
-            List<Transform> temp = new List<Transform>();
+            List<Transform> children = new List<Transform>();
 
             Vector3 origin = Vector3.zero;
             Vector3 childrenCenter = Vector3.zero;
@@ -94,11 +94,11 @@ namespace RalriNex.Extensions
 
 
                 childrenCenter += child.position;
-                temp.Add(child);
+                children.Add(child);
                 child.parent = null;
             }
 
-            childrenCenter /= temp.Count;
+            childrenCenter /= children.Count;
             float xAlign = alignmentPoint.x > 0 ? maxX - childrenCenter.x : childrenCenter.x - minX;
             xAlign *= alignmentPoint.x;
             float yAlign = alignmentPoint.y > 0 ? maxY - childrenCenter.y : childrenCenter.y - minY;
@@ -106,9 +106,9 @@ namespace RalriNex.Extensions
             float zAlign = alignmentPoint.z > 0 ? maxZ - childrenCenter.z : childrenCenter.z - minZ;
             zAlign *= alignmentPoint.z;
             parent.position = childrenCenter + new Vector3(xAlign, yAlign, zAlign);
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < children.Count; i++)
             {
-                temp[i].SetParent(parent);
+                children[i].SetParent(parent);
             }
         }
 
@@ -119,7 +119,7 @@ namespace RalriNex.Extensions
                 return;
             }
 
-            List<Transform> temp = new List<Transform>();
+            List<Transform> children = new List<Transform>();
 
             Vector3 origin = Vector3.zero;
             Vector3 childrenCenter = Vector3.zero;
@@ -137,16 +137,16 @@ namespace RalriNex.Extensions
                 }
 
                 childrenCenter += child.position;
-                temp.Add(child);
+                children.Add(child);
                 child.parent = null;
             }
 
-            childrenCenter /= temp.Count;
+            childrenCenter /= children.Count;
             origin = new Vector3(childrenCenter.x, minY, childrenCenter.z);
             parent.position = origin;
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < children.Count; i++)
             {
-                temp[i].SetParent(parent);
+                children[i].SetParent(parent);
             }
         }
 
