@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using Game.Scripts.Models;
 using Game.Scripts.Models.Leaderboards;
 using LeaderboardSystem.Behaviours;
+using LeaderboardSystem.Enums;
 using LeaderboardSystem.Models;
 using LeaderboardSystem.Models.UI;
 using LeaderboardSystem.Variations.HR.Models;
@@ -87,7 +88,7 @@ namespace LeaderboardSystem.Variations.HR.Controllers
             if (!IsEnabled) return;
             if (deltaScore == 0) return;
             IncreaseScore(deltaScore, LeaderboardDataHR.Instance.LeagueIds.Values);
-            const int leagueMode = 2;
+            const int leagueMode = (int)LeaderboardMode.League;
 
             var leaderboard = GetLeaderboardByMode(leagueMode);
 

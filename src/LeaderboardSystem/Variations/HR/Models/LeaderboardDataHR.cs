@@ -2,6 +2,7 @@ using System;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Game.Scripts.Controllers;
 using LeaderboardSystem.Behaviours;
+using LeaderboardSystem.Enums;
 using LeaderboardSystem.Models;
 using LeaderboardSystem.Variations.HR.Controllers;
 using Dranolio.Plugins.Utility.Serialization;
@@ -29,7 +30,7 @@ namespace LeaderboardSystem.Variations.HR.Models
         {
             get
             {
-                var leaderboard = LeaderboardControllerHR.Instance.GetLeaderboardByMode(1);
+                var leaderboard = LeaderboardControllerHR.Instance.GetLeaderboardByMode((int)LeaderboardMode.Regional);
                 var region = leaderboard != null ? leaderboard.Data.Region : Region;
                 return new LeaderboardProfileHR()
                 {

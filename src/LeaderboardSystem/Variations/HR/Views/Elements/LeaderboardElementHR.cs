@@ -1,4 +1,5 @@
 using Game.Scripts.Views.Elements;
+using LeaderboardSystem.Enums;
 using LeaderboardSystem.Views.Elements;
 using UnityEngine;
 
@@ -10,7 +11,7 @@ namespace LeaderboardSystem.Variations.HR.Views.Elements
 
         protected override LeaderboardCellElementBase GetCell()
         {
-            return Data.Mode == 2 ? LeagueCell : Cell;
+            return Data.Mode == (int)LeaderboardMode.League ? LeagueCell : Cell;
         }
     }
 }
