@@ -6,7 +6,7 @@ namespace LeaderboardSystem.Models.UI
     {
         public LeaderboardEntryModel Data;
 
-        public LeaderboardProfileInfoOverlayParams(LeaderboardEntryModel data) : base("PlayerInfoOverlay", false,
+        public LeaderboardProfileInfoOverlayParams(LeaderboardEntryModel data) : base(ContentTypes.PlayerInfoOverlay, false,
             true, true)
         {
             Data = data;

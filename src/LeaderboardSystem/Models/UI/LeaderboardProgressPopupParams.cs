@@ -6,11 +6,11 @@ namespace LeaderboardSystem.Models.UI
     {
         public LeaderboardParams LeaderboardData;
 
-        public LeaderboardProgressPopupParams() : base("LeaderboardProgressPopup", NavigationType.Queue, null, false,
+        public LeaderboardProgressPopupParams() : base(ContentTypes.LeaderboardProgressPopup, NavigationType.Queue, null, false,
             true)
         {
         }
-        public LeaderboardProgressPopupParams(LeaderboardParams param) : base("LeaderboardProgressPopup", NavigationType.Queue, null, false,
+        public LeaderboardProgressPopupParams(LeaderboardParams param) : base(ContentTypes.LeaderboardProgressPopup, NavigationType.Queue, null, false,
             true)
         {
             LeaderboardData = param;

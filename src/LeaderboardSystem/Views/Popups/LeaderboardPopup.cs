@@ -48,7 +48,7 @@ namespace LeaderboardSystem.Views.Popups
 
             if (!result)
             {
-                Nav.Overlay.Open("NoInternetOverlay");
+                Nav.Overlay.Open(ContentTypes.NoInternetOverlay);
             }
 
             return result;
@@ -69,7 +69,7 @@ namespace LeaderboardSystem.Views.Popups
                     }
                     else
                     {
-                        Nav.Popup.CloseAndDo(() => { Nav.Overlay.Open("NoInternetOverlay"); });
+                        Nav.Popup.CloseAndDo(() => { Nav.Overlay.Open(ContentTypes.NoInternetOverlay); });
                     }
                 },
                 true, LeaderboardDataHR.Instance.LeagueIds.Values.ToArray());
@@ -82,7 +82,7 @@ namespace LeaderboardSystem.Views.Popups
 
                 if (duration >= LeaderboardConfig.Instance.LeaderboardDataReceiveTimeout)
                 {
-                    Nav.Popup.CloseAndDo(() => { Nav.Overlay.Open("NoInternetOverlay"); });
+                    Nav.Popup.CloseAndDo(() => { Nav.Overlay.Open(ContentTypes.NoInternetOverlay); });
                 }
             }
         }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LeaderboardSystem.Enums;
+using LeaderboardSystem.Models;
 using Dranolio.Plugins.PanRewards.Models;
 using UnityEngine;
 
@@ -39,7 +40,7 @@ namespace LeaderboardSystem.Variations.HR.Models
 
         public override IEnumerable<(string, float)> Enumerate()
         {
-            yield return ("SoftCurrency", Coin);
+            yield return (RewardTypes.SoftCurrency, Coin);
         }
 
         public override bool Validate()

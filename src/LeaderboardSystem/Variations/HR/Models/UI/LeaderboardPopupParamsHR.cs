@@ -9,7 +9,7 @@ namespace LeaderboardSystem.Variations.HR.Models.UI
     {
         [NotNull] public LeaderboardParams[] LeaderboardsData;
 
-        public LeaderboardPopupParamsHR() : base("LeaderboardPopup", NavigationType.Queue)
+        public LeaderboardPopupParamsHR() : base(ContentTypes.LeaderboardPopup, NavigationType.Queue)
         {
         }
     }
