@@ -43,11 +43,11 @@ namespace LeaderboardSystem.Models
             set => playerLevel = value;
         }
 
-        public void SetData(long id, uint rnk, uint scr, string playerName, int playerLevel, string region)
+        public void SetData(long id, uint rank, uint score, string playerName, int playerLevel, string region)
         {
             playerId = id;
-            rank = rnk;
-            score = scr;
+            this.rank = rank;
+            this.score = score;
             this.playerName = playerName;
             this.playerLevel = playerLevel;
             this.region = region;

@@ -6,12 +6,12 @@ namespace LeaderboardSystem.Variations.HR.Models
     {
         public int profilePicture;
 
-        public void SetData(long id, uint rnk, uint scr, string playerName, int playerLevel, string region,
+        public void SetData(long id, uint rank, uint score, string playerName, int playerLevel, string region,
             int profilePicture)
         {
             playerId = id;
-            rank = rnk;
-            score = scr;
+            this.rank = rank;
+            this.score = score;
             this.playerName = playerName;
             this.playerLevel = playerLevel;
             this.region = region;
