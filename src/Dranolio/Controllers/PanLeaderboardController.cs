@@ -329,7 +329,7 @@ namespace Dranolio.Controllers
                         }
                     }
 
-                    LeaderboardServerConnector.Instance.updateLocalRank(_leaderboards);
+                    LeaderboardServerConnector.Instance.UpdateLocalRank(_leaderboards);
                 }
 
                 OnIncreaseScore(leaderboardDatas, updateReqLeaderboards);

@@ -31,7 +31,7 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
 
         public static event Action<LeaderboardCollectionDTO> Initialized;
 
-        private const string Seperator = ",";
+        private const string Separator = ",";
 
         private bool _initialized = false;
         private LeaderboardCollectionDTO _leaderboardCollectionInfo;
@@ -124,25 +124,25 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
                 return;
             }
 
-            void EventHandler(LeaderboardCollectionDTO _leaderboardCollectionInfo)
+            void EventHandler(LeaderboardCollectionDTO collectionInfo)
             {
-                action(_leaderboardCollectionInfo);
+                action(collectionInfo);
                 Initialized -= EventHandler;
             }
 
             Initialized += EventHandler;
         }
 
-        public void updateLocalRank(List<Leaderboard> infos)
+        public void UpdateLocalRank(List<Leaderboard> leaderboards)
         {
-            Leaderboards = infos;
+            Leaderboards = leaderboards;
 
             if (Leaderboards.Count > 0 && Leaderboards[0].RankingData != null)
             {
                 List<LeaderboardRankingDTO> leaderboardRankings = new List<LeaderboardRankingDTO>();
-                foreach (Leaderboard info in infos)
+                foreach (Leaderboard leaderboard in leaderboards)
                 {
-                    leaderboardRankings.Add(info.TransferInfoDto());
+                    leaderboardRankings.Add(leaderboard.TransferInfoDto());
                 }
 
                 Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -274,7 +274,7 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
                 ids += leaderboardIds[i];
                 if (i < leaderboardIds.Length - 1)
                 {
-                    ids += ",";
+                    ids += Separator;
                 }
             }
 
