@@ -298,7 +298,7 @@ namespace LeaderboardSystem.Behaviours
 
         public void Enable(bool enable)
         {
-            void setScrollRegionEnabled()
+            void SetScrollRegionEnabled()
             {
                 if (!enable)
                 {
@@ -326,10 +326,10 @@ namespace LeaderboardSystem.Behaviours
                 else
                 {
                     // Reset ignore layout pref to false for those we have affected only!
-                    foreach (var vanillaCellViewBehaviourEnhanced in _cellsIgnoringLayout)
+                    foreach (var cellViewBehaviour in _cellsIgnoringLayout)
                     {
                         // Reset ignore layout.
-                        vanillaCellViewBehaviourEnhanced.LayoutElement.ignoreLayout = false;
+                        cellViewBehaviour.LayoutElement.ignoreLayout = false;
                     }
 
                     // Clear our to reset list.
@@ -347,13 +347,13 @@ namespace LeaderboardSystem.Behaviours
             // Enabling?
             if (enable)
             {
-                setScrollRegionEnabled();
+                SetScrollRegionEnabled();
             }
             else
             {
                 CoroutineController.DoAfterFixedUpdate(() =>
                 {
-                    setScrollRegionEnabled();
+                    SetScrollRegionEnabled();
                 }, null, true);
             }
         }
