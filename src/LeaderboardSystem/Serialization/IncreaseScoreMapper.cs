@@ -19,7 +19,7 @@ namespace LeaderboardSystem.Serialization
         
         private LeaderboardProfile[] GetPlayers(LeaderboardProfileDTO[] players)
         {
-            var temp = new LeaderboardProfile[players.Length];
+            var profiles = new LeaderboardProfile[players.Length];
             var count = 0;
 
             foreach (var player in players)
@@ -37,13 +37,13 @@ namespace LeaderboardSystem.Serialization
                         playerData.region
                     );
 
-                    temp[count] = playerData;
+                    profiles[count] = playerData;
                 }
 
                 count++;
             }
 
-            return temp;
+            return profiles;
         }
     }
 }

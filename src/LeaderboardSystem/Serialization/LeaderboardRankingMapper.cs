@@ -24,7 +24,7 @@ namespace LeaderboardSystem.Serialization
         {
             var profileUnmapper = PanTypeMapper.GetMapper<string, LeaderboardProfile>();
 
-            var temp = new LeaderboardProfile[players.Length];
+            var profiles = new LeaderboardProfile[players.Length];
             var count = 0;
 
             foreach (var player in players)
@@ -44,7 +44,7 @@ namespace LeaderboardSystem.Serialization
                             playerData.region
                         );
 
-                        temp[count] = playerData;
+                        profiles[count] = playerData;
                     }
                 }
                 catch
@@ -55,7 +55,7 @@ namespace LeaderboardSystem.Serialization
                 count++;
             }
 
-            return temp;
+            return profiles;
         }
     }
 }
