@@ -188,7 +188,7 @@ namespace LeaderboardSystem.Views.Elements
             var playerMoveDirection = Mathf.RoundToInt(Mathf.Sign(_playerPreviousIndex - _playerNewIndex));
             var defaultScale = playerCell.transform.localScale;
 
-            void OnAnimationComplete()
+            void FinishAnimation()
             {
                 SwapPlayerRank(_playerPreviousIndex, _playerNewIndex);
                 SwapPromotionAreas(_playerNewIndex, _playerPreviousIndex);
@@ -201,7 +201,7 @@ namespace LeaderboardSystem.Views.Elements
 
             void ScaleToNormalComplete()
             {
-                ScaleCell(playerCell, defaultScale, OnAnimationComplete);
+                ScaleCell(playerCell, defaultScale, FinishAnimation);
             }
             
             void MoveComplete()
@@ -229,7 +229,7 @@ namespace LeaderboardSystem.Views.Elements
 
             var defaultScale = _dummyPlayerCelElement.transform.localScale;
 
-            void OnAnimationComplete()
+            void FinishAnimation()
             {
                 if (_dummyPlayerCelElement.gameObject.activeSelf)
                 {
@@ -247,7 +247,7 @@ namespace LeaderboardSystem.Views.Elements
 
             void ScaleToNormalComplete()
             {
-                ScaleCell(_dummyPlayerCelElement, defaultScale, OnAnimationComplete);
+                ScaleCell(_dummyPlayerCelElement, defaultScale, FinishAnimation);
             }
             
             void MoveComplete()
