@@ -169,12 +169,12 @@ namespace LeaderboardSystem.Views.Popups
             {
                 for (int i = 0; i < _tabControl.GetTabItems().Count; i++)
                 {
-                    SetTableTexts(_tabControl.GetTabItems()[i], (LeaderboardSystem.Enums.LeaderboardMode)LeagueData[i].Mode);
+                    SetTabText(_tabControl.GetTabItems()[i], (LeaderboardSystem.Enums.LeaderboardMode)LeagueData[i].Mode);
                 }
             }
         }
 
-        private void SetTableTexts(TabItem tab, LeaderboardSystem.Enums.LeaderboardMode mode)
+        private void SetTabText(TabItem tab, LeaderboardSystem.Enums.LeaderboardMode mode)
         {
             switch (mode)
             {

@@ -38,7 +38,7 @@ namespace LeaderboardSystem.Variations.HR.Controllers
             Sprite icon;
             if (profileHr.profilePicture < 0 || profileHr.profilePicture >= _characterIconContainer.Count)
             {
-                icon = _characterIconContainer[_characterIconContainer.GetRandomIcon((int)profileHr.PlayerId)];
+                icon = _characterIconContainer[_characterIconContainer.GetRandomIconIndex((int)profileHr.PlayerId)];
             }
             else
             {

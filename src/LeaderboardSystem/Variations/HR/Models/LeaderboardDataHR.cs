@@ -18,7 +18,7 @@ namespace LeaderboardSystem.Variations.HR.Models
         public int ProfilePicture
         {
             get => ObscuredPrefs.GetInt("leaderboard_profilePicture",
-                LeaderboardControllerHR.Instance.CharacterIcons.GetRandomIcon(
+                LeaderboardControllerHR.Instance.CharacterIcons.GetRandomIconIndex(
                     (int)GameController.Instance.PlayerId));
             set => ObscuredPrefs.SetInt("leaderboard_profilePicture", value);
         }

@@ -13,7 +13,7 @@ namespace LeaderboardSystem.Variations.HR.Models
 
         public int Count => Icons.Length;
 
-        public int GetRandomIcon(int seed=0)
+        public int GetRandomIconIndex(int seed=0)
         {
             Random rnd = new Random(seed);
             return rnd.Next(Count);
