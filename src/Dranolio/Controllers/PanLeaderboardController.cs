@@ -323,7 +323,7 @@ namespace Dranolio.Controllers
                             IncreaseScoreLocal(leaderboard, deltaScore,
                                 SingletonBehaviour<GameController>.Instance.PlayerId);
 
-                            var currentIndex = leaderboard.PlayerRank;
+                            var currentRank = leaderboard.PlayerRank;
                             leaderboard.UpdateRanking(leaderboard.RankingData);
                             leaderboard.Pending = false;
                         }
@@ -434,7 +434,7 @@ namespace Dranolio.Controllers
 
                     var rankingData = PanTypeMapper.GetMapper<LeaderboardRankingDTO, LeaderboardRankingData>().Map(ranking);
 
-                    // Get this form leaderboard...
+                    // Keep the previous rank from the leaderboard's current ranking.
                     rankingData.PreviousRank = leaderboard.RankingData == null ? 0 : leaderboard.RankingData.PreviousRank;
                     
                     leaderboard.UpdateRanking(rankingData);
