@@ -19,7 +19,7 @@ namespace LeaderboardSystem.Variations.HR.Models
         {
             get => ObscuredPrefs.GetInt("leaderboard_profilePicture",
                 LeaderboardControllerHR.Instance.CharacterIcons.GetRandomIconIndex(
-                    (int)GameController.Instance.PlayerId));
+                    GameController.Instance.PlayerId));
             set => ObscuredPrefs.SetInt("leaderboard_profilePicture", value);
         }
 
