@@ -139,7 +139,7 @@ namespace LeaderboardSystem.Behaviours
             }
 
             Action<int, RankingState, LeaderboardState> eventHandler = null;
-            eventHandler = (i, rankingState, leaderboardState) =>
+            eventHandler = (leaderboardId, rankingState, leaderboardState) =>
             {
                 action.Invoke(rankingState, leaderboardState);
                 AfterPending -= eventHandler;

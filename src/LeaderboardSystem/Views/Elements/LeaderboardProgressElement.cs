@@ -333,7 +333,7 @@ namespace LeaderboardSystem.Views.Elements
 
             List<LeaderboardPlayerCellElement> GetMovingCells(int index, int dir)
             {
-                var tempList = new List<LeaderboardPlayerCellElement>();
+                var cells = new List<LeaderboardPlayerCellElement>();
 
                 var i = _playerNewIndex;
 
@@ -347,11 +347,11 @@ namespace LeaderboardSystem.Views.Elements
                         continue;
                     }
 
-                    tempList.Add(cell);
+                    cells.Add(cell);
                     i += dir;
                 }
 
-                return tempList;
+                return cells;
             }
         }
 
