@@ -173,7 +173,7 @@ namespace LeaderboardSystem.Behaviours
             return -1;
         }
 
-        public LeaderboardRankingDTO TransferInfoDto()
+        public LeaderboardRankingDTO ToRankingDto()
         {
             LeaderboardRankingDTO data = new LeaderboardRankingDTO();
             data.leaderboardId = LeaderboardId;

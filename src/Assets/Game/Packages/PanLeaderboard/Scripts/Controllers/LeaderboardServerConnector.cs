@@ -142,7 +142,7 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
                 List<LeaderboardRankingDTO> leaderboardRankings = new List<LeaderboardRankingDTO>();
                 foreach (Leaderboard leaderboard in leaderboards)
                 {
-                    leaderboardRankings.Add(leaderboard.TransferInfoDto());
+                    leaderboardRankings.Add(leaderboard.ToRankingDto());
                 }
 
                 Dictionary<string, object> parameters = new Dictionary<string, object>();
@@ -173,7 +173,7 @@ namespace Assets.Game.Packages.PanLeaderboard.Scripts.Controllers
                     int i = 0;
                     foreach (var leaderboard in Leaderboards)
                     {
-                        rankingDtos[i++] = leaderboard.TransferInfoDto();
+                        rankingDtos[i++] = leaderboard.ToRankingDto();
                     }
 
                     onDataLoad?.Invoke(rankingDtos);
