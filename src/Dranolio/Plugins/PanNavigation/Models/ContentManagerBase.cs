@@ -26,7 +26,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
         [HideInInspector] public ContentParams ActiveParams;
         [HideInInspector] public ContentBase ActiveView;
 
-        protected readonly RocLog ld = new RocLog(nameof(ContentManagerBase), DebugLevels.Info);
+        private readonly RocLog _log = new RocLog(nameof(ContentManagerBase), DebugLevels.Info);
 
         public event Action<string> Opening;
         public event Action<string> Opened;
@@ -78,13 +78,13 @@ namespace Dranolio.Plugins.PanNavigation.Models
                 var key = SelectedVariation;
                 if (string.IsNullOrEmpty(key))
                 {
-                    ld.Error(
+                    _log.Error(
                         "Selected variation string is null or empty. Fallback to Default.");
                     key = "Default";
                 }
                 else if (!Variations.ContainsKey(key))
                 {
-                    ld.Error($"Variation {key} definitions does not exist. Fallback to Default.");
+                    _log.Error($"Variation {key} definitions does not exist. Fallback to Default.");
                     key = "Default";
                 }
 
@@ -135,7 +135,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
             // holds throws from Add.
             if (!Variations.ContainsKey(variation))
             {
-                ld.Warning($"Variation {variation} does not exist. Adding new.");
+                _log.Warning($"Variation {variation} does not exist. Adding new.");
                 Variations.Add(variation, new ContentDefinitionDictionary());
             }
             Variations[variation].Add(contentType, content);
@@ -151,13 +151,13 @@ namespace Dranolio.Plugins.PanNavigation.Models
             // are missing, so callers must check the result.
             if (contentParams == null)
             {
-                ld.Error("Content Params could NOT be found!");
+                _log.Error("Content Params could NOT be found!");
                 return null;
             }
 
             if (!Definitions.ContainsKey(contentParams.ContentType))
             {
-                ld.Error("Content Definition could NOT be found!");
+                _log.Error("Content Definition could NOT be found!");
                 return null;
             }
 
@@ -227,7 +227,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
         {
             if (ActiveView == null)
             {
-                ld.Error("ActiveView is NULL!");
+                _log.Error("ActiveView is NULL!");
                 return;
             }
 
@@ -235,14 +235,14 @@ namespace Dranolio.Plugins.PanNavigation.Models
 
             Opened?.Invoke(ActiveParams.ContentType);
 
-            ld.Info("Content Opened: " + ActiveParams.ContentType);
+            _log.Info("Content Opened: " + ActiveParams.ContentType);
         }
 
         protected virtual void ContentClosed(bool isSuccess)
         {
             if (ActiveView == null)
             {
-                ld.Error("ActiveView is NULL!");
+                _log.Error("ActiveView is NULL!");
                 return;
             }
 

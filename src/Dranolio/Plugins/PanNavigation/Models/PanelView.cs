@@ -16,7 +16,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
 {
     public class PanelView : ContentBase
     {
-        protected readonly RocLog lh = new RocLog(nameof(PanelView), DebugLevels.Info);
+        private readonly RocLog _log = new RocLog(nameof(PanelView), DebugLevels.Info);
 
         protected PanelParams Parameters
         {
@@ -105,7 +105,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
                 default:
                     _openingTransition += () =>
                     {
-                        lh.Debug("None Transition");
+                        _log.Debug("None Transition");
                         Nav.Popup.ShouldOpenPopup = true;
                         onOpened();
                     };
@@ -119,7 +119,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
             {
                 Nav.Popup.ShouldOpenPopup = true;
                 _openingTransition = null;
-                lh.Debug("Cleanup OpeningTransition");
+                _log.Debug("Cleanup OpeningTransition");
             };
         }
 
@@ -188,7 +188,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
                         default:
                             _closingTransition += () =>
                             {
-                                lh.Debug("None Transition");
+                                _log.Debug("None Transition");
                                 onClosed();
                             };
                             break;
@@ -200,7 +200,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
             // clear _closingTransition.
             onClosed += () =>
             {
-                lh.Debug("Cleanup ClosingTransition");
+                _log.Debug("Cleanup ClosingTransition");
                 _closingTransition = null;
             };
         }
@@ -214,7 +214,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
         /// </summary>
         private void FadeInTransition(Action onComplete)
         {
-            lh.Debug("Fade In Transition");
+            _log.Debug("Fade In Transition");
             var crossfadeBackgroundImage = _panelParams.TransitionImage;
             DOTween.ToAlpha(() => crossfadeBackgroundImage.color, c => crossfadeBackgroundImage.color = c, 0, 0.3f)
                 .SetUpdate(true)
@@ -237,7 +237,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
         /// </summary>
         private void FadeOutTransition(Action onComplete)
         {
-            lh.Debug("Fade Out Transition");
+            _log.Debug("Fade Out Transition");
             var crossfadeBackgroundImage = _panelParams.TransitionImage;
             var tmpColor = crossfadeBackgroundImage.color;
             tmpColor.a = 0;
@@ -262,7 +262,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
         /// </summary>
         private void SlideInTranstiton(Action onStart)
         {
-            lh.Debug("Slide In Transition");
+            _log.Debug("Slide In Transition");
             transform.localPosition = new Vector3(0, 1200, 0);
             transform
                 .DOLocalMoveY(0, 0.7f)
@@ -280,7 +280,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
         /// </summary>
         private void SlideOutTransition(Action onComplete)
         {
-            lh.Debug("Slide Out Transition");
+            _log.Debug("Slide Out Transition");
             transform
                 .DOLocalMoveY(1200, 0.7f)
                 .SetUpdate(true)
