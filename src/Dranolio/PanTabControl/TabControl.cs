@@ -31,7 +31,7 @@ namespace Dranolio.PanTabControl
 
         private PanToggleGroup _toggleGroup;
         private List<TabItem> _tabItems;
-        private List<GameObject> _tabSeperators;
+        private List<GameObject> _tabSeparators;
         
         public static event Action TabChanged;
 
@@ -166,7 +166,7 @@ namespace Dranolio.PanTabControl
         {
             _toggleGroup = GetComponentInChildren<PanToggleGroup>();
             _tabItems = new List<TabItem>();
-            _tabSeperators = new List<GameObject>();
+            _tabSeparators = new List<GameObject>();
 
             _entries = new List<TabControlEntry>(count);
             var panels = new List<T>();
@@ -208,8 +208,8 @@ namespace Dranolio.PanTabControl
             _toggleGroup = GetComponentInChildren<PanToggleGroup>();
             _toggleGroup.ToggleList.Clear();
             
-            foreach (var tabSeperator in _tabSeperators)
-                Destroy(tabSeperator.gameObject);
+            foreach (var tabSeparator in _tabSeparators)
+                Destroy(tabSeparator);
 
             foreach (var item in _tabItems)
                 Destroy(item.gameObject);
@@ -221,7 +221,7 @@ namespace Dranolio.PanTabControl
             }
 
             _tabItems.Clear();
-            _tabSeperators.Clear();
+            _tabSeparators.Clear();
             _entries.Clear();
         }
 

@@ -72,9 +72,9 @@ namespace Dranolio.Plugins.PanNavigation
         }
 
         // Public Methods
-        public void Register(string contentType, NavigationType navigationType = NavigationType.Stack, Action<GameObject, Action> customOpenningAnimation = null)
+        public void Register(string contentType, NavigationType navigationType = NavigationType.Stack, Action<GameObject, Action> customOpeningAnimation = null)
         {
-            var popupParams = new PopupParams(contentType, navigationType, customOpenningAnimation);
+            var popupParams = new PopupParams(contentType, navigationType, customOpeningAnimation);
             Register(popupParams);
         }
         

@@ -79,7 +79,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
                 case PanelTransitionType.Slide:
                     _openingTransition += () =>
                     {
-                        SlideInTranstiton(onOpened);
+                        SlideInTransition(onOpened);
                     };
                     break;
                 case PanelTransitionType.Crossfade:
@@ -260,7 +260,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
         /// Places the panel 1200 units up and moves it to 0 over 0.7 seconds. onStart runs when the
         /// tween starts, so the panel counts as opened while it is still sliding in.
         /// </summary>
-        private void SlideInTranstiton(Action onStart)
+        private void SlideInTransition(Action onStart)
         {
             _log.Debug("Slide In Transition");
             transform.localPosition = new Vector3(0, 1200, 0);
