@@ -118,9 +118,9 @@ namespace Dranolio.Plugins.PanNavigation.Models
         {
             // Runs once and maps each definition's concrete type to its key. Two definitions of
             // the same class make Dictionary.Add throw.
-            foreach (var foreachDefinition in Definitions)
+            foreach (var definition in Definitions)
             {
-                _typeDictionary.Add(foreachDefinition.Value.GetType(), foreachDefinition.Key);
+                _typeDictionary.Add(definition.Value.GetType(), definition.Key);
 
             }
         }

@@ -114,18 +114,18 @@ namespace Dranolio.Plugins.PanNavigation.Models
             {
                 if (willBeOpened)
                 {
-                    foreach (GameObject foreachGameObject in _closeButtonElements)
+                    foreach (var element in _closeButtonElements)
                     {
-                        foreachGameObject.gameObject.SetActive(true);
+                        element.SetActive(true);
                     }
                     CloseButton.gameObject.SetActive(true);
                     CloseButton.onClick.AddListener(CloseButtonClicked);
                 }
                 else
                 {
-                    foreach (GameObject foreachGameObject in _closeButtonElements)
+                    foreach (var element in _closeButtonElements)
                     {
-                        foreachGameObject.gameObject.SetActive(false);
+                        element.SetActive(false);
                     }
                     CloseButton.gameObject.SetActive(false);
                     CloseButton.onClick.RemoveListener(CloseButtonClicked);

@@ -38,13 +38,13 @@ namespace Dranolio.Plugins.PanRewards.Controllers
             // A reward is added only when no stored entry has the same source type and id.
             // Duplicates inside one incoming collection are also dropped, because the first copy
             // is added before the next one is checked.
-            foreach (var rwd in rewardCollection.Rewards)
+            foreach (var incomingReward in rewardCollection.Rewards)
             {
                 var found = false;
 
                 foreach (var rewardDto in RewardData.Instance.UnclaimedRewards)
                 {
-                    if (rewardDto.SourceId == rwd.SourceId && rewardDto.SourceType == rwd.SourceType)
+                    if (rewardDto.SourceId == incomingReward.SourceId && rewardDto.SourceType == incomingReward.SourceType)
                     {
                         found = true;
                         break;
@@ -53,7 +53,7 @@ namespace Dranolio.Plugins.PanRewards.Controllers
 
                 if (found == false)
                 {
-                    RewardData.Instance.UnclaimedRewards.Add(rwd);
+                    RewardData.Instance.UnclaimedRewards.Add(incomingReward);
                     // The list is saved under "reward_unclaimedRewards" right after each addition.
                     ObscuredPrefs.SetString("reward_unclaimedRewards", RewardData.Instance._unclaimedRewards.Current);
                 }
@@ -122,11 +122,11 @@ namespace Dranolio.Plugins.PanRewards.Controllers
                 
                 var merged = false;
 
-                foreach (var rewardModel2 in rewards)
+                foreach (var earlierModel in rewards)
                 {
-                    if (rewardModel.CustomReward.GetDescriptor() == rewardModel2.CustomReward.GetDescriptor())
+                    if (rewardModel.CustomReward.GetDescriptor() == earlierModel.CustomReward.GetDescriptor())
                     {
-                        rewardModel2.CustomReward.Merge(rewardModel.CustomReward);
+                        earlierModel.CustomReward.Merge(rewardModel.CustomReward);
                         merged = true;
                         break;
                     }

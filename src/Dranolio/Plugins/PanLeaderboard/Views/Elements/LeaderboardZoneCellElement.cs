@@ -33,13 +33,13 @@ namespace Dranolio.Plugins.PanLeaderboard.Views.Elements
 			_leftArrowImage.transform.rotation = rotation;
 			_rightArrowImage.transform.rotation = rotation;
 
-			var _leftArrowRT = _leftArrowImage.GetComponent<RectTransform>();
-			var _rightArrowRT = _rightArrowImage.GetComponent<RectTransform>();
+			var leftArrowRect = _leftArrowImage.GetComponent<RectTransform>();
+			var rightArrowRect = _rightArrowImage.GetComponent<RectTransform>();
 
-			var leftArrowOffsetX = isPromotionZoneCell ? _leftArrowRT.rect.width : 0f;
-			var rightArrowOffsetX = isPromotionZoneCell ? _rightArrowRT.rect.width : 0f;
-			_leftArrowRT.anchoredPosition = new Vector2(leftArrowOffsetX, 0f);
-			_rightArrowRT.anchoredPosition = new Vector2(-rightArrowOffsetX, 0f);
+			var leftArrowOffsetX = isPromotionZoneCell ? leftArrowRect.rect.width : 0f;
+			var rightArrowOffsetX = isPromotionZoneCell ? rightArrowRect.rect.width : 0f;
+			leftArrowRect.anchoredPosition = new Vector2(leftArrowOffsetX, 0f);
+			rightArrowRect.anchoredPosition = new Vector2(-rightArrowOffsetX, 0f);
 		}
 	}
 }
