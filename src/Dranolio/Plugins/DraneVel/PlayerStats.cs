@@ -22,10 +22,10 @@ namespace Dranolio.Plugins.DraneVel
             for (var i = 0; i < stats.Keys.Count; i++)
             {
                 var statKey = stats.ElementAt(i).Key;
-                var temp = stats[statKey];
+                var stat = stats[statKey];
                 if (!ObscuredPrefs.HasKey(statKey))
                 {
-                    SaveToPlayerPrefs(statKey, temp.GetStatType());
+                    SaveToPlayerPrefs(statKey, stat.GetStatType());
                 }
                 else
                 {
@@ -204,7 +204,7 @@ namespace Dranolio.Plugins.DraneVel
             else if (type.Name.Contains("ObservableList") || type.Name.Contains("ObservableDict") ||
                      type == typeof(IObservableModel))
             {
-                if (_stats[statKey] is StringStat value) ObscuredPrefs.SetString(statKey, (string) value.Current);
+                if (_stats[statKey] is StringStat stringStat) ObscuredPrefs.SetString(statKey, stringStat.Current);
             }
             else if (type == typeof(bool))
             {

@@ -10,7 +10,7 @@ namespace Dranolio.Plugins.DraneVel.Models
 
         public BoolStat(bool current)
         {
-            Current = (ObscuredBool) current;
+            Current = current;
         }
 
         public override T Get<T>()
@@ -22,10 +22,10 @@ namespace Dranolio.Plugins.DraneVel.Models
         public override bool Set<T>(T value)
         {
             ValidateType((typeof(T)));
-            var temp = Convert.ToBoolean(value);
-            if (temp == (bool) Current) return false;
-            Current = (ObscuredBool) temp;
-            return base.Set(temp);
+            var newValue = Convert.ToBoolean(value);
+            if (newValue == (bool) Current) return false;
+            Current = newValue;
+            return base.Set(newValue);
         }
 
         public override Type GetStatType()

@@ -12,15 +12,15 @@ namespace Dranolio.Plugins.DraneVel.Models
 
         public DateStat(long current)
         {
-            Min = (ObscuredLong) DateTime.MinValue.Ticks;
-            Max = (ObscuredLong) DateTime.MaxValue.Ticks;
-            Current = (ObscuredLong) current;
+            Min = DateTime.MinValue.Ticks;
+            Max = DateTime.MaxValue.Ticks;
+            Current = current;
         }
 
         public DateStat()
         {
-            Min = (ObscuredLong) DateTime.MinValue.Ticks;
-            Max = (ObscuredLong) DateTime.MaxValue.Ticks;
+            Min = DateTime.MinValue.Ticks;
+            Max = DateTime.MaxValue.Ticks;
             Current = Min;
         }
 
@@ -33,10 +33,10 @@ namespace Dranolio.Plugins.DraneVel.Models
         public override bool Set<T>(T value)
         {
             ValidateType((typeof(T)));
-            var temp = Convert.ToDateTime(value);
-            var clamped = Math.Min((long) Max, Math.Max((long) Min, Convert.ToInt64(temp.Ticks)));
+            var date = Convert.ToDateTime(value);
+            var clamped = Math.Min((long) Max, Math.Max((long) Min, date.Ticks));
             if (clamped == (long) Current) return false;
-            Current = (ObscuredLong) clamped;
+            Current = clamped;
             return base.Set(clamped);
         }
 

@@ -1,5 +1,4 @@
 using System;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Dranolio.Plugins.Utility;
 using UnityEngine;
 
@@ -19,7 +18,7 @@ namespace Dranolio.Plugins.DraneVel.Models
             {
                 _observableDict = JsonUtility.FromJson<ObservableDict<TKey, TValue>>(current);
             }
-            Current = (ObscuredString) JsonUtility.ToJson(_observableDict);
+            Current = JsonUtility.ToJson(_observableDict);
             _observableDict.Changed += ObservableDictOnChanged;
         }
 
@@ -31,16 +30,16 @@ namespace Dranolio.Plugins.DraneVel.Models
         private void ObservableDictOnChanged()
         {
             IsDirty = true;
-            Current = (ObscuredString) JsonUtility.ToJson(_observableDict);
+            Current = JsonUtility.ToJson(_observableDict);
         }
 
         public override void Reconstruct(string value)
         {
             base.Reconstruct(value);
-            Current = (ObscuredString) value;
+            Current = value;
             _observableDict.Changed -= ObservableDictOnChanged;
             _observableDict = new ObservableDict<TKey, TValue>(
-                JsonUtility.FromJson<ObservableDict<TKey, TValue>>((string) Current));
+                JsonUtility.FromJson<ObservableDict<TKey, TValue>>(Current));
             _observableDict.Changed += ObservableDictOnChanged;
         }
 
@@ -59,14 +58,14 @@ namespace Dranolio.Plugins.DraneVel.Models
         public override bool Set<T>(T value)
         {
             if (typeof(T) != typeof(string)) throw new InvalidCastException();
-            var temp = Convert.ToString(value);
-            if ((ObscuredString) temp == Current) return false;
-            Current = (ObscuredString) temp;
-            var obj = JsonUtility.FromJson<ObservableDict<TKey, TValue>>((string) Current);
+            var json = Convert.ToString(value);
+            if (json == Current) return false;
+            Current = json;
+            var parsed = JsonUtility.FromJson<ObservableDict<TKey, TValue>>(Current);
             _observableDict.Clear();
-            foreach (var key in obj)
+            foreach (var pair in parsed)
             {
-                _observableDict.Add(key.Key, key.Value);
+                _observableDict.Add(pair.Key, pair.Value);
             }
 
             IsDirty = true;

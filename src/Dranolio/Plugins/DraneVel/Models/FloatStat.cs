@@ -13,15 +13,15 @@ namespace Dranolio.Plugins.DraneVel.Models
 
         public FloatStat(float min, float max, float current)
         {
-            Min = (ObscuredFloat) min;
-            Max = (ObscuredFloat) max;
-            Current = (ObscuredFloat) current;
+            Min = min;
+            Max = max;
+            Current = current;
         }
 
         public FloatStat(float min, float max)
         {
-            Min = (ObscuredFloat) min;
-            Max = (ObscuredFloat) max;
+            Min = min;
+            Max = max;
             Current = Min;
         }
 
@@ -34,10 +34,10 @@ namespace Dranolio.Plugins.DraneVel.Models
         public override bool Set<T>(T value)
         {
             ValidateType((typeof(T)));
-            var temp = Mathf.Clamp(Convert.ToSingle(value), (float) Min, (float) Max);
-            if (Math.Abs(temp - (float) Current) < Mathf.Epsilon) return false;
-            Current = (ObscuredFloat) temp;
-            return base.Set(temp);
+            var clamped = Mathf.Clamp(Convert.ToSingle(value), (float) Min, (float) Max);
+            if (Math.Abs(clamped - (float) Current) < Mathf.Epsilon) return false;
+            Current = clamped;
+            return base.Set(clamped);
         }
 
         public override Type GetStatType()

@@ -13,15 +13,15 @@ namespace Dranolio.Plugins.DraneVel.Models
 
         public IntStat(int min, int max, int current)
         {
-            Min = (ObscuredInt) min;
-            Max = (ObscuredInt) max;
-            Current = (ObscuredInt) current;
+            Min = min;
+            Max = max;
+            Current = current;
         }
 
         public IntStat(int min, int max)
         {
-            Min = (ObscuredInt) min;
-            Max = (ObscuredInt) max;
+            Min = min;
+            Max = max;
             Current = Min;
         }
 
@@ -34,10 +34,10 @@ namespace Dranolio.Plugins.DraneVel.Models
         public override bool Set<T>(T value)
         {
             ValidateType((typeof(T)));
-            var temp = Mathf.Clamp(Convert.ToInt32(value), (int) Min, (int) Max);
-            if (temp == (int) Current) return false;
-            Current = (ObscuredInt) temp;
-            return base.Set(temp);
+            var clamped = Mathf.Clamp(Convert.ToInt32(value), (int) Min, (int) Max);
+            if (clamped == (int) Current) return false;
+            Current = clamped;
+            return base.Set(clamped);
         }
 
         public override Type GetStatType()

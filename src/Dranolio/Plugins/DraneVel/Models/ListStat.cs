@@ -1,5 +1,4 @@
 using System;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Dranolio.Plugins.Utility;
 using UnityEngine;
 
@@ -24,7 +23,7 @@ namespace Dranolio.Plugins.DraneVel.Models
                 _observableList = JsonUtility.FromJson<ObservableList<T1>>(current);
             }
 
-            Current = (ObscuredString) JsonUtility.ToJson(_observableList);
+            Current = JsonUtility.ToJson(_observableList);
             _observableList.Changed += ObservableListOnChanged;
         }
 
@@ -36,15 +35,15 @@ namespace Dranolio.Plugins.DraneVel.Models
         private void ObservableListOnChanged()
         {
             IsDirty = true;
-            Current = (ObscuredString) JsonUtility.ToJson(_observableList);
+            Current = JsonUtility.ToJson(_observableList);
         }
 
         public override void Reconstruct(string value)
         {
             base.Reconstruct(value);
-            Current = (ObscuredString) value;
+            Current = value;
             _observableList.Changed -= ObservableListOnChanged;
-            _observableList = new ObservableList<T1>(JsonUtility.FromJson<ObservableList<T1>>((string) Current));
+            _observableList = new ObservableList<T1>(JsonUtility.FromJson<ObservableList<T1>>(Current));
             _observableList.Changed += ObservableListOnChanged;
         }
 
@@ -63,12 +62,12 @@ namespace Dranolio.Plugins.DraneVel.Models
         public override bool Set<T>(T value)
         {
             if (typeof(T) != typeof(string)) throw new InvalidCastException();
-            var temp = Convert.ToString(value);
-            if ((ObscuredString) temp == Current) return false;
-            Current = (ObscuredString) temp;
-            var obj = JsonUtility.FromJson<ObservableList<T1>>((string) Current);
+            var json = Convert.ToString(value);
+            if (json == Current) return false;
+            Current = json;
+            var parsed = JsonUtility.FromJson<ObservableList<T1>>(Current);
             _observableList.Clear();
-            foreach (var item in obj)
+            foreach (var item in parsed)
             {
                 _observableList.Add(item);
             }

@@ -12,15 +12,15 @@ namespace Dranolio.Plugins.DraneVel.Models
 
         public LongStat(long min, long max, long current)
         {
-            Min = (ObscuredLong) min;
-            Max = (ObscuredLong) max;
-            Current = (ObscuredLong) current;
+            Min = min;
+            Max = max;
+            Current = current;
         }
 
         public LongStat(long min, long max)
         {
-            Min = (ObscuredLong) min;
-            Max = (ObscuredLong) max;
+            Min = min;
+            Max = max;
             Current = Min;
         }
 
@@ -33,10 +33,10 @@ namespace Dranolio.Plugins.DraneVel.Models
         public override bool Set<T>(T value)
         {
             ValidateType((typeof(T)));
-            var temp = Math.Min((long) Max, Math.Max((long) Min, Convert.ToInt64(value)));
-            if (temp == (long) Current) return false;
-            Current = (ObscuredLong) temp;
-            return base.Set(temp);
+            var clamped = Math.Min((long) Max, Math.Max((long) Min, Convert.ToInt64(value)));
+            if (clamped == (long) Current) return false;
+            Current = clamped;
+            return base.Set(clamped);
         }
 
         public override Type GetStatType()
