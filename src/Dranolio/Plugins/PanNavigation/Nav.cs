@@ -6,6 +6,7 @@
 namespace Dranolio.Plugins.PanNavigation
 {
     using System;
+    using Models;
     using UnityEngine;
     using UnityEngine.InputSystem;
 
@@ -47,7 +48,7 @@ namespace Dranolio.Plugins.PanNavigation
                 
                 switch (activePanel)
                 {
-                    case "MainMenuPanel":
+                    case ContentTypes.MainMenuPanel:
                     {
                         // Two presses less than 1000 ms apart on the main menu quit the app; a
                         // slower second press just restarts the timer. Application.Quit is ignored
@@ -65,7 +66,7 @@ namespace Dranolio.Plugins.PanNavigation
                     default:
                     {
                         // Any other panel goes back to the main menu instead of quitting.
-                        Panel.ChangePanel("MainMenuPanel");
+                        Panel.ChangePanel(ContentTypes.MainMenuPanel);
                         break;    
                     }
                 }   

@@ -9,7 +9,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
     {
         public int WaitTimeInSeconds;
         public bool ShowLoadingOverlay;
-        public string LoadingOverlayContentType = "LoadingOverlay";
+        public string LoadingOverlayContentType = ContentTypes.LoadingOverlay;
 
         public AsyncPopupParams(string contentType,
             int waitTimeInSeconds = -1,

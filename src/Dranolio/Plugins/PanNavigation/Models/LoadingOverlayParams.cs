@@ -5,7 +5,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
 {
     public class LoadingOverlayParams : OverlayParams
     {
-        public LoadingOverlayParams(bool animationEnabled = true) : base("LoadingOverlay", animationEnabled: animationEnabled)
+        public LoadingOverlayParams(bool animationEnabled = true) : base(ContentTypes.LoadingOverlay, animationEnabled: animationEnabled)
         {
 
         }

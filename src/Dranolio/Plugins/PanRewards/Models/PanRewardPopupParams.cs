@@ -11,7 +11,7 @@ namespace Dranolio.Plugins.PanRewards.Models
         public RewardModel Reward { get; }
 
         public PanRewardPopupParams(RewardModel reward)
-                : base(contentType: "PanRewardPopup",
+                : base(contentType: ContentTypes.PanRewardPopup,
                         navigationType: NavigationType.Queue,
                         customOpeningAnimation: null,
                         forceShow: false,
