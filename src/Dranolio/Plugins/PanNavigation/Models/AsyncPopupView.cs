@@ -81,19 +81,19 @@ namespace Dranolio.Plugins.PanNavigation.Models
                     _contentInitialized = true;
                     if (PopupParams.ShowLoadingOverlay == false)
                     {
-                        OnLoadingPopupClosed(PopupParams.LoadingOverlayContentType);
+                        OnLoadingOverlayClosed(PopupParams.LoadingOverlayContentType);
                     }
                     else
                     {
                         
                         if(Nav.Overlay.ActiveOverlayView == null)
                         {
-                            OnLoadingPopupClosed(PopupParams.LoadingOverlayContentType);
+                            OnLoadingOverlayClosed(PopupParams.LoadingOverlayContentType);
                         }
                         else
                         {
-                            // Will Open THIS popup when the closed softly
-                            Nav.Overlay.Closed += OnLoadingPopupClosed;
+                            // Opens this popup once the loading overlay has closed
+                            Nav.Overlay.Closed += OnLoadingOverlayClosed;
                             Nav.Overlay.Close();
                         }
                         
@@ -102,11 +102,11 @@ namespace Dranolio.Plugins.PanNavigation.Models
             });
         }
 
-        private void OnLoadingPopupClosed(string contentType)
+        private void OnLoadingOverlayClosed(string contentType)
         {
             if (contentType != PopupParams.LoadingOverlayContentType) return;
             
-            Nav.Overlay.Closed -= OnLoadingPopupClosed;
+            Nav.Overlay.Closed -= OnLoadingOverlayClosed;
             
             if(_contentInitialized)
                 base.OpenPopup(PopupParams);

@@ -51,7 +51,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
             // Invoke ContentManager level subscriptions:
             Opened?.Invoke();
             
-            // Invoke PopupParams.PopupCallback
+            // Invoke the callback given in the content params:
             OpenCallback?.Invoke();
         }
 
@@ -60,7 +60,7 @@ namespace Dranolio.Plugins.PanNavigation.Models
             // Invoke ContentManager level subscriptions:
             Closed?.Invoke(IsSuccess);
             
-            // Invoke PopupParams.PopupCallback
+            // Invoke the callback given in the content params:
             CloseCallback?.Invoke(IsSuccess);
         }
     }
