@@ -217,7 +217,7 @@ namespace Dranolio.PanTabControl
             foreach (var entry in _entries)
             {
                 RemoveButtonListener(entry);
-                Destroy(entry.Panel.gameObject);
+                Destroy(entry.Panel);
             }
 
             _tabItems.Clear();

@@ -312,7 +312,7 @@ namespace Dranolio.Plugins.PanNavigation
                 if (_waitStackQueue.Count == 0 || !ShouldOpen())
                 {
                     BackgroundImage.color = _initialBackgroundColor;
-                    PopupRaycastBlocker.gameObject.SetActive(false);
+                    PopupRaycastBlocker.SetActive(false);
                     BackgroundImage.gameObject.SetActive(false);
                     return;
                 }

@@ -40,6 +40,6 @@ namespace Dranolio.Plugins.PanLeaderboard.Views.Overlays
 			LayoutRebuilder.ForceRebuildLayoutImmediate(_scoreText.rectTransform);
 		}
 
-		protected override void SetCloseButtonVisibility(bool willBeOpened) => _buttonContainer.gameObject.SetActive(willBeOpened);
+		protected override void SetCloseButtonVisibility(bool willBeOpened) => _buttonContainer.SetActive(willBeOpened);
 	}
 }
