@@ -31,7 +31,7 @@ namespace Dranolio.Plugins.PanNavigation
         
         public virtual ContentBase Open(PanelParams panelParams)
         {
-            // Can't open an alreadt opened panel
+            // Can't open an already opened panel
             if (ActiveView != null && panelParams.TransitionType == PanelTransitionType.None)
             {
                 Log.Error(ActiveView.ContentType + " is ALREADY opened. Close it or use ChangePanel");

@@ -239,9 +239,9 @@ namespace Dranolio.Plugins.PanNavigation.Models
         {
             _log.Debug("Fade Out Transition");
             var crossfadeBackgroundImage = _panelParams.TransitionImage;
-            var tmpColor = crossfadeBackgroundImage.color;
-            tmpColor.a = 0;
-            crossfadeBackgroundImage.color = tmpColor;
+            var transparentColor = crossfadeBackgroundImage.color;
+            transparentColor.a = 0;
+            crossfadeBackgroundImage.color = transparentColor;
             crossfadeBackgroundImage.gameObject.SetActive(true);
 
             DOTween.ToAlpha(() => crossfadeBackgroundImage.color, c => crossfadeBackgroundImage.color = c, 1, 0.3f)
